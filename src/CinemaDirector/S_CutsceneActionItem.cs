@@ -1,0 +1,50 @@
+using UnityEngine;
+
+namespace CinemaDirector
+{
+    /// <summary>
+    /// Sends the actor's uid, trigger and speed to Lua. Does nothing when no StoryEditorActorItem
+    /// is found or no Lua environment exists.
+    /// </summary>
+    [CutsceneItem("自定义", "动作", CutsceneItemGenre.ActorItem, CutsceneItemGenre.MecanimItem)]
+    public class S_CutsceneActionItem : CinemaActorEvent
+    {
+        //动作表情的类型
+        public int trigger = 9990;
+        public float speed = 1f;
+
+        public override void Trigger(GameObject actor)
+        {
+            StoryEditorActorItem s;
+            // GetComponentInChildren skips inactive objects. The GetComponent fallback still finds
+            // the item on an inactive actor.
+            if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
+            {
+                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+            }
+            else
+            {
+                s = actor.GetComponent<StoryEditorActorItem>();
+            }
+            if (s == null) return;
+            if (LuaModule.GetLuaEnv() != null)
+            {
+                // Looked up on every trigger. A missing Lua function only logs an error, and the
+                // cutscene keeps running.
+                OnStoryActionCall play = LuaModule.GetLuaEnv().Global.GetInPath<OnStoryActionCall>("StoryEditorWindow.SetAnimatorTrigger");
+                if (play != null)
+                {
+                    play(s.uid, trigger, speed);
+                    play = null;
+                }
+                else
+                {
+                    GLogger.Error("编辑启动失败，初始化错误");
+                }
+            }
+        }
+
+        [XLua.CSharpCallLua]
+        public delegate void OnStoryActionCall(int method, int param, float speed);
+    }
+}

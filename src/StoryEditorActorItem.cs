@@ -1,0 +1,243 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+// 演员道具
+public class StoryEditorActorItem : StoryEditorBaseItem
+{
+    public int sex = 1;// 性别，1：男，2：女
+    public int carrer = 1; // 职业，1：战士，2：法师，3：道士
+    /// <summary>
+    /// 演员名称
+    /// </summary>
+    public string actorName = "";
+    /// <summary>
+    /// 资源ID
+    /// </summary>
+    public string resID = "";
+    // 武器
+    public int weapon = 0;
+    // 盔甲
+    public int cloth = 0;
+    // 护肩
+    public int guard = 0;
+    // 时装武器
+    public int fashion_weapon = 0;
+    // 时装盔甲
+    public int fashion_cloth = 0;
+    // 时装护肩
+    public int fashion_guard = 0;
+    // 披风
+    public int wing = 0;
+    // 坐骑
+    public int horse = 0;
+    /// <summary>
+    /// 是否是主角（如果是主角自动加载当前玩家对应的资源ID）
+    /// </summary>
+    public bool isMainRole = false;
+    /// <summary>
+    /// 随机使用主角性别对应的资源ID
+    /// </summary>
+    public bool isSex = false;
+    /// <summary>
+    /// 随机使用主角职业对应的资源ID
+    /// </summary>
+    public bool isJob = false;
+    /// <summary>
+    /// 随机使用配偶的男方资源
+    /// </summary>
+    public bool isMarryMan = false;
+    /// <summary>
+    /// 随机使用配偶的女方资源
+    /// </summary>
+    public bool isMarryWomen = false;
+    /// <summary>
+    /// 激活条件
+    /// </summary>
+    public string activeCondition = "";
+
+    /// <summary>
+    /// 角色类型
+    /// </summary>
+    public ActorType actorType;
+    /// <summary>
+    /// 设置动作trigger的速度（为了设置走路速度）
+    /// </summary>
+    private float c_trigger_speed;
+    public float C_trigger_speed
+    {
+        get
+        {
+            return c_trigger_speed;
+        }
+        set
+        {
+            // The setter pushes the value to the Animator "speed" float and prefers
+            // GetComponentInChildren, which also checks this object. If there is no Animator, only
+            // the field changes.
+            c_trigger_speed = value;
+            Animator ani;
+            if (this.gameObject.GetComponentInChildren<Animator>() != null)
+            {
+                ani = this.gameObject.GetComponentInChildren<Animator>();
+            }
+            else
+            {
+                ani = this.gameObject.GetComponent<Animator>();
+            }
+            if (ani == null)
+                return;
+            ani.SetFloat("speed", c_trigger_speed);
+        }
+    }
+
+    /// <summary>
+    /// 克隆自己
+    /// </summary>
+    /// <returns></returns>
+    public StoryEditorActorItem Clone(StoryEditorActorItem clone)
+    {
+        // Copies identity, flags, appearance fields and transform onto an existing item and
+        // returns it. The c_Rotation backing value and trigger speed are left as they are on the
+        // clone.
+        clone.uid = this.uid;
+        clone.id = this.id;
+        clone.isMainRole = this.isMainRole;
+        clone.isSex = this.isSex;
+        clone.isJob = this.isJob;
+        clone.isMarryMan = this.isMarryMan;
+        clone.isMarryWomen = this.isMarryWomen;
+        clone.activeCondition = this.activeCondition;
+        clone.actorType = this.actorType;
+        clone.gameObject.transform.position = this.gameObject.transform.position;
+        clone.gameObject.transform.rotation = this.gameObject.transform.rotation;
+        clone.gameObject.transform.localScale = this.gameObject.transform.localScale;
+        clone.actorName = actorName;
+        clone.bName = bName;
+        clone.sex = sex;
+        clone.carrer = carrer;
+        clone.resID = resID;
+        clone.weapon = weapon;
+        clone.cloth = cloth;
+        clone.guard = guard;
+        clone.fashion_weapon = fashion_weapon;
+        clone.fashion_cloth = fashion_cloth;
+        clone.fashion_guard = fashion_guard;
+        clone.wing = wing;
+        clone.horse = horse;
+        return clone;
+    }
+
+    /// <summary>
+    /// Makes sure a child sphere named "point" exists and sits on the actor. A new sphere is
+    /// parented first, so its 0.5 scale is relative to the actor.
+    /// </summary>
+    public void ResetPoint()
+    {
+        Transform go = this.gameObject.transform.Find("point");
+        if (go == null)
+        {
+            go = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
+            go.gameObject.name = "point";
+            go.SetParent(this.gameObject.transform);
+            go.transform.position = this.gameObject.transform.position;
+            go.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        }
+        else
+        {
+            go.transform.position = this.gameObject.transform.position;
+        }
+    }
+
+    /// <summary>
+    /// Applies the drag of the "point" child as an offset to this actor, every SetPositionEvent,
+    /// and the curves and scene items not listed by a SetParent. It stops after moving the actor if
+    /// there is no Cutscene in the scene, and does nothing at all without a point.
+    /// </summary>
+    public void UpdatePoint()
+    {
+        Transform go = this.gameObject.transform.Find("point");
+        if (go == null)
+        {
+            return;
+        }
+        // Measured before the actor moves. The point is a child, so its offset to the actor is
+        // unchanged afterwards.
+        Vector3 offset = go.gameObject.transform.position - this.gameObject.transform.position;
+        // 修改角色
+        this.gameObject.transform.position = this.gameObject.transform.position + offset;
+        // 修改父节点
+        CinemaDirector.Cutscene[] cut = GameObject.FindObjectsOfType<CinemaDirector.Cutscene>();
+        if (cut == null || cut.Length == 0)
+        {
+            return;
+        }
+        CinemaDirector.Cutscene curCutscene = cut[0];
+        CinemaDirector.SetParent[] sets = GameObject.FindObjectsOfType<CinemaDirector.SetParent>();
+        // Holds uids of items listed as actors of SetParent events. Those items are left out of
+        // the shifts below.
+        List<int> list = new List<int>();
+        for (int i = 0; i < sets.Length; i++)
+        {
+            List<Transform> ts = sets[i].GetActors();
+            for (int j = 0; j < ts.Count; j++)
+            {
+                StoryEditorBaseItem item = ts[j].gameObject.GetComponent<StoryEditorActorItem>();
+                if (item == null)
+                {
+                    item = ts[j].gameObject.GetComponent<StoryEditorCameraItem>();
+                }
+                list.Add(item.uid);
+            }
+        }
+        // 移动镜头位置
+        CinemaDirector.SetPositionEvent[] ses = GameObject.FindObjectsOfType<CinemaDirector.SetPositionEvent>();
+        for (int i = 0; i < ses.Length; i++)
+        {
+            // Every SetPositionEvent in the scene is shifted, whichever item it targets.
+            ses[i].Position = ses[i].Position + offset;
+        }
+        // 剧情里面改变其他演员的位置
+        CinemaDirector.CinemaActorClipCurve[] cac = GameObject.FindObjectsOfType<CinemaDirector.CinemaActorClipCurve>();
+        for (int i = 0; i < cac.Length; i++)
+        {
+            StoryEditorBaseItem item = cac[i].Actor.gameObject.GetComponent<StoryEditorActorItem>();
+            if (item == null)
+            {
+                item = cac[i].Actor.gameObject.GetComponent<StoryEditorCameraItem>();
+            }
+            if (list.IndexOf(item.uid) == -1)
+            {
+                cac[i].UpdateOffest(offset);
+            }
+        }
+        // 界面上拖动的演员
+        StoryEditorActorItem[] sai = GameObject.FindObjectsOfType<StoryEditorActorItem>();
+        for (int i = 0; i < sai.Length; i++)
+        {
+            if (list.IndexOf(sai[i].uid) == -1)
+            {
+                sai[i].gameObject.transform.position = sai[i].gameObject.transform.position + offset;
+            }
+        }
+        // 界面上拖动的镜头
+        StoryEditorCameraItem[] sci = GameObject.FindObjectsOfType<StoryEditorCameraItem>();
+        for (int i = 0; i < sci.Length; i++)
+        {
+            if (list.IndexOf(sci[i].uid) == -1)
+            {
+                sci[i].gameObject.transform.position = sci[i].gameObject.transform.position + offset;
+            }
+        }
+    }
+
+    public void LoadSkin()
+    {
+    }
+
+    void Update()
+    {
+        // Renames the object every frame from bName, so a manual rename does not stick.
+        this.gameObject.name = string.Format("Actor_{0}", bName);
+    }
+}

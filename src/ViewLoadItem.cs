@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public class ViewLoadItem : IDisposable {
+    
+    public Action<GameObject> _callBack;
+    public string _url;
+    public Type uiController;
+    public GameObject ui;
+    public bool loadFromCacheOrWebServer;
+
+	public void Dispose () {
+        _callBack = null;
+        _url = null;
+        uiController = null;
+        ui = null;
+    }
+}
