@@ -43,6 +43,11 @@ public abstract class AssetBundleLoadOperation : IEnumerator {
     {
         return true;
     }
+
+    public virtual AssetBundle GetAssetBundle()
+    {
+        return null;
+    }
 }
 
 public class AssetBundleDownloadFromFileOperation : AssetBundleDownloadFromWWWOperation {
@@ -409,6 +414,12 @@ public class AssetBundleLoadAssetOperationFull : AssetBundleLoadOperation {
 	}
 	public string assetName {
         get { return m_AssetName; }
+    }
+
+    public override AssetBundle GetAssetBundle()
+    {
+        LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(m_AssetBundleName);
+        return bundle != null ? bundle.assetBundle : null;
     }
 
     public override void Dispose()

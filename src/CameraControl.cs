@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DataModel;
 using DG.Tweening;
 
 public class CameraControl : Singleton<CameraControl>

@@ -21,7 +21,7 @@ public class CameraDistort : MonoBehaviour {
             return;
         }
 
-        _mat = new Material(PluginsShaderManager.Find("X/Camera/DistortPostEffect"));
+        _mat = new Material(ShaderManager.Find("X/Camera/DistortPostEffect"));
     }
 
     public void OnDestroy()

@@ -24,6 +24,7 @@ public class CoroutineManager : SingletonMonoBehaviour<CoroutineManager> {
         info.routine = routine;
         info.callBack = callBack;
         info.args = args;
+        info.stop = false;
 
         corotineList.Add(info);
     }

@@ -27,7 +27,7 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
     /// Direction of motion
     /// If you're going direction.HORIZONTAL and your children are on top of one another, well your funeral...
     /// </summary>
-    public GUIScrollRect.DirectionType dirType = GUIScrollRect.DirectionType.HORIZONTAL;
+    public GUIScrollRect.DirectionType dirType = GUIScrollRect.DirectionType.Horizontal;
 
     private List<float> _childrenPos = new List<float>();
     private ScrollRect _scrollView;
@@ -121,7 +121,7 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
         {
             if (_centering)
             {
-                if (dirType == GUIScrollRect.DirectionType.HORIZONTAL)
+                if (dirType == GUIScrollRect.DirectionType.Horizontal)
                 {
                     var pos = _container.localPosition;
                     pos.x = UnityEngine.Mathf.Lerp(_container.localPosition.x, _targetPos, centerSpeed * UnityEngine.Time.deltaTime);
@@ -152,7 +152,7 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
         {
             _centering = true;
 
-            if (dirType == GUIScrollRect.DirectionType.HORIZONTAL)
+            if (dirType == GUIScrollRect.DirectionType.Horizontal)
             {
                 _targetPos = FindClosestPos(_container.localPosition.x);
             }

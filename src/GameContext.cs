@@ -48,9 +48,9 @@ public class GameContext
             if (!string.IsNullOrEmpty(text))
             {
                 var markVer = VersionCode.Create(text);
-                if (markVer.main != ApplicationConfig.appVersion.main 
-                    || markVer.sub != ApplicationConfig.appVersion.sub 
-                    || markVer.tiny != ApplicationConfig.appVersion.tiny)
+                if (markVer.major != ApplicationConfig.appVersion.major 
+                    || markVer.versionCode != ApplicationConfig.appVersion.versionCode 
+                    || markVer.resCode != ApplicationConfig.appVersion.resCode)
                 {
                     AppTools.WriteText(markFile, ApplicationConfig.appVersion.ToString());
 

@@ -865,11 +865,11 @@ public class GameUtility
     }
     public static void CaptureScreenShot(int texWidth = 640,int texHeight = 360, Action<string,Texture2D> callBack = null)
     {
-        BaseCoroutineHelper.Instance.StartCoroutine(GameUtility.CaptureScreen(new Rect(0f,0f, Screen.width, Screen.height),texWidth,texHeight,callBack));
+        CoroutineManager.Instance.StartCoroutine(GameUtility.CaptureScreen(new Rect(0f,0f, Screen.width, Screen.height),texWidth,texHeight,callBack));
     }
     public static void CaptureScreenShot(Rect rect,Action<string, Texture2D> callBack = null)
     {
-        BaseCoroutineHelper.Instance.StartCoroutine(CaptureScreen(rect, (int)(rect.width),(int)(rect.height), callBack));
+        CoroutineManager.Instance.StartCoroutine(CaptureScreen(rect, (int)(rect.width),(int)(rect.height), callBack));
     }
 
     public static void CaptureScreenShot(Vector2 pos,Vector2 size,float scale,Action<string,Texture2D> callBack = null)
@@ -878,7 +878,7 @@ public class GameUtility
         if (scale < 1)
             scale = 1;
         var reSize = size / scale;
-        BaseCoroutineHelper.Instance.StartCoroutine(CaptureScreen(rect, (int)(reSize.x),(int)(reSize.y), callBack));
+        CoroutineManager.Instance.StartCoroutine(CaptureScreen(rect, (int)(reSize.x),(int)(reSize.y), callBack));
     }
 
     public static IEnumerator CaptureScreen(Rect rect,int texWidth = 1280,int texHeight = 720, Action<string, Texture2D> callBack = null)

@@ -13,7 +13,7 @@ public class GuideItemBgRenderer : BaseMeshEffect
 		if (image != null && image.overrideSprite != null) {
 			// Inner corners sample 40% in from each sprite UV edge, so a 0..1 range becomes
 			// 0.4..0.6.
-			uv = Sprites.DataUtility.GetOuterUV (image.overrideSprite);
+			uv = UnityEngine.Sprites.DataUtility.GetOuterUV (image.overrideSprite);
 			uv2.x = uv.x + (uv.z - uv.x) * 0.4f;
 			uv2.y = uv.y + (uv.w - uv.y) * 0.4f;
 			uv2.z = uv.z - (uv.z - uv.x) * 0.4f;

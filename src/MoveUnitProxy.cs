@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using XLua;
-using UnityEngine.AI;
 
 public class MoveUnitProxy : BaseUnitProxy
 {

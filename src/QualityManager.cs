@@ -24,7 +24,7 @@ public class QualityManager : SingletonMonoBehaviour<QualityManager>
 
             // Only LOW uses the dpi-matched low resolution; every other level uses the fitted
             // resolution.
-            if (value == QualityLevel.LOW)
+            if (value == QualityLevel.Low)
             {
                 ApplyLowResolutionSetting();
             }
@@ -63,7 +63,7 @@ public class QualityManager : SingletonMonoBehaviour<QualityManager>
         base.Awake();
         // Startup re-applies the stored level (MEDIUM when none is stored). This also writes it
         // back and changes the screen resolution.
-        CurrentQuality = (QualityLevel)PlayerPrefs.GetInt(QUALITY_SETTINGS_KEY, (int)QualityLevel.MEDIUM);
+        CurrentQuality = (QualityLevel)PlayerPrefs.GetInt(QUALITY_SETTINGS_KEY, (int)QualityLevel.Medium);
     }
 
     /// <summary>

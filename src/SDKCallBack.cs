@@ -1,7 +1,4 @@
 using XLua;
-using GF;
-using GodLuaScriptExtend;
-using GF.Patch;
 using UnityEngine;
 
 /// <summary>
@@ -238,7 +235,7 @@ public class SDKCallBack : MonoBehaviour
     public void OnShareSucceed()
     {
         if (SDK_CallBack != null)
-            SDK_CallBack("OnShareFailed", "");
+            SDK_CallBack("OnShareSucceed", "");
     }
     /// <summary>
     /// 分享失败
@@ -296,7 +293,7 @@ public class SDKCallBack : MonoBehaviour
     public void OnPickImageFromCamera(string outputPath)
     {
         if (SDK_CallBack != null)
-            SDK_CallBack("OnPickImageFromCameraCancel", outputPath);
+            SDK_CallBack("OnPickImageFromCamera", outputPath);
     }
 
     public void OnPickImageFromCameraCancel(string msg)

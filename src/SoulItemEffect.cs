@@ -57,7 +57,7 @@ public class SoulItemEffect : BaseMeshEffect
                 Image image = GetComponent<Image>();
                 if (image != null)
                 {
-                    Vector4 uv = Sprites.DataUtility.GetOuterUV(image.overrideSprite);
+                    Vector4 uv = UnityEngine.Sprites.DataUtility.GetOuterUV(image.overrideSprite);
                     uvMinX = uv.x;
                     uvMinY = uv.y;
                     // These hold the width and height of the UV range, so a sample is uvMin +

@@ -11,7 +11,11 @@ public class VersionCode
     public int codeMode;        //大小写模式,方便各模块单独修改res版本号
 
     public override string ToString() {
-        return major + "_" + versionCode + "_" + resCode + ":" + codeMode;
+        return major + "_" + versionCode * 10 + "_" + resCode + ":" + codeMode;
+    }
+
+    public static VersionCode Create(string code) {
+        return VersionParser.ParseVersionCode(code);
     }
 }
 
@@ -98,7 +102,7 @@ public class VersionParser {
         return GetVersionValue(key, gameApps, versionCode);
     }
     
-    static VersionCode ParseVersionCode(string code) {
+    internal static VersionCode ParseVersionCode(string code) {
         string[] codeList = code.Split(new string[] { ":" }, System.StringSplitOptions.RemoveEmptyEntries);
         VersionCode version = new VersionCode();
         version.codeMode = 10;

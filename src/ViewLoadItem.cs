@@ -10,6 +10,11 @@ public class ViewLoadItem : IDisposable {
     public bool loadFromCacheOrWebServer;
 
 	public void Dispose () {
+        if (ui != null)
+        {
+            AssetBundleManager.UnloadAssetBundle(_url);
+            GameUtility.Destroy(ui);
+        }
         _callBack = null;
         _url = null;
         uiController = null;

@@ -1,26 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ViewLoadItem
-{
-    public System.Action<GameObject> _callBack;
-    public string _url;
-    public System.Type uiController;
-    public bool loadFromCacheOrWebServer = false;
-
-    public GameObject ui;
-
-    public void Dispose()
-    {
-        _callBack = null;
-        if (ui != null)
-        {
-            AssetBundleManager.UnloadAssetBundle(_url);
-            GameUtility.Destroy(ui);
-        }
-    }
-}
-
 public class ViewManager : Singleton<ViewManager>
 {
     bool _isLoading;

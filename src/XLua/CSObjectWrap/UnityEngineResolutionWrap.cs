@@ -17,7 +17,7 @@ namespace XLua.CSObjectWrap
             // a function, getter or setter is added or removed.
             Utils.BeginObjectRegister(type, L, translator, 0, 1, 3, 3, -1);
             
-            Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "ToString", _m_ToString);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ToString", _m_ToString);
             
             
             Utils.RegisterFunc(L, Utils.GETTER_IDX, "width", _g_get_width);

@@ -1,3 +1,4 @@
+using RealStatePtr = System.IntPtr;
 using System;
 using XLua;
 using XLua.LuaDLL;

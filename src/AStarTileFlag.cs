@@ -1,0 +1,8 @@
+// The game's tile bits in a map file's tile byte, as XPathfinder reads and writes them.
+public enum AStarTileFlag : byte
+{
+    walkable = 1,
+    safe = 2,
+    interactSafe = 4,
+    vipZone = 8,
+}

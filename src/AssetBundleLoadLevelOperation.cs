@@ -1,0 +1,28 @@
+// Loading of a scene bundle: done once the bundle is loaded or has failed (scenes are engine
+// content the stand-in engine does not hold).
+public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
+{
+    private readonly string m_AssetBundleName;
+    public readonly string levelName;
+    public readonly bool isAdditive;
+    private bool m_Done;
+
+    public AssetBundleLoadLevelOperation(string assetBundleName, string levelName, bool isAdditive)
+    {
+        m_AssetBundleName = assetBundleName;
+        this.levelName = levelName;
+        this.isAdditive = isAdditive;
+    }
+
+    public override bool Update()
+    {
+        string error;
+        m_Done = disposed || AssetBundleManager.GetLoadedAssetBundle(m_AssetBundleName, out error) != null || error != null;
+        return !m_Done;
+    }
+
+    public override bool IsDone()
+    {
+        return m_Done;
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-ins for Unity's Image, RawImage and Text: their state, and the quad each one builds over its rect (sprite
+// UVs, uvRect); Text builds that quad only when it has text, with no glyphs.
+using UnityEngine.Sprites;
+
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] Type m_Type = Type.Simple;
+        [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
+        [SerializeField] float m_FillAmount = 1f;
+        [SerializeField] bool m_PreserveAspect;
+        Sprite m_OverrideSprite;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; SetAllDirty(); } }
+        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; SetAllDirty(); } }
+        public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
+        public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; SetVerticesDirty(); } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
+        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; SetVerticesDirty(); } }
+
+        public override Texture mainTexture { get { var s = overrideSprite; return s != null ? s.texture : null; } }
+
+        public override void SetNativeSize()
+        {
+            var s = overrideSprite;
+            if (s == null)
+                return;
+            var rt = rectTransform;
+            rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(s.rect.width, s.rect.height);
+            SetAllDirty();
+        }
+
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            AddQuad(vh, GetPixelAdjustedRect(), DataUtility.GetOuterUV(overrideSprite));
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+        [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture { get { return m_Texture; } set { m_Texture = value; SetAllDirty(); } }
+        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; SetVerticesDirty(); } }
+        public override Texture mainTexture { get { return m_Texture; } }
+
+        public override void SetNativeSize()
+        {
+            if (m_Texture == null)
+                return;
+            var rt = rectTransform;
+            rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(m_Texture.width * m_UVRect.width, m_Texture.height * m_UVRect.height);
+            SetAllDirty();
+        }
+
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            Rect u = m_UVRect;
+            AddQuad(vh, GetPixelAdjustedRect(), new Vector4(u.x, u.y, u.x + u.width, u.y + u.height));
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+        [SerializeField] Font m_Font;
+        [SerializeField] int m_FontSize = 14;
+        [SerializeField] FontStyle m_FontStyle;
+        [SerializeField] TextAnchor m_Alignment;
+
+        public virtual string text { get { return m_Text; } set { if (m_Text != value) { m_Text = value ?? ""; SetVerticesDirty(); } } }
+        public Font font { get { return m_Font; } set { m_Font = value; SetAllDirty(); } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
+        public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; SetVerticesDirty(); } }
+        public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; SetVerticesDirty(); } }
+
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            if (!string.IsNullOrEmpty(m_Text))
+                base.OnPopulateMesh(vh);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for Unity's LayerMask: a bit mask of layers, and the layer name table (Unity's built-in layers plus the game's own, from src/LayerName.cs).
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        static readonly string[] names = new string[32];
+
+        static LayerMask()
+        {
+            string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+            builtIn.CopyTo(names, 0);
+            string[] game = { "UI3D", "Hide_UI", "Avatar", "Walkable", "NotWalkable", "Effect", "Actor", "MainRole", "NoRender", "SceneAreaSettings", "Npc", "HUD", "Occlusion" };
+            game.CopyTo(names, 8);
+        }
+
+        int m_Mask;
+
+        public int value
+        {
+            get => m_Mask;
+            set => m_Mask = value;
+        }
+
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+
+        public static void SetLayerName(int layer, string layerName) => names[layer] = layerName;
+        public static string LayerToName(int layer) => (uint)layer < 32 ? names[layer] ?? "" : "";
+        public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer >= 0)
+                    mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+}

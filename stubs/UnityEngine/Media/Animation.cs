@@ -1,0 +1,320 @@
+// Stand-in for Unity's animation: Animator keeps its parameters and the state that Play sets (no state machine); legacy Animation keeps its states' times.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public enum PlayMode { StopSameLayer, StopAll = 4 }
+
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+
+        public float length { get; set; }
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; }
+        public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
+        public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
+        public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+
+        internal AnimationClip Clip(string stateName)
+        {
+            return stateName == null ? null : Array.Find(animationClips, c => c != null && c.name == stateName);
+        }
+    }
+
+    public sealed class AnimatorControllerParameter
+    {
+        public string name;
+        public AnimatorControllerParameterType type;
+        public float defaultFloat;
+        public int defaultInt;
+        public bool defaultBool;
+        public int nameHash { get { return Animator.StringToHash(name); } }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int full, shortHash;
+        internal float norm, len, spd;
+
+        public int fullPathHash { get { return full; } }
+        public int shortNameHash { get { return shortHash; } }
+        public int nameHash { get { return full; } }
+        public float normalizedTime { get { return norm; } }
+        public float length { get { return len; } }
+        public float speed { get { return spd; } }
+        public float speedMultiplier { get { return 1f; } }
+        public int tagHash { get { return 0; } }
+        public bool loop { get { return false; } }
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
+        public bool IsTag(string tag) { return false; }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        internal AnimationClip c;
+        public AnimationClip clip { get { return c; } }
+        public float weight { get { return c != null ? 1f : 0f; } }
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
+        readonly Dictionary<int, AnimatorControllerParameter> paramList = new Dictionary<int, AnimatorControllerParameter>();
+        string stateName;
+        int fullHash, shortHash;
+        float stateTime, stateStart, speedRaw = 1f;
+
+        public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public int layerCount { get { return 1; } }
+        public bool isInitialized { get { return true; } }
+        public bool hasBoundPlayables { get { return runtimeAnimatorController != null; } }
+
+        public static int StringToHash(string name)
+        {
+            byte[] b = System.Text.Encoding.UTF8.GetBytes(name ?? "");
+            int h = (int)Png.Crc32(b, 0, b.Length);
+            lock (names)
+            {
+                names[h] = name;
+            }
+            return h;
+        }
+
+        public float speed
+        {
+            get { return speedRaw; }
+            set { stateTime = StateTime(); stateStart = Time.time; speedRaw = value; }
+        }
+
+        float StateTime() { return stateTime + (Time.time - stateStart) * speedRaw; }
+
+        public AnimatorControllerParameter[] parameters { get { return new List<AnimatorControllerParameter>(paramList.Values).ToArray(); } }
+        public int parameterCount { get { return paramList.Count; } }
+
+        void Set(int id, object v, AnimatorControllerParameterType type)
+        {
+            if (!paramList.ContainsKey(id))
+            {
+                names.TryGetValue(id, out string n);
+                paramList[id] = new AnimatorControllerParameter { name = n, type = type };
+            }
+            values[id] = v;
+        }
+
+        T Get<T>(int id) { return values.TryGetValue(id, out object v) && v is T t ? t : default; }
+
+        public void SetFloat(string name, float value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Float); }
+        public void SetFloat(int id, float value) { Set(id, value, AnimatorControllerParameterType.Float); }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
+        public float GetFloat(int id) { return Get<float>(id); }
+        public void SetInteger(string name, int value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Int); }
+        public void SetInteger(int id, int value) { Set(id, value, AnimatorControllerParameterType.Int); }
+        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
+        public int GetInteger(int id) { return Get<int>(id); }
+        public void SetBool(string name, bool value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Bool); }
+        public void SetBool(int id, bool value) { Set(id, value, AnimatorControllerParameterType.Bool); }
+        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
+        public bool GetBool(int id) { return Get<bool>(id); }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { Set(id, true, AnimatorControllerParameterType.Trigger); }
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { Set(id, false, AnimatorControllerParameterType.Trigger); }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            lock (names)
+            {
+                names.TryGetValue(stateNameHash, out stateName);
+            }
+            fullHash = shortHash = stateNameHash;
+            if (stateName != null)
+            {
+                int dot = stateName.LastIndexOf('.');
+                string shortName = dot >= 0 ? stateName.Substring(dot + 1) : stateName;
+                fullHash = StringToHash(dot >= 0 ? stateName : "Base Layer." + stateName);
+                shortHash = StringToHash(shortName);
+                stateName = shortName;
+            }
+            stateTime = (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * Length;
+            stateStart = Time.time;
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateName, layer, normalizedTimeOffset); }
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateHashName, layer, normalizedTimeOffset); }
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) { Play(stateName, layer); }
+
+        AnimationClip Clip { get { return runtimeAnimatorController != null ? runtimeAnimatorController.Clip(stateName) : null; } }
+        float Length { get { AnimationClip c = Clip; return c != null && c.length > 0f ? c.length : 1f; } }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { full = fullHash, shortHash = shortHash, len = Length, spd = 1f, norm = StateTime() / Length };
+        }
+
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default; }
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            AnimationClip c = Clip;
+            return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } };
+        }
+
+        public void Update(float deltaTime) { stateTime += deltaTime * speedRaw; }
+
+        public void Rebind()
+        {
+            values.Clear();
+            stateName = null;
+            fullHash = shortHash = 0;
+            stateTime = 0f;
+            stateStart = Time.time;
+        }
+    }
+
+    public sealed class AnimationState
+    {
+        internal float startTime, baseTime;
+        internal bool playing;
+        float speedRaw = 1f;
+
+        public AnimationClip clip { get; internal set; }
+        public string name { get; internal set; }
+        public bool enabled { get { return playing; } set { if (value != playing) { baseTime = time; startTime = Time.time; playing = value; } } }
+        public float weight { get; set; } = 1f;
+        public WrapMode wrapMode { get; set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+
+        public float speed
+        {
+            get { return speedRaw; }
+            set { baseTime = time; startTime = Time.time; speedRaw = value; }
+        }
+
+        public float time
+        {
+            get { return playing ? baseTime + (Time.time - startTime) * speedRaw : baseTime; }
+            set { baseTime = value; startTime = Time.time; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+
+        internal bool Running
+        {
+            get
+            {
+                if (playing && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && time >= length)
+                {
+                    playing = false;
+                    baseTime = 0f;
+                }
+                return playing;
+            }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> states = new List<AnimationState>();
+        AnimationClip clipRaw;
+
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; }
+        public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
+        public bool isPlaying { get { return states.Exists(s => s.Running); } }
+        public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+        public int GetClipCount() { return states.Count; }
+
+        public AnimationClip clip
+        {
+            get { return clipRaw; }
+            set
+            {
+                clipRaw = value;
+                if (value != null && this[value.name] == null)
+                {
+                    AddClip(value, value.name);
+                }
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.RemoveAll(s => s.name == newName);
+            states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
+        }
+
+        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
+
+        public bool Play() { return clipRaw != null && Play(clipRaw.name); }
+        public bool Play(PlayMode mode) { return Play(); }
+
+        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        {
+            AnimationState st = this[animation];
+            if (st == null)
+            {
+                return false;
+            }
+            Stop();
+            st.time = 0f;
+            st.enabled = true;
+            return true;
+        }
+
+        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
+        public bool IsPlaying(string name) { AnimationState st = this[name]; return st != null && st.Running; }
+
+        public void Stop()
+        {
+            foreach (AnimationState s in states)
+            {
+                s.enabled = false;
+                s.time = 0f;
+            }
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState st = this[name];
+            if (st != null)
+            {
+                st.enabled = false;
+                st.time = 0f;
+            }
+        }
+
+        public void Sample() { }
+    }
+}

@@ -1,0 +1,289 @@
+// Stand-in for Unity's Camera: settings, a real perspective/orthographic projection from its transform and the screen size, and a render step that draws nothing but calls OnPreRender/OnRenderImage.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    [Flags]
+    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
+    public class Camera : Behaviour
+    {
+        static readonly List<Camera> cameras = new List<Camera>();
+        readonly Dictionary<CameraEvent, List<CommandBuffer>> buffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
+        float aspectRaw = -1f;
+        Matrix4x4? projection;
+
+        public Camera()
+        {
+            lock (cameras)
+            {
+                cameras.Add(this);
+            }
+        }
+
+        public float fieldOfView { get; set; } = 60f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public RenderTexture targetTexture { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public int eventMask { get; set; } = -1;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public float depth { get; set; }
+        public DepthTextureMode depthTextureMode { get; set; }
+        public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
+        public bool useOcclusionCulling { get; set; } = true;
+        public bool allowHDR { get; set; }
+        public bool allowMSAA { get; set; } = true;
+        public Shader replacementShader { get; private set; }
+        public string replacementTag { get; private set; }
+
+        public static Camera current { get; private set; }
+        public static Camera main { get { return Live().Find(c => c.CompareTag("MainCamera")); } }
+        public static Camera[] allCameras { get { return Live().ToArray(); } }
+        public static int allCamerasCount { get { return Live().Count; } }
+
+        static List<Camera> Live()
+        {
+            lock (cameras)
+            {
+                cameras.RemoveAll(c => c == null);
+                var list = cameras.FindAll(c => c.go != null && c.enabled && c.gameObject.activeInHierarchy && GameObject.all.Contains(c.gameObject));
+                list.Sort((a, b) => a.depth.CompareTo(b.depth));
+                return list;
+            }
+        }
+
+        float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
+        float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+
+        public Rect pixelRect
+        {
+            get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight); }
+            set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
+        }
+
+        public int pixelWidth { get { return (int)pixelRect.width; } }
+        public int pixelHeight { get { return (int)pixelRect.height; } }
+
+        public float aspect
+        {
+            get { return aspectRaw > 0f ? aspectRaw : pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; }
+            set { aspectRaw = value; }
+        }
+
+        public void ResetAspect() { aspectRaw = -1f; }
+
+        Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
+        Vector3 ToWorld(Vector3 local) { return transform.position + transform.rotation * local; }
+        float HalfHeight(float z) { return orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Math.PI / 360.0); }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 c = ToCamera(position);
+            float hh = orthographic ? orthographicSize : c.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            if (hh == 0f)
+            {
+                return new Vector3(0.5f, 0.5f, c.z);
+            }
+            return new Vector3(0.5f + 0.5f * c.x / (hh * aspect), 0.5f + 0.5f * c.y / hh, c.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float hh = HalfHeight(position.z);
+            return ToWorld(new Vector3((position.x * 2f - 1f) * hh * aspect, (position.y * 2f - 1f) * hh, position.z));
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            Rect r = pixelRect;
+            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            Rect r = pixelRect;
+            return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            return new Ray(near, orthographic ? transform.forward : (near - transform.position).normalized);
+        }
+
+        public Matrix4x4 worldToCameraMatrix
+        {
+            get
+            {
+                Matrix4x4 m = Matrix4x4.identity;
+                Vector3 r = transform.right, u = transform.up, f = -transform.forward, p = transform.position;
+                m.m00 = r.x; m.m01 = r.y; m.m02 = r.z; m.m03 = -Vector3.Dot(r, p);
+                m.m10 = u.x; m.m11 = u.y; m.m12 = u.z; m.m13 = -Vector3.Dot(u, p);
+                m.m20 = f.x; m.m21 = f.y; m.m22 = f.z; m.m23 = -Vector3.Dot(f, p);
+                return m;
+            }
+        }
+
+        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
+
+        public Matrix4x4 projectionMatrix
+        {
+            get
+            {
+                if (projection.HasValue)
+                {
+                    return projection.Value;
+                }
+                float n = nearClipPlane, f = farClipPlane, hh = HalfHeight(1f), hw = hh * aspect;
+                var m = new Matrix4x4();
+                if (orthographic)
+                {
+                    m.m00 = 1f / hw; m.m11 = 1f / hh; m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
+                }
+                else
+                {
+                    m.m00 = 1f / hw; m.m11 = 1f / hh; m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
+                }
+                return m;
+            }
+            set { projection = value; }
+        }
+
+        public void ResetProjectionMatrix() { projection = null; }
+
+        public void Render() { RenderOne(this); }
+        public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; this.replacementTag = replacementTag; }
+        public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
+
+        List<CommandBuffer> Buffers(CameraEvent evt)
+        {
+            if (!buffers.TryGetValue(evt, out List<CommandBuffer> list))
+            {
+                buffers[evt] = list = new List<CommandBuffer>();
+            }
+            return list;
+        }
+
+        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { Buffers(evt).Add(buffer); }
+        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { Buffers(evt).Remove(buffer); }
+        public void RemoveCommandBuffers(CameraEvent evt) { Buffers(evt).Clear(); }
+        public void RemoveAllCommandBuffers() { buffers.Clear(); }
+        public CommandBuffer[] GetCommandBuffers(CameraEvent evt) { return Buffers(evt).ToArray(); }
+        public int commandBufferCount { get { int n = 0; foreach (var l in buffers.Values) { n += l.Count; } return n; } }
+
+        internal static void RenderAll()
+        {
+            foreach (Camera cam in Live())
+            {
+                RenderOne(cam);
+            }
+        }
+
+        static void RenderOne(Camera cam)
+        {
+            current = cam;
+            try
+            {
+                var effects = new List<(Component, MethodInfo)>();
+                foreach (Component c in cam.GetComponents<Component>())
+                {
+                    if (c is Behaviour b && !b.enabled)
+                    {
+                        continue;
+                    }
+                    Message(c, "OnPreRender", 0)?.Invoke(c, null);
+                    MethodInfo m = Message(c, "OnRenderImage", 2);
+                    if (m != null)
+                    {
+                        effects.Add((c, m));
+                    }
+                }
+                RenderTexture src = effects.Count > 0 ? RenderTexture.GetTemporary((int)cam.TargetWidth, (int)cam.TargetHeight, 24) : null;
+                for (int i = 0; i < effects.Count; i++)
+                {
+                    RenderTexture dst = i == effects.Count - 1 ? cam.targetTexture : RenderTexture.GetTemporary(src.width, src.height, 24);
+                    effects[i].Item2.Invoke(effects[i].Item1, new object[] { src, dst });
+                    RenderTexture.ReleaseTemporary(src);
+                    src = dst;
+                }
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            finally
+            {
+                current = null;
+            }
+        }
+
+        static MethodInfo Message(Component c, string name, int args)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (m != null && m.GetParameters().Length == args)
+                {
+                    return m;
+                }
+            }
+            return null;
+        }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum CameraEvent { BeforeDepthTexture, AfterDepthTexture, BeforeDepthNormalsTexture, AfterDepthNormalsTexture, BeforeGBuffer, AfterGBuffer, BeforeLighting, AfterLighting, BeforeFinalPass, AfterFinalPass, BeforeForwardOpaque, AfterForwardOpaque, BeforeImageEffectsOpaque, AfterImageEffectsOpaque, BeforeSkybox, AfterSkybox, BeforeForwardAlpha, AfterForwardAlpha, BeforeImageEffects, AfterImageEffects, AfterEverything, BeforeReflections, AfterReflections, BeforeHaloAndLensFlares, AfterHaloAndLensFlares }
+    public enum BuiltinRenderTextureType { None = 0, CurrentActive = 1, CameraTarget = 2, Depth = 3, DepthNormals = 4 }
+    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+
+    public struct RenderTargetIdentifier
+    {
+        public readonly BuiltinRenderTextureType type;
+        public readonly int nameID;
+        public readonly Texture texture;
+
+        RenderTargetIdentifier(BuiltinRenderTextureType type, int nameID, Texture texture)
+        {
+            this.type = type;
+            this.nameID = nameID;
+            this.texture = texture;
+        }
+
+        public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type, -1, null); }
+        public static implicit operator RenderTargetIdentifier(int nameID) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, nameID, null); }
+        public static implicit operator RenderTargetIdentifier(string name) { return Shader.PropertyToID(name); }
+        public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, -1, tex); }
+    }
+
+    public class CommandBuffer : IDisposable
+    {
+        readonly List<string> commands = new List<string>();
+
+        public string name { get; set; } = "";
+        public int sizeInBytes { get { return commands.Count * 16; } }
+
+        public void Clear() { commands.Clear(); }
+        public void Release() { Clear(); }
+        public void Dispose() { Clear(); }
+        public void SetRenderTarget(RenderTargetIdentifier rt) { commands.Add("SetRenderTarget"); }
+        public void ClearRenderTarget(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f) { commands.Add("ClearRenderTarget"); }
+        public void DrawRenderer(Renderer renderer, Material material, int submeshIndex = 0, int shaderPass = -1) { commands.Add("DrawRenderer"); }
+        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int submeshIndex = 0, int shaderPass = -1) { commands.Add("DrawMesh"); }
+        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material mat = null, int pass = -1) { commands.Add("Blit"); }
+    }
+}
