@@ -39,7 +39,7 @@ public class ArrowAnim : MonoBehaviour
         Rotate(_startPos, _endPos);
         Vector3 distance = _endPos - _startPos;
 
-        _dragTime = (int)distance.magnitude;
+        _dragTime = distance.magnitude;
         _speed = speed;
         _timer = 0;
 

@@ -4,27 +4,43 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class AssetBundleManager : MonoBehaviour
+public static class AssetBundleManager
 {
+    private class Driver : MonoBehaviour
+    {
+        void Update()
+        {
+            AssetBundleManager.Update();
+        }
+    }
+
+    private const string ManifestAssetBundleName = "StreamingAssets";
+
     public static bool BundleLoadAssetAsync = true;
     public static AssetBundleManifest AssetBundleManifestObject;
 
-    private static AssetBundleManager s_Instance;
+    private static Driver s_Driver;
     private static readonly Dictionary<string, LoadedAssetBundle> s_Bundles = new Dictionary<string, LoadedAssetBundle>();
     private static readonly Dictionary<string, string> s_Errors = new Dictionary<string, string>();
     private static readonly HashSet<string> s_Common = new HashSet<string>();
     private static readonly HashSet<string> s_Simulated = new HashSet<string>();
+    private static readonly Dictionary<string, string[]> s_Dependencies = new Dictionary<string, string[]>();
     private static readonly List<AssetBundleLoadOperation> s_Operations = new List<AssetBundleLoadOperation>();
 
     public static AssetBundleLoadOperation Initialize()
     {
-        if (s_Instance == null)
+        LoadAssetBundle(ManifestAssetBundleName, null, false, true);
+        return AddOperation(new AssetBundleLoadManifestOperation(ManifestAssetBundleName, "AssetBundleManifest", typeof(AssetBundleManifest)));
+    }
+
+    private static void Drive()
+    {
+        if (s_Driver == null)
         {
             GameObject go = new GameObject("AssetBundleManager");
-            DontDestroyOnLoad(go);
-            s_Instance = go.AddComponent<AssetBundleManager>();
+            Object.DontDestroyOnLoad(go);
+            s_Driver = go.AddComponent<Driver>();
         }
-        return null;
     }
 
     public static void SetCommonAssetBundle(string assetBundleName)
@@ -35,6 +51,7 @@ public class AssetBundleManager : MonoBehaviour
     public static void CreateSimulateAssetBundle(string assetBundleName)
     {
         s_Simulated.Add(assetBundleName);
+        s_Bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName) { isDone = true };
     }
 
     public static LoadedAssetBundle GetLoadingAssetBundle(string assetBundleName)
@@ -57,7 +74,27 @@ public class AssetBundleManager : MonoBehaviour
             return null;
         }
         LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
-        return bundle != null && bundle.isDone ? bundle : null;
+        if (bundle == null || !bundle.isDone)
+        {
+            return null;
+        }
+        string[] dependencies;
+        if (s_Dependencies.TryGetValue(assetBundleName, out dependencies))
+        {
+            foreach (string dependency in dependencies)
+            {
+                if (s_Errors.TryGetValue(dependency, out error))
+                {
+                    return null;
+                }
+                LoadedAssetBundle loaded = GetLoadingAssetBundle(dependency);
+                if (loaded == null || !loaded.isDone)
+                {
+                    return null;
+                }
+            }
+        }
+        return bundle;
     }
 
     public static void ReferenceAssetBundle(string assetBundleName)
@@ -81,6 +118,15 @@ public class AssetBundleManager : MonoBehaviour
             bundle.assetBundle.Unload(false);
         }
         s_Bundles.Remove(assetBundleName);
+        string[] dependencies;
+        if (s_Dependencies.TryGetValue(assetBundleName, out dependencies))
+        {
+            s_Dependencies.Remove(assetBundleName);
+            foreach (string dependency in dependencies)
+            {
+                UnloadAssetBundle(dependency);
+            }
+        }
     }
 
     public static AssetBundleLoadOperation LoadAssetAsync(string assetBundleName, string assetName, System.Type type, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
@@ -89,26 +135,42 @@ public class AssetBundleManager : MonoBehaviour
         {
             return null;
         }
-        LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer);
+        LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer, false);
         return AddOperation(new AssetBundleLoadAssetOperationFull(assetBundleName, assetName, type));
     }
 
     public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
     {
-        LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer);
+        LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer, false);
         return AddOperation(new AssetBundleLoadLevelOperation(assetBundleName, levelName, isAdditive));
     }
 
-    private static void LoadAssetBundle(string assetBundleName, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
+    private static void LoadAssetBundle(string assetBundleName, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer, bool withoutDependencies)
     {
+        if (!withoutDependencies && AssetBundleManifestObject != null && !s_Dependencies.ContainsKey(assetBundleName))
+        {
+            string[] dependencies = AssetBundleManifestObject.GetAllDependencies(assetBundleName);
+            s_Dependencies[assetBundleName] = dependencies;
+            foreach (string dependency in dependencies)
+            {
+                LoadAssetBundle(dependency, progressLoaders, loadFromCacheOrWebServer, true);
+                ReferenceAssetBundle(dependency);
+            }
+        }
         LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
         if (bundle != null)
         {
-            bundle.referencedCount++;
-            return;
+            if (!bundle.isDone || bundle.assetBundle != null)
+            {
+                return;
+            }
+            bundle.isDone = false;
+        }
+        else
+        {
+            s_Bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName);
         }
         s_Errors.Remove(assetBundleName);
-        s_Bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName);
 
         string source = ResUrl.MappingUrl(assetBundleName);
         string path = ApplicationConfig.cacheRootPath + "/" + assetBundleName;
@@ -134,27 +196,37 @@ public class AssetBundleManager : MonoBehaviour
 
     private static AssetBundleLoadOperation AddOperation(AssetBundleLoadOperation operation)
     {
-        Initialize();
-        s_Operations.Add(operation);
+        Drive();
+            s_Operations.Add(operation);
         return operation;
     }
 
-    void Update()
+    private static bool Step(AssetBundleLoadOperation operation)
+    {
+        if (operation.Update())
+        {
+            return true;
+        }
+        AssetBundleDownloadFromWWWOperation download = operation as AssetBundleDownloadFromWWWOperation;
+        if (download != null && !string.IsNullOrEmpty(download.error))
+        {
+            s_Errors[download.assetBundleName] = download.error;
+            s_Bundles.Remove(download.assetBundleName);
+        }
+        return false;
+    }
+
+    private static void Update()
     {
         for (int i = 0; i < s_Operations.Count; )
         {
-            AssetBundleLoadOperation operation = s_Operations[i];
-            if (operation.Update())
+            if (Step(s_Operations[i]))
             {
                 i++;
-                continue;
             }
-            s_Operations.RemoveAt(i);
-            AssetBundleDownloadFromWWWOperation download = operation as AssetBundleDownloadFromWWWOperation;
-            if (download != null && !string.IsNullOrEmpty(download.error))
+            else
             {
-                s_Errors[download.assetBundleName] = download.error;
-                s_Bundles.Remove(download.assetBundleName);
+                s_Operations.RemoveAt(i);
             }
         }
     }

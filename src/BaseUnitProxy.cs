@@ -207,7 +207,7 @@ public class BaseUnitProxy : IAnimationEventHandler
         BodyPart boundsBodyPart = null;
         foreach (BodyPart part in mBodyParts)
         {
-            if (part.state == BodyPart.BodyPartState.LOADED)
+            if (part.state == BodyPart.BodyPartState.LOADED || part.state == BodyPart.BodyPartState.ACTIVE)
             {
                 if (part.collider != null && part.bodyType == 1)
                 {
@@ -237,11 +237,10 @@ public class BaseUnitProxy : IAnimationEventHandler
         }
         if (bc != null)
         {
-            mBounds.size = bc.size;
+            mBounds.size = bc.size * scale;
         }else {
             mBounds.size = tmpBounds.size;
         }
-        mBounds.size *= scale;
         mBounds.x = tmpBounds.min.x;
         mBounds.y = tmpBounds.min.y;
         mBounds.z = tmpBounds.min.z;

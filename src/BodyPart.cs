@@ -47,7 +47,7 @@ public class BodyPart
     }
 
     // Takes the loaded model: attaches it, finds its SceneUnitInfo, Animator and Collider, reports
-    // to the owner while LOADED (the owner measures its bounds then) and ends ACTIVE.
+    // to the owner while LOADED, then turns ACTIVE and tells the owner it is visible.
     public void OnModelLoaded(GameObject go)
     {
         if (go == null || owner == null || state == BodyPartState.RELEASE)
@@ -73,6 +73,7 @@ public class BodyPart
         if (state == BodyPartState.LOADED)
         {
             state = BodyPartState.ACTIVE;
+            owner.OnBodyPartVisible(this);
         }
     }
 

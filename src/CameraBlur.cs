@@ -18,6 +18,11 @@ public class CameraBlur : PostEffectsBase
 
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
+        if (material == null)
+        {
+            Graphics.Blit(src, dest);
+            return;
+        }
         // Both temporaries are reduced by downSample halvings; width 1920 at downSample 2 gives
         // 480. They have no depth buffer.
         RenderTexture srcTex = RenderTexture.GetTemporary(src.width >> downSample, src.height >> downSample, 0, src.format);

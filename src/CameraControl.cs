@@ -519,7 +519,7 @@ public class CameraControl : Singleton<CameraControl>
             _solidOffsetTimer -= Time.deltaTime;
             if (_solidOffsetTimer > 0)
             {
-                _solidOffsetValue = Vector3.Lerp(Vector3.zero, _solidOffsetTargetValue, 1 - _solidOffsetTimer / _solidOffsetEndTime);
+                _solidOffsetValue = Vector3.Lerp(_solidOffsetTargetValue, Vector3.zero, 1 - _solidOffsetTimer / _solidOffsetEndTime);
                 return;
             }
             _solidOffset = 0;

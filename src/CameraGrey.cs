@@ -28,6 +28,10 @@ public class CameraGrey : PostEffectsBase
             material.SetFloat("_Amount", amount);
             Graphics.Blit(src, dest, material);
         }
+        else
+        {
+            Graphics.Blit(src, dest);
+        }
     }
 
     void Update()

@@ -58,6 +58,7 @@ public class GUICustomImage : MonoBehaviour
         else
         {
             mImageState = 1;
+            SingletonMonoBehaviour<CoroutineManager>.Instance.StartCoroutine(DownloadImageByHttp(url));
         }
     }
 

@@ -21,7 +21,7 @@ public class GUIDragDropItem : MonoBehaviour, IDragHandler, IPointerDownHandler,
 
     public void OnDrag(PointerEventData eventData)
     {
-        rect.pivot.Set(0, 0);
+        rect.pivot = new Vector2(0.5f, 0.5f);
         // Takes the pointer from Input.mousePosition through UIRoot.uiCamera, not from eventData.
         Vector3 pos = UIRoot.uiCamera.ScreenToWorldPoint(Input.mousePosition);
         Vector3 localPos = transform.parent.InverseTransformPoint(pos);

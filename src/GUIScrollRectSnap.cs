@@ -25,7 +25,7 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
 
     /// <summary>
     /// Direction of motion
-    /// If you're going direction.HORIZONTAL and your children are on top of one another, well your funeral...
+    /// If you're going DirectionType.Horizontal and your children are on top of one another, well your funeral...
     /// </summary>
     public GUIScrollRect.DirectionType dirType = GUIScrollRect.DirectionType.Horizontal;
 
@@ -54,6 +54,7 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
         //实现立即更新grid布局
 
         Canvas.ForceUpdateCanvases();//如果不调用这个，直接设置_container 的position 会有问题
+        _childrenPos.Clear();
         var grid = _container.GetComponent<GridLayoutGroup>();
         if (grid != null)
         {
@@ -105,8 +106,8 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
                 _scrollView.movementType = movementType;
                 if (_container.childCount > 0)
                 {
-                    var posY = _scrollView.GetComponent<RectTransform>().rect.height * 0.5f -
-                               _container.GetChild(0).GetComponent<RectTransform>().sizeDelta.y * 0.5f;//第一个位置, y 正数 顶部对齐
+                    var posY = _container.GetChild(0).GetComponent<RectTransform>().sizeDelta.y * 0.5f -
+                               _scrollView.GetComponent<RectTransform>().rect.height * 0.5f;//第一个位置, 顶部对齐
                     _childrenPos.Add(posY);
                     for (int i = 0; i < _container.childCount - 1; ++i)
                     {

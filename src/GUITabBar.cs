@@ -1,5 +1,5 @@
-// A group of GUITabButtons of which one at most is selected; a click selects its button (or, with
-// toggle, deselects the selected one) when tabButtonCanSelected allows it.
+// A group of GUITabButtons of which one at most is selected; selecting a button (by index, by the
+// button or by a click) asks tabButtonCanSelected first and tells buttonSelectedChange after.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,11 +26,20 @@ public class GUITabBar : MonoBehaviour
         set
         {
             int index = value >= 0 && value < buttonGroups.Count ? value : -1;
+            if (index >= 0 && tabButtonCanSelected != null && !tabButtonCanSelected(buttonGroups[index], index))
+            {
+                return;
+            }
+            if (toggle && index == m_SelectedIndex)
+            {
+                index = -1;
+            }
             for (int i = 0; i < buttonGroups.Count; i++)
             {
                 if (buttonGroups[i] != null)
                 {
-                    buttonGroups[i].selected = i == index;
+                    buttonGroups[i].bar = this;
+                    buttonGroups[i].Show(i == index);
                 }
             }
             if (index == m_SelectedIndex)
@@ -59,6 +68,7 @@ public class GUITabBar : MonoBehaviour
         {
             if (button != null)
             {
+                button.bar = this;
                 button.AddListener(OnButtonClick);
             }
         }
@@ -67,10 +77,9 @@ public class GUITabBar : MonoBehaviour
     private void OnButtonClick(GameObject go)
     {
         int index = buttonGroups.FindIndex(b => b != null && b.gameObject == go);
-        if (index < 0 || (tabButtonCanSelected != null && !tabButtonCanSelected(buttonGroups[index], index)))
+        if (index >= 0)
         {
-            return;
+            selectedIndex = index;
         }
-        selectedIndex = toggle && index == m_SelectedIndex ? -1 : index;
     }
 }

@@ -1,5 +1,5 @@
-// One button of a GUITabBar: being selected shows its content panel and swaps its sprites,
-// colours, width and offset.
+// One button of a GUITabBar: being selected shows its content panel and swaps its sprite and
+// colour, its icon and icon colour, its width and offset; deselected, it gets back what it had.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,13 +16,13 @@ public class GUITabButton : UButton
     public bool setNativeSize;
     public Vector3 selectedOffset;
 
+    internal GUITabBar bar;
     private bool m_Selected;
-    private bool m_Saved;
     private Sprite m_Sprite;
+    private Color m_Color;
     private Sprite m_Icon;
-    private Color m_ImageColor;
-    private Color m_TextColor;
-    private float m_Width;
+    private Color m_IconColor;
+    private Vector2 m_Size;
     private Vector3 m_Position;
 
     public bool selected
@@ -30,51 +30,66 @@ public class GUITabButton : UButton
         get { return m_Selected; }
         set
         {
-            Image image = GetComponent<Image>();
-            Text text = GetComponentInChildren<Text>();
-            RectTransform rect = transform as RectTransform;
-            if (!m_Saved)
+            int index = bar != null ? bar.buttonGroups.IndexOf(this) : -1;
+            if (index < 0)
             {
-                m_Saved = true;
-                m_Sprite = image != null ? image.sprite : null;
-                m_ImageColor = image != null ? image.color : Color.white;
-                m_Icon = iconImage != null ? iconImage.sprite : null;
-                m_TextColor = text != null ? text.color : Color.white;
-                m_Width = rect != null ? rect.sizeDelta.x : 0f;
-                m_Position = transform.localPosition;
+                Show(value);
             }
-            m_Selected = value;
-            SetActiveSelf(contentPanel, value);
-            if (image != null)
+            else if (value != m_Selected)
             {
-                if (selectedSprite != null)
-                {
-                    image.sprite = value ? selectedSprite : m_Sprite;
-                }
-                image.color = value ? selectedImageColor : m_ImageColor;
-                if (setNativeSize)
-                {
-                    image.SetNativeSize();
-                }
+                bar.selectedIndex = value ? index : -1;
             }
-            if (iconImage != null && selectedIcon != null)
+        }
+    }
+
+    internal void Show(bool value)
+    {
+        SetActiveSelf(contentPanel, value);
+        if (value == m_Selected)
+        {
+            return;
+        }
+        m_Selected = value;
+        Image image = GetComponent<Image>();
+        RectTransform rect = transform as RectTransform;
+        if (value)
+        {
+            m_Sprite = image != null ? image.sprite : null;
+            m_Color = image != null ? image.color : Color.white;
+            m_Icon = iconImage != null ? iconImage.sprite : null;
+            m_IconColor = iconImage != null ? iconImage.color : Color.white;
+            m_Size = rect != null ? rect.sizeDelta : Vector2.zero;
+            m_Position = transform.localPosition;
+        }
+        if (image != null)
+        {
+            if (selectedSprite != null)
+            {
+                image.sprite = value ? selectedSprite : m_Sprite;
+            }
+            image.color = value ? selectedColor : m_Color;
+            if (setNativeSize)
+            {
+                image.SetNativeSize();
+            }
+        }
+        if (iconImage != null)
+        {
+            if (selectedIcon != null)
             {
                 iconImage.sprite = value ? selectedIcon : m_Icon;
-                if (setNativeSize)
-                {
-                    iconImage.SetNativeSize();
-                }
             }
-            if (text != null)
+            iconImage.color = value ? selectedImageColor : m_IconColor;
+            if (setNativeSize)
             {
-                text.color = value ? selectedColor : m_TextColor;
+                iconImage.SetNativeSize();
             }
-            if (rect != null && selectedWidth > 0f)
-            {
-                rect.sizeDelta = new Vector2(value ? selectedWidth : m_Width, rect.sizeDelta.y);
-            }
-            transform.localPosition = value ? m_Position + selectedOffset : m_Position;
         }
+        if (rect != null && selectedWidth > 0f)
+        {
+            rect.sizeDelta = value ? new Vector2(selectedWidth, m_Size.y) : m_Size;
+        }
+        transform.localPosition = value ? m_Position + selectedOffset : m_Position;
     }
 
     public void SetActiveSelf(GameObject obj, bool bSelfState)

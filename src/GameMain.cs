@@ -25,6 +25,7 @@ public class GameMain : MonoBehaviour
     void Update()
     {
         GameContext.Update();
+        InputManager.Instance.Update();
         foreach (var module in _modules)
         {
             module.Update();
@@ -45,6 +46,7 @@ public class GameMain : MonoBehaviour
         {
             module.LateUpdate();
         }
+        CameraControl.Instance.OnUpdate(Time.deltaTime);
     }
 
     void OnApplicationFocus(bool focus)

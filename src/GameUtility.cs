@@ -269,7 +269,8 @@ public class GameUtility
     public static char OnNoteNameInput(string input, int charIndex, char addedChar)
     {
         uint len = 0;
-        input = Regex.Replace(input, @"\p{Cs}", ""); ;
+        if (string.IsNullOrEmpty(Regex.Replace(addedChar.ToString(), @"\p{Cs}", "")))
+            return '\0';
         for (int i = 0; i < input.Length; i++)
         {
             var ch = input[i];
@@ -1214,13 +1215,12 @@ public class GameUtility
 			CanvasRenderer render = null;
 			float size = pixelSize / UIRoot.canvasScaler.referencePixelsPerUnit;
 
-			while (parent != null)
+			for (Transform node = parent; node != null; node = node.parent)
 			{
-				canvas = parent.GetComponent<Canvas>();
+				canvas = node.GetComponent<Canvas>();
 
-				if (render == null) render = parent.GetComponent<CanvasRenderer>();
+				if (render == null) render = node.GetComponent<CanvasRenderer>();
 				if (canvas != null && canvas.overrideSorting) break;
-				parent = parent.parent;
 			}
 
 			if (canvas != null)

@@ -140,13 +140,14 @@ public class HttpClient : MonoBehaviour {
     }
     public void Update()
     {
-        if(_loadingTick > 0)
+        if(_loadingTick >= 0)
         {
-            _loadingTick += Time.time;
+            _loadingTick += Time.deltaTime;
             if(_loadingTick >= _loadingTimeOut)
             {
                 //超时回到
                 _loadingTick = -1;
+                StopAllCoroutines();
                 _www.Dispose();
                 _www = null;
                 // Uses the same retry rule as the error path, but a timeout that exhausts the

@@ -134,6 +134,10 @@ public static class ListPool<T>
         list.Clear();
         lock (pool)
         {
+            if (!inPool.Add(list))
+            {
+                throw new System.InvalidOperationException("You are trying to pool a list twice. Please make sure that you only pool it once.");
+            }
             pool.Add(list);
         }
     }
@@ -144,6 +148,7 @@ public static class ListPool<T>
         lock (pool)
         {
             pool.Clear();
+            inPool.Clear();
         }
     }
 

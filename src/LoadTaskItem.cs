@@ -72,9 +72,16 @@ public class LoadTaskItem
 		{
 			SimpleLog.Debug("LoadTaskItem.subLoaders == null");
 		}
-		ID = 0;
-		
-		subLoaders = null;
+		subLoaders = new List<AssetBundleLoadOperation>();
+		urls = new List<string>();
+		progressLoaders = new Dictionary<string, List<AssetBundleLoadOperation>>();
+		OnAssetBundleLoadComplete = null;
+		OnAssetBundleLoadItemComplete = null;
+		OnAssetLoadProgress = null;
+		sceneName = assetName = null;
+		assetType = null;
+		args = null;
+		additive = loadFromCacheOrWebServer = false;
 		isFinished = false;
 	}
 

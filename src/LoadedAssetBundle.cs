@@ -9,7 +9,7 @@ public class LoadedAssetBundle
     public bool isDone;
     public string assetName;
     public AssetBundleRequest request;
-    public int referencedCount = 1;
+    public int referencedCount;
 
     public LoadedAssetBundle(string name)
     {

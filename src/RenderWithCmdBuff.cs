@@ -32,6 +32,7 @@ public class RenderWithCmdBuff : MonoBehaviour
     }
     public void SetCamera(Camera cam)
     {
+        OnDisable();
         Camera = cam;
         OnValidate();
     }
@@ -39,6 +40,10 @@ public class RenderWithCmdBuff : MonoBehaviour
     {
         texWidth = w;
         texHeight = h;
+        if (RenderTarget == null || RenderTarget.width != w || RenderTarget.height != h)
+        {
+            RenderTarget = new RenderTexture(w, h, 24);
+        }
         OnValidate();
     }
 

@@ -14,12 +14,14 @@ public struct Resolution
     }
 
     private static Resolution s_Device;
+    private static Resolution s_Applied;
 
+    // The screen's size, kept while the screen shows a size that ApplyToScreen set.
     public static Resolution DeviceDefault
     {
         get
         {
-            if (s_Device.width <= 0 || s_Device.height <= 0)
+            if (s_Device.width <= 0 || Screen.width != s_Applied.width || Screen.height != s_Applied.height)
             {
                 s_Device = new Resolution(Screen.width, Screen.height);
             }
@@ -75,7 +77,9 @@ public struct Resolution
     {
         if (resolution.width > 0 && resolution.height > 0)
         {
+            s_Device = DeviceDefault;
             Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
+            s_Applied = resolution;
         }
     }
 

@@ -156,7 +156,7 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
         for (int i = 0; i < vec2s.Count; i++)
         {
             Vector2 index = vec2s[i];
-            if (index.x > XPathfinder.Instance.numCols || index.y > XPathfinder.Instance.numRows)
+            if (index.x >= XPathfinder.Instance.numCols || index.y >= XPathfinder.Instance.numRows)
             {
                 vec2s.RemoveAt(i);
                 // Steps back after RemoveAt so the element that shifted into slot i is checked as

@@ -111,7 +111,7 @@ public class ShadowManager {
 		if (mShadowCastObjects.Count == 1) {
 			Vector3 centerOffset;
 			Vector3 extent;
-			IzMisc.GetColliderExtendAndCenter (kGO, out centerOffset, out extent, false);
+			IzMisc.GetColliderExtendAndCenter (kGO, out extent, out centerOffset, false);
 			if (extent == Vector3.zero) {
 				GLogger.Warning ("Invalid collider: " + kGO.name);
 				return;

@@ -239,6 +239,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			muteMusicBefore = MuteMusic;
 			MuteSound = true;
 			MuteMusic = true;
+			voiceSource.mute = true;
 		}
 	}
 
@@ -249,6 +250,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			isPause = false;
 			MuteSound = muteSoundBefore;
 			MuteMusic = muteMusicBefore;
+			voiceSource.mute = false;
 		}
 	}
 
@@ -288,7 +290,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 				for (int i = 0; i < count; ++i)
 				{
 					SoundAudio soundEntity = soundUseed[i];
-					soundEntity.soundSource.volume = this._soundVolume;
+					soundEntity.soundVolume = soundEntity.soundSource.volume = this._soundVolume;
 				}
 			}
 		}

@@ -248,7 +248,7 @@ public class SoundAudio : BaseSoundAudio
 
 	private string soundURL;
 
-	private float soundVolume;
+	internal float soundVolume;
 
 	private bool loop;
 

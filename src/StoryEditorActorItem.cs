@@ -215,7 +215,7 @@ public class StoryEditorActorItem : StoryEditorBaseItem
         StoryEditorActorItem[] sai = GameObject.FindObjectsOfType<StoryEditorActorItem>();
         for (int i = 0; i < sai.Length; i++)
         {
-            if (list.IndexOf(sai[i].uid) == -1)
+            if (sai[i] != this && list.IndexOf(sai[i].uid) == -1)
             {
                 sai[i].gameObject.transform.position = sai[i].gameObject.transform.position + offset;
             }

@@ -50,7 +50,7 @@ public class UIPageBar : MonoBehaviour
         get { return mCurrentPage; }
         set
         {
-            if (value > 0 && value <= pageCount)
+            if (value > 0 && value <= pageCount && value <= maxPageCount)
             {
                 mCurrentPage = value;
                 var target = pageIcons[mCurrentPage - 1];

@@ -164,6 +164,7 @@ public class XPathfinder : MonoBehaviour
         numCols = tColms;
         numRows = tRows;
         Map = new XNode[tColms, tRows];
+        SetListsSize(tColms * tRows);
 
         for (int z = 0; z < tRows; z++)
         {
@@ -252,8 +253,8 @@ public class XPathfinder : MonoBehaviour
     {
         MapStartPosition.x = astarData.offsetx;
         MapStartPosition.y = astarData.offsetz;
-        int tMapStartPositionX = (int)MapStartPosition.x;
-        int tMapStartPositionZ = (int)MapStartPosition.y;
+        float tMapStartPositionX = MapStartPosition.x;
+        float tMapStartPositionZ = MapStartPosition.y;
 
         int tColms = astarData.width;
         int tRows = astarData.height;
@@ -432,6 +433,7 @@ public class XPathfinder : MonoBehaviour
                 if (sortedOpenList.Count == 0)
                 {
                     print("Empty Openlist, closedList");
+                    maxSearchRounds = 0;
                     listMethod(path);
                     ListPool<Vector3>.Release(path);
                     return;
@@ -476,7 +478,7 @@ public class XPathfinder : MonoBehaviour
             {
                 thenodes.RemoveAt(0);
                 cutNodeCount--;
-                cutNode = thenodes[thenodes.Count - 1];
+                cutNode = thenodes[0];
             }
 
            
@@ -592,8 +594,8 @@ public class XPathfinder : MonoBehaviour
 
     /// <summary>
     /// Returns a fresh pooled copy with no parent, never the map node itself, so search state never
-    /// lands in Map. Off-map positions return null. For a blocked tile it scans the box row by row
-    /// and returns the first walkable tile, not the nearest.
+    /// lands in Map. Off-map positions return null. For a blocked tile it returns the nearest walkable
+    /// tile in the box.
     /// </summary>
     XNode FindClosestNode(Vector3 pos, int around)
     {
@@ -613,21 +615,25 @@ public class XPathfinder : MonoBehaviour
         }
         else
         {
+            XNode best = null;
             for (int z = pointZ - around; z <= pointZ + around; z++)
             {
                 for (int x = pointX - around; x <= pointX + around; x++)
                 {
                     if (z > -1 && z < Map.GetLength(1) && x > -1 && x < Map.GetLength(0))
                     {
-                        if (Map[x, z].walkable)
+                        if (Map[x, z].walkable && (best == null || (x - pointX) * (x - pointX) + (z - pointZ) * (z - pointZ) < (best.x - pointX) * (best.x - pointX) + (best.y - pointZ) * (best.y - pointZ)))
                         {
-                            XNode retNode = PoolManager<XNode>.Get();
-                            retNode.Reset(x, z, Map[x,z].yCoord, Map[x, z].ID, 
-                                Map[x, z].xCoord, Map[x, z].zCoord, Map[x, z].walkable, null);
-                            return retNode;
+                            best = Map[x, z];
                         }
                     }
                 }
+            }
+            if (best != null)
+            {
+                XNode retNode = PoolManager<XNode>.Get();
+                retNode.Reset(best.x, best.y, best.yCoord, best.ID, best.xCoord, best.zCoord, best.walkable, null);
+                return retNode;
             }
         }
         return null;

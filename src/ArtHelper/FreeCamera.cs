@@ -102,23 +102,6 @@ namespace ArtHelper
                     }
                     else
                     {
-                        firstTouch = true;
-                    }
-                }
-
-                if (Input.multiTouchEnabled)
-                {
-                    if (Input.touchCount > 0)
-                    {
-                        if (!firstTouch)
-                        {
-                            deltaMouseX += Input.GetTouch(0).deltaPosition.x * 0.01f;
-                            deltaMouseY += Input.GetTouch(0).deltaPosition.y * 0.01f;
-                        }
-                        firstTouch = false;
-                    }
-                    else
-                    {
                         //PC键盘模式                    
                         if (firstTouch == false)
                         {
@@ -141,8 +124,8 @@ namespace ArtHelper
                         // flag stays 1 (zoom in) unless the second touch moved and the spacing
                         // shrank. An ended touch stops the scan.
                         int flag = 1;
-                        Vector2 nowPosition1 = new Vector2();
-                        Vector2 nowPosition2 = new Vector2();
+                        Vector2 nowPosition1 = Input.GetTouch(0).position;
+                        Vector2 nowPosition2 = Input.GetTouch(1).position;
 
                         for (int i = 0; i < 2; i++)
                         {
@@ -169,6 +152,8 @@ namespace ArtHelper
                                 }
                             }
                         }
+                        this.oPos1 = nowPosition1;
+                        this.oPos2 = nowPosition2;
                         // Each two-finger frame changes targetDist by 0.05 × zoomSpeed, which is
                         // 0.5 at the default 10. It is floored at 0.1 further down.
                         targetDist -= flag * 0.1f * zoomSpeed * 0.5f;
@@ -274,7 +259,7 @@ namespace ArtHelper
         void FixedUpdate()
         {
             // Both factors apply per fixed step: 0.5 closes half the remaining gap each step.
-            _go.transform.rotation = Quaternion.Slerp(this.transform.rotation, targetRot, rotateSmoothing);
+            _go.transform.rotation = Quaternion.Slerp(_go.transform.rotation, targetRot, rotateSmoothing);
             _go.transform.position = Vector3.Lerp(_go.transform.position, cameraTargetPos, moveSmoothing);
         }
     }

@@ -27,7 +27,7 @@ namespace CinemaDirector
             if (comp != null)
             {
                 PropertyInfo info = ReflectionHelper.GetProperty(Behaviour.GetType(), "enabled");
-                info.SetValue(Behaviour, false, null);
+                info.SetValue(comp, false, null);
             }
         }
 

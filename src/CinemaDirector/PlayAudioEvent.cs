@@ -71,7 +71,7 @@ namespace CinemaDirector
             if(aSource.isPlaying)
                 return;
 
-            aSource.time = deltaTime;
+            aSource.time = runningTime;
             aSource.Play();
         }
 

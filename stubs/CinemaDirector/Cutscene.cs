@@ -1,4 +1,4 @@
-// Replacement for CinemaDirector's Cutscene, written from its callers: plays its child timeline items by RunningTime (events fire once, actions get Trigger/UpdateTime/End), pauses, resumes and stops.
+// Replacement for CinemaDirector's Cutscene, written from its callers: plays its child timeline items by RunningTime from where it stands (events fire once, actions get Trigger/UpdateTime/End), pauses, resumes and stops.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +80,10 @@ namespace CinemaDirector
                     reverts.AddRange(r.CacheState() ?? new RevertInfo[0]);
                 }
             }
-            RunningTime = 0;
+            if (RunningTime >= duration)
+            {
+                RunningTime = 0;
+            }
             state = State.Playing;
             CutsceneStarted?.Invoke(this, new CutsceneEventArgs());
             Advance(0);
@@ -119,8 +122,10 @@ namespace CinemaDirector
             }
         }
 
+        // An action entered part-way (RunningTime set past its Firetime) gets no Trigger: UpdateTime starts it.
         void Advance(float deltaTime)
         {
+            float previous = RunningTime;
             RunningTime = Math.Min(RunningTime + deltaTime, duration);
             foreach (TimelineItem item in items.ToArray())
             {
@@ -147,7 +152,10 @@ namespace CinemaDirector
                     if (item.playState == 0)
                     {
                         item.playState = 1;
-                        actors.ForEach(actor => action.Trigger(actor.gameObject));
+                        if (previous <= action.Firetime)
+                        {
+                            actors.ForEach(actor => action.Trigger(actor.gameObject));
+                        }
                     }
                     if (action.Duration < 0 || RunningTime < action.EndTime)
                     {

@@ -52,7 +52,12 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void CaptureScreenshot(string filename, int superSize = 0) { Debug.Log("CaptureScreenshot " + filename); }
+        public static void CaptureScreenshot(string filename, int superSize = 0)
+        {
+            int k = Math.Max(1, superSize);
+            File.WriteAllBytes(filename, new Texture2D(Screen.width * k, Screen.height * k).EncodeToPNG());
+            Debug.Log("CaptureScreenshot " + filename);
+        }
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
@@ -236,7 +241,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
         public static bool supportsImageEffects { get { return true; } }
     }
@@ -245,6 +250,8 @@ namespace UnityEngine
     {
         public static int vSyncCount { get; set; }
         public static int masterTextureLimit { get; set; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { }
+        static int level;
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity's attributes, the drawing helpers (Gizmos, GUI, RenderSettings) that draw nothing, and TextEditor's process-wide clipboard.
+// Stand-in for Unity's attributes, the drawing helpers (Gizmos, GUI, RenderSettings) that draw nothing (GUI.Button reports the clicks asked for by label), and TextEditor's process-wide clipboard.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -63,7 +64,11 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        static readonly HashSet<string> clicks = new HashSet<string>();
+
+        public static void Click(string label) { lock (clicks) { clicks.Add(label); } }
+        public static bool Button(Rect position, string text) { lock (clicks) { return clicks.Contains(text); } }
+        internal static void EndFrame() { lock (clicks) { clicks.Clear(); } }
     }
 
     public class TextEditor

@@ -48,6 +48,8 @@ namespace UnityEngine
             Resume(Coroutine.Phase.Update);
             Broadcast("LateUpdate");
             Camera.RenderAll();
+            Broadcast("OnGUI");
+            GUI.EndFrame();
             Resume(Coroutine.Phase.EndOfFrame);
             foreach (var d in destroyQueue.ToArray())
             {

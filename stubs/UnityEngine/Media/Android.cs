@@ -14,6 +14,11 @@ namespace UnityEngine
             Log("new", args);
         }
 
+        internal AndroidJavaObject(string className, bool quiet)
+        {
+            this.className = className;
+        }
+
         void Log(string member, object[] args)
         {
             Debug.Log("AndroidJava " + className + "." + member + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a is AndroidJavaObject j ? j.className : a?.ToString() ?? "null")) + ")");
@@ -24,11 +29,7 @@ namespace UnityEngine
             Log(member, args);
             if (typeof(T) == typeof(AndroidJavaObject))
             {
-                return (T)(object)new AndroidJavaObject(className + "." + member);
-            }
-            if (typeof(T) == typeof(AndroidJavaClass))
-            {
-                return (T)(object)new AndroidJavaClass(className + "." + member);
+                return (T)(object)new AndroidJavaObject(className + "." + member, true);
             }
             return default;
         }

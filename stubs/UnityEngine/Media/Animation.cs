@@ -1,35 +1,17 @@
 // Stand-in for Unity's animation: Animator keeps its parameters and the state that Play sets (no state machine); legacy Animation keeps its states' times.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum PlayMode { StopSameLayer, StopAll = 4 }
-
-    public sealed class AnimationEvent
-    {
-        public float time;
-        public string functionName;
-        public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
-    }
 
     public sealed class AnimationClip : Object
     {
-        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
-
         public float length { get; set; }
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
-        public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
-        public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
-        public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
     }
 
     public class RuntimeAnimatorController : Object
@@ -63,11 +45,7 @@ namespace UnityEngine
         public float normalizedTime { get { return norm; } }
         public float length { get { return len; } }
         public float speed { get { return spd; } }
-        public float speedMultiplier { get { return 1f; } }
-        public int tagHash { get { return 0; } }
-        public bool loop { get { return false; } }
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
-        public bool IsTag(string tag) { return false; }
     }
 
     public struct AnimatorClipInfo
@@ -90,8 +68,6 @@ namespace UnityEngine
         public AnimatorCullingMode cullingMode { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public int layerCount { get { return 1; } }
-        public bool isInitialized { get { return true; } }
-        public bool hasBoundPlayables { get { return runtimeAnimatorController != null; } }
 
         public static int StringToHash(string name)
         {
@@ -113,7 +89,6 @@ namespace UnityEngine
         float StateTime() { return stateTime + (Time.time - stateStart) * speedRaw; }
 
         public AnimatorControllerParameter[] parameters { get { return new List<AnimatorControllerParameter>(paramList.Values).ToArray(); } }
-        public int parameterCount { get { return paramList.Count; } }
 
         void Set(int id, object v, AnimatorControllerParameterType type)
         {
@@ -129,7 +104,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Float); }
         public void SetFloat(int id, float value) { Set(id, value, AnimatorControllerParameterType.Float); }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
         public float GetFloat(int id) { return Get<float>(id); }
         public void SetInteger(string name, int value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Int); }
@@ -168,7 +142,6 @@ namespace UnityEngine
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateName, layer, normalizedTimeOffset); }
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateHashName, layer, normalizedTimeOffset); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) { Play(stateName, layer); }
 
         AnimationClip Clip { get { return runtimeAnimatorController != null ? runtimeAnimatorController.Clip(stateName) : null; } }
         float Length { get { AnimationClip c = Clip; return c != null && c.length > 0f ? c.length : 1f; } }
@@ -244,7 +217,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationClip clipRaw;
@@ -253,8 +226,6 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public bool isPlaying { get { return states.Exists(s => s.Running); } }
-        public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
-        public int GetClipCount() { return states.Count; }
 
         public AnimationClip clip
         {
@@ -275,12 +246,9 @@ namespace UnityEngine
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
         }
 
-        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-
         public bool Play() { return clipRaw != null && Play(clipRaw.name); }
-        public bool Play(PlayMode mode) { return Play(); }
 
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        public bool Play(string animation)
         {
             AnimationState st = this[animation];
             if (st == null)
@@ -293,7 +261,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
+        public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
         public bool IsPlaying(string name) { AnimationState st = this[name]; return st != null && st.Running; }
 
         public void Stop()
@@ -304,17 +272,5 @@ namespace UnityEngine
                 s.time = 0f;
             }
         }
-
-        public void Stop(string name)
-        {
-            AnimationState st = this[name];
-            if (st != null)
-            {
-                st.enabled = false;
-                st.time = 0f;
-            }
-        }
-
-        public void Sample() { }
     }
 }

@@ -93,8 +93,6 @@ namespace UnityEngine
         {
         }
 
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-
         static AssetBundle Open(Stream stream, string name)
         {
             try

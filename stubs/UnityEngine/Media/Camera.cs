@@ -33,17 +33,13 @@ namespace UnityEngine
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public float depth { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
         public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; } = true;
         public Shader replacementShader { get; private set; }
-        public string replacementTag { get; private set; }
 
         public static Camera current { get; private set; }
         public static Camera main { get { return Live().Find(c => c.CompareTag("MainCamera")); } }
@@ -78,8 +74,6 @@ namespace UnityEngine
             get { return aspectRaw > 0f ? aspectRaw : pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; }
             set { aspectRaw = value; }
         }
-
-        public void ResetAspect() { aspectRaw = -1f; }
 
         Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
         Vector3 ToWorld(Vector3 local) { return transform.position + transform.rotation * local; }
@@ -137,8 +131,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
         public Matrix4x4 projectionMatrix
         {
             get
@@ -165,8 +157,8 @@ namespace UnityEngine
         public void ResetProjectionMatrix() { projection = null; }
 
         public void Render() { RenderOne(this); }
-        public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; this.replacementTag = replacementTag; }
-        public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
+        public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
+        public void ResetReplacementShader() { replacementShader = null; }
 
         List<CommandBuffer> Buffers(CameraEvent evt)
         {
@@ -179,10 +171,7 @@ namespace UnityEngine
 
         public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { Buffers(evt).Add(buffer); }
         public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { Buffers(evt).Remove(buffer); }
-        public void RemoveCommandBuffers(CameraEvent evt) { Buffers(evt).Clear(); }
-        public void RemoveAllCommandBuffers() { buffers.Clear(); }
         public CommandBuffer[] GetCommandBuffers(CameraEvent evt) { return Buffers(evt).ToArray(); }
-        public int commandBufferCount { get { int n = 0; foreach (var l in buffers.Values) { n += l.Count; } return n; } }
 
         internal static void RenderAll()
         {
@@ -266,7 +255,6 @@ namespace UnityEngine.Rendering
 
         public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type, -1, null); }
         public static implicit operator RenderTargetIdentifier(int nameID) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, nameID, null); }
-        public static implicit operator RenderTargetIdentifier(string name) { return Shader.PropertyToID(name); }
         public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, -1, tex); }
     }
 
@@ -275,7 +263,6 @@ namespace UnityEngine.Rendering
         readonly List<string> commands = new List<string>();
 
         public string name { get; set; } = "";
-        public int sizeInBytes { get { return commands.Count * 16; } }
 
         public void Clear() { commands.Clear(); }
         public void Release() { Clear(); }
@@ -283,7 +270,5 @@ namespace UnityEngine.Rendering
         public void SetRenderTarget(RenderTargetIdentifier rt) { commands.Add("SetRenderTarget"); }
         public void ClearRenderTarget(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f) { commands.Add("ClearRenderTarget"); }
         public void DrawRenderer(Renderer renderer, Material material, int submeshIndex = 0, int shaderPass = -1) { commands.Add("DrawRenderer"); }
-        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int submeshIndex = 0, int shaderPass = -1) { commands.Add("DrawMesh"); }
-        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material mat = null, int pass = -1) { commands.Add("Blit"); }
     }
 }

@@ -63,7 +63,6 @@ namespace UnityEngine
 
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
         public static void SetGlobalFloat(int nameID, float value) { globals[IdName(nameID)] = value; }
-        public static void SetGlobalInt(string name, int value) { globals[name] = (float)value; }
         public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
         public static void SetGlobalVector(int nameID, Vector4 value) { globals[IdName(nameID)] = value; }
         public static void SetGlobalColor(string name, Color value) { globals[name] = value; }
@@ -74,7 +73,6 @@ namespace UnityEngine
         public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { globals[IdName(nameID)] = value; }
         public static float GetGlobalFloat(string name) { return GetGlobal<float>(name); }
         public static float GetGlobalFloat(int nameID) { return GetGlobal<float>(IdName(nameID)); }
-        public static int GetGlobalInt(string name) { return (int)GetGlobal<float>(name); }
         public static Vector4 GetGlobalVector(string name) { return GetGlobal<Vector4>(name); }
         public static Vector4 GetGlobalVector(int nameID) { return GetGlobal<Vector4>(IdName(nameID)); }
         public static Color GetGlobalColor(string name) { return GetGlobal<Color>(name); }
@@ -93,22 +91,24 @@ namespace UnityEngine
         Dictionary<string, object> props = new Dictionary<string, object>();
         HashSet<string> keywords = new HashSet<string>();
         int queue = -1;
+        object owner;
 
         public Material(Shader shader)
         {
+            owner = this;
             this.shader = shader;
             name = shader != null ? shader.name : "";
         }
 
         public Material(Material source)
         {
+            owner = this;
             shader = source.shader;
             name = source.name;
             CopyPropertiesFromMaterial(source);
         }
 
         public Shader shader { get; set; }
-        public int passCount { get { return 1; } }
         public string[] shaderKeywords { get { return new List<string>(keywords).ToArray(); } set { keywords = new HashSet<string>(value ?? new string[0]); } }
         public int renderQueue { get { return queue >= 0 ? queue : shader != null ? shader.renderQueue : 2000; } set { queue = value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -116,45 +116,58 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
+        // A copy made by Instantiate shares the tables until its first write.
+        void Put(string name, object value)
+        {
+            if (!ReferenceEquals(owner, this))
+            {
+                props = new Dictionary<string, object>(props);
+                keywords = new HashSet<string>(keywords);
+                owner = this;
+            }
+            if (name != null)
+            {
+                props[name] = value;
+            }
+        }
+
         T Get<T>(string name, T fallback) { return props.TryGetValue(name, out object v) && v is T t ? t : fallback; }
 
         public bool HasProperty(string name) { return props.ContainsKey(name) || props.ContainsKey(name + "_ST"); }
         public bool HasProperty(int nameID) { return HasProperty(Shader.IdName(nameID)); }
-        public void SetFloat(string name, float value) { props[name] = value; }
+        public void SetFloat(string name, float value) { Put(name, value); }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.IdName(nameID), value); }
         public float GetFloat(string name) { return Get(name, 0f); }
         public float GetFloat(int nameID) { return GetFloat(Shader.IdName(nameID)); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-        public void SetColor(string name, Color value) { props[name] = value; }
+        public void SetColor(string name, Color value) { Put(name, value); }
         public void SetColor(int nameID, Color value) { SetColor(Shader.IdName(nameID), value); }
         public Color GetColor(string name) { return props.TryGetValue(name, out object v) && v is Vector4 w ? new Color(w.x, w.y, w.z, w.w) : Get(name, Color.clear); }
         public Color GetColor(int nameID) { return GetColor(Shader.IdName(nameID)); }
-        public void SetVector(string name, Vector4 value) { props[name] = value; }
+        public void SetVector(string name, Vector4 value) { Put(name, value); }
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdName(nameID), value); }
         public Vector4 GetVector(string name) { return props.TryGetValue(name, out object v) && v is Color c ? new Vector4(c.r, c.g, c.b, c.a) : Get(name, Vector4.zero); }
         public Vector4 GetVector(int nameID) { return GetVector(Shader.IdName(nameID)); }
-        public void SetMatrix(string name, Matrix4x4 value) { props[name] = value; }
+        public void SetMatrix(string name, Matrix4x4 value) { Put(name, value); }
         public void SetMatrix(int nameID, Matrix4x4 value) { SetMatrix(Shader.IdName(nameID), value); }
         public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
-        public void SetTexture(string name, Texture value) { props[name] = value; }
+        public void SetTexture(string name, Texture value) { Put(name, value); }
         public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IdName(nameID), value); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public Texture GetTexture(int nameID) { return GetTexture(Shader.IdName(nameID)); }
 
         Vector4 ST(string name) { return Get(name + "_ST", new Vector4(1f, 1f, 0f, 0f)); }
-        public void SetTextureOffset(string name, Vector2 value) { Vector4 st = ST(name); props[name + "_ST"] = new Vector4(st.x, st.y, value.x, value.y); }
+        public void SetTextureOffset(string name, Vector2 value) { Vector4 st = ST(name); Put(name + "_ST", new Vector4(st.x, st.y, value.x, value.y)); }
         public Vector2 GetTextureOffset(string name) { Vector4 st = ST(name); return new Vector2(st.z, st.w); }
-        public void SetTextureScale(string name, Vector2 value) { Vector4 st = ST(name); props[name + "_ST"] = new Vector4(value.x, value.y, st.z, st.w); }
+        public void SetTextureScale(string name, Vector2 value) { Vector4 st = ST(name); Put(name + "_ST", new Vector4(value.x, value.y, st.z, st.w)); }
         public Vector2 GetTextureScale(string name) { Vector4 st = ST(name); return new Vector2(st.x, st.y); }
 
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+        public void EnableKeyword(string keyword) { Put(null, null); keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) { Put(null, null); keywords.Remove(keyword); }
         public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
-        public bool SetPass(int pass) { return true; }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
+            owner = this;
             props = new Dictionary<string, object>(mat.props);
             keywords = new HashSet<string>(mat.keywords);
             queue = mat.queue;
@@ -173,8 +186,6 @@ namespace UnityEngine
         public int sortingLayerID { get; set; }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
-        public int lightmapIndex { get; set; } = -1;
-        public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
 
         public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { sharedMaterials = new[] { value }; } }
 
@@ -259,25 +270,16 @@ namespace UnityEngine
         Vector3[] points = new Vector3[0];
 
         public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, Math.Max(0, value)); } }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetPositions(Vector3[] positions) { Array.Copy(positions, points, Math.Min(positions.Length, points.Length)); }
     }
 
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool emitting { get; set; } = true;
-        public bool autodestruct { get; set; }
         public void Clear() { }
     }
 
@@ -292,15 +294,12 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && !paused; } }
         public bool isPaused { get { return paused; } }
         public bool isStopped { get { return !playing; } }
-        public int particleCount { get { return 0; } }
         public float time { get; set; }
 
         public void Play(bool withChildren = true) { Each(withChildren, p => { p.playing = true; p.paused = false; }); }
         public void Pause(bool withChildren = true) { Each(withChildren, p => p.paused = p.playing); }
         public void Stop(bool withChildren = true) { Each(withChildren, p => { p.playing = p.paused = false; p.time = 0f; }); }
         public void Clear(bool withChildren = true) { }
-        public void Simulate(float t, bool withChildren = true, bool restart = true) { Each(withChildren, p => p.time = restart ? t : p.time + t); }
-        public bool IsAlive(bool withChildren = true) { return isPlaying; }
 
         void Each(bool withChildren, Action<ParticleSystem> act)
         {
@@ -325,7 +324,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get { return Array.ConvertAll(colors, c => (Color32)c); } set { colors = Array.ConvertAll(value, c => (Color)c); } }
         public int vertexCount { get { return verts.Length; } }
-        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
 
         public void Clear(bool keepVertexLayout = true)
@@ -354,18 +352,6 @@ namespace UnityEngine
             bounds = b;
         }
 
-        public void RecalculateNormals() { normals = new Vector3[verts.Length]; Array.Fill(normals, Vector3.back); }
-        public void MarkDynamic() { }
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-        public void SetTangents(List<Vector4> inTangents) { tangents = inTangents.ToArray(); }
-        public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
-        public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) { uv = uvs.ToArray(); } else if (channel == 1) { uv2 = uvs.ToArray(); } }
-        public void SetUVs(int channel, List<Vector4> uvs) { SetUVs(channel, uvs.ConvertAll(v => new Vector2(v.x, v.y))); }
-        public void SetTriangles(int[] triangles, int submesh) { tris = (int[])triangles.Clone(); }
-        public void SetTriangles(List<int> triangles, int submesh) { tris = triangles.ToArray(); }
-        public int[] GetTriangles(int submesh) { return triangles; }
     }
 
     public sealed class MeshFilter : Component
@@ -388,12 +374,12 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
-        public static void Blit(Texture source, Material mat, int pass = -1) { }
+        // Tells a test or tool each blit (source, destination or null for the screen, material).
+        public static event Action<Texture, RenderTexture, Material> blitted;
+        public static void Blit(Texture source, RenderTexture dest) { blitted?.Invoke(source, dest, null); }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { blitted?.Invoke(source, dest, mat); }
+        public static void Blit(Texture source, Material mat, int pass = -1) { blitted?.Invoke(source, null, mat); }
         public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera = null, int submeshIndex = 0) { }
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera = null, int submeshIndex = 0) { }
-        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
     }
 }

@@ -6,8 +6,8 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, DefaultHDR = 9, RFloat = 14, RHalf = 15, R8 = 16 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
     public enum RenderTextureReadWrite { Default, Linear, sRGB }
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
@@ -26,7 +26,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] pixels;
-        static Texture2D white, black;
+        static Texture2D white;
 
         public TextureFormat format { get; private set; }
         public int mipmapCount { get; private set; } = 1;
@@ -45,14 +45,17 @@ namespace UnityEngine
             SetSize(width, height);
         }
 
-        public static Texture2D whiteTexture { get { return white ??= Filled(Color.white); } }
-        public static Texture2D blackTexture { get { return black ??= Filled(Color.black); } }
-
-        static Texture2D Filled(Color c)
+        public static Texture2D whiteTexture
         {
-            var t = new Texture2D(4, 4);
-            Array.Fill(t.pixels, c);
-            return t;
+            get
+            {
+                if (white == null)
+                {
+                    white = new Texture2D(4, 4);
+                    Array.Fill(white.pixels, Color.white);
+                }
+                return white;
+            }
         }
 
         void SetSize(int w, int h)
@@ -98,7 +101,6 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public Color[] GetPixels(int miplevel) { return GetPixels(); }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -114,7 +116,6 @@ namespace UnityEngine
         }
 
         public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
-        public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
@@ -236,22 +237,9 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect { get { return rect; } }
-        public Vector2 textureRectOffset { get { return Vector2.zero; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
-        public bool packed { get { return false; } }
-        public Texture2D associatedAlphaSplitTexture { get { return null; } }
-        public Bounds bounds { get { return new Bounds(new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-
-        public Vector2[] uv
-        {
-            get
-            {
-                float w = texture != null && texture.width > 0 ? texture.width : 1f, h = texture != null && texture.height > 0 ? texture.height : 1f;
-                return new[] { new Vector2(rect.xMin / w, rect.yMax / h), new Vector2(rect.xMax / w, rect.yMax / h), new Vector2(rect.xMin / w, rect.yMin / h), new Vector2(rect.xMax / w, rect.yMin / h) };
-            }
-        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default)
         {
@@ -297,7 +285,7 @@ namespace UnityEngine
         {
             if (!IsPng(d))
             {
-                return JpegSize(d);
+                return null;
             }
             int w = BE(d, 16), h = BE(d, 20), depth = d[24], type = d[25], interlace = d[28];
             int channels = type switch { 0 => 1, 2 => 3, 4 => 2, 6 => 4, _ => 0 };
@@ -356,28 +344,6 @@ namespace UnityEngine
         {
             int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
             return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
-        }
-
-        static Tuple<int, int, Color[]> JpegSize(byte[] d)
-        {
-            if (d == null || d.Length < 4 || d[0] != 0xFF || d[1] != 0xD8)
-            {
-                return null;
-            }
-            for (int i = 2; i + 9 < d.Length;)
-            {
-                if (d[i] != 0xFF)
-                {
-                    return null;
-                }
-                int marker = d[i + 1], len = d[i + 2] << 8 | d[i + 3];
-                if (marker >= 0xC0 && marker <= 0xC3)
-                {
-                    return Tuple.Create(d[i + 7] << 8 | d[i + 8], d[i + 5] << 8 | d[i + 6], (Color[])null);
-                }
-                i += 2 + len;
-            }
-            return null;
         }
 
         internal static byte[] Encode(int w, int h, Color[] pixels, bool alpha)

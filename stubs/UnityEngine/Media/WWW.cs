@@ -43,10 +43,8 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : progressRaw; } }
-        public float uploadProgress { get { return done ? 1f : 0f; } }
         public string error { get { return done ? errorText : null; } }
         public byte[] bytes { get { return done && data != null ? data : Array.Empty<byte>(); } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public override bool keepWaiting { get { return !done; } }

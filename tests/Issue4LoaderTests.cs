@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class Issue4LoaderTests : Issue4Base
+{
+    [Fact]
+    public void LoadsABundleANamedAssetAndAList()
+    {
+        string one = Bundle("t4/one.ab", "one.txt=hello");
+        string pics = Bundle("t4/pics.ab", "a.txt=x", "pic.png");
+        string two = Bundle("t4/two.ab", "two.txt=world");
+        var got = new List<string>();
+        LoaderManager.Instance.Load(one, (ab, args) => got.Add(args + ":" + ab.GetAsset<TextAsset>().text), "one");
+        LoaderManager.Instance.Load(pics, "pic", typeof(Sprite), (ab, args) => got.Add(args + ":" + ab.GetAsset<Sprite>().texture.width), "pic");
+        LoaderManager.Instance.Load(new List<string> { one, two },
+            (ab, args) => got.Add(args + " done:" + ab.name),
+            (ab, args) => got.Add(args + " item:" + ab.GetAsset<TextAsset>().text), "list");
+        Until(() => got.Count == 5);
+        got.Sort(string.CompareOrdinal);
+        Assert.Equal(new[] { "list done:" + one, "list item:hello", "list item:world", "one:hello", "pic:4" }, got);
+    }
+
+    [Fact]
+    public void LowerPriorityStartsFirstAndAtMostFiveRun()
+    {
+        var names = new List<string>();
+        for (int i = 0; i < 7; i++)
+        {
+            names.Add(Bundle("t4/q" + i + ".ab", "q" + i + ".txt"));
+        }
+        int done = 0;
+        for (int i = 0; i < 7; i++)
+        {
+            LoaderManager.Instance.Load(names[i], (ab, args) => done++, null, i < 5 ? 5 : 0);
+        }
+        Frames(1);
+        var started = names.FindAll(n => AssetBundleManager.GetLoadingAssetBundle(n) != null);
+        Assert.Equal(new[] { names[0], names[1], names[2], names[5], names[6] }, started);
+        Until(() => done == 7);
+        Assert.Equal(7, done);
+    }
+
+    [Fact]
+    public void ProgressRisesToOne()
+    {
+        string url = Bundle("t4/progress.ab", "progress.txt");
+        var seen = new List<float>();
+        var task = LoaderManager.Instance.Load(url, (ab, args) => { });
+        task.OnAssetLoadProgress = p => seen.Add(p);
+        Frames(10);
+        Assert.Equal(0f, seen[0]);
+        Assert.Equal(1f, seen[seen.Count - 1]);
+    }
+
+    [Fact]
+    public void MissingBundleEndsWithAnErrorAndTheCallback()
+    {
+        bool called = false;
+        LoadedAssetBundle got = null;
+        LoaderManager.Instance.Load("t4/missing.ab", (ab, args) => { called = true; got = ab; });
+        Until(() => called);
+        Assert.True(called);
+        Assert.Null(got);
+        string error;
+        Assert.Null(AssetBundleManager.GetLoadedAssetBundle("t4/missing.ab", out error));
+        Assert.Contains("not a valid asset bundle", error);
+    }
+
+    [Fact]
+    public void PooledTasksStartCleanAndKeepTheirOrder()
+    {
+        string url = Bundle("t4/pool.ab", "pool.txt");
+        var first = LoaderManager.Instance.Load(url, "pool", typeof(TextAsset), (ab, args) => { }, "x");
+        int pooled = PoolManager<LoadTaskItem>.GetSize();
+        Until(() => PoolManager<LoadTaskItem>.GetSize() > pooled);
+        int id = first.loadID;
+        var second = LoaderManager.Instance.Load(url, (ab, args) => { });
+        Assert.Same(first, second);
+        Assert.Equal(new[] { url }, second.urls);
+        Assert.Null(second.assetName);
+        Assert.Null(second.args);
+        Assert.True(LoaderManager.Instance.Load(url, (ab, args) => { }).loadID > id);
+    }
+
+    [Fact]
+    public void ALoadRightAfterAnotherOfTheSameBundleGetsTheAsset()
+    {
+        string url = Bundle("t4/again.ab", "again.txt=again");
+        var texts = new List<string>();
+        LoaderManager.Instance.Load(url, (ab, args) =>
+        {
+            texts.Add(ab.GetAsset<TextAsset>().text);
+            LoaderManager.Instance.Load(url, (ab2, args2) => texts.Add(ab2.GetAsset<TextAsset>().text));
+        });
+        Until(() => texts.Count == 2);
+        Assert.Equal(new[] { "again", "again" }, texts);
+    }
+}

@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue4ViewTests : Issue4Base
+{
+    class PanelView : MonoBehaviour
+    {
+    }
+
+    [Fact]
+    public void ViewLoadsReusesItsBundleAndDisposes()
+    {
+        string url = Bundle("t4/ui/panel.ab", "panel.prefab");
+        GameObject first = null, second = null;
+        ViewLoadItem item = ViewManager.Instance.Load(url, go => first = go);
+        item.uiController = typeof(PanelView);
+        Until(() => first != null);
+        Assert.Equal("PanelView", first.name);
+        Assert.NotNull(first.GetComponent<PanelView>());
+        Assert.Null(ViewManager.Instance.Load(url, go => second = go));
+        Assert.NotNull(second);
+        Assert.NotSame(first, second);
+        Assert.Equal(2, AssetBundleManager.GetLoadingAssetBundle(url).referencedCount);
+        item.Dispose();
+        Frames(1);
+        Assert.True(first == null);
+        Assert.Equal(1, AssetBundleManager.GetLoadingAssetBundle(url).referencedCount);
+    }
+
+    [Fact]
+    public void TexturesAreSharedReleasedWhenUnusedOrAlwaysKept()
+    {
+        string url = Bundle("t4/tex/shared.ab", "shared.png");
+        string kept = Bundle("t4/tex/keep.ab", "keep.png");
+        TextureManager textures = TextureManager.Instance;
+        textures.SetAlwaysCache("t4/tex/keep");
+        Texture first = null, second = null, third = null;
+        var info = textures.LoadTexture(url, (tex, sp) => first = tex);
+        var keptInfo = textures.LoadTexture(kept, (tex, sp) => third = tex);
+        Until(() => first != null && third != null);
+        var shared = textures.LoadTexture(url, (tex, sp) => second = tex);
+        Assert.Same(first, second);
+        info.Dispose();
+        keptInfo.Dispose();
+        textures.ReleaseUnUsedTextures();
+        Assert.NotNull(textures.GetTextureCache(url));
+        shared.Dispose();
+        textures.ReleaseUnUsedTextures();
+        Assert.Null(textures.GetTextureCache(url));
+        Assert.Same(third, textures.GetTextureCache(kept).mainTexture);
+    }
+
+    [Fact]
+    public void ComponentsShowTheLoadedSpriteOrTexture()
+    {
+        string pic = Bundle("t4/tex/pic.ab", "pic.png");
+        Bundle("t4/atlas.ab", "a.png", "b.png");
+        var image = new GameObject("image").AddComponent<Image>();
+        image.gameObject.AddComponent<GUIDynamicImage>().Load(pic);
+        var quad = new GameObject("quad").AddComponent<MeshRenderer>();
+        quad.sharedMaterial = new Material(Shader.Find("Standard"));
+        var setter = quad.gameObject.AddComponent<ShaderTextureSetter>();
+        var icon = new GameObject("icon").AddComponent<Image>();
+        var atlas = icon.gameObject.AddComponent<GUIAltasIcon>();
+        atlas.assetbundleUrl = "t4/atlas.ab";
+        Frames(1);
+        setter.SetMainTex(pic);
+        atlas.SetIcon("b");
+        Until(() => image.sprite != null && quad.sharedMaterial.mainTexture != null && icon.sprite != null);
+        Assert.True(image.enabled);
+        Assert.Same(image.sprite.texture, quad.sharedMaterial.mainTexture);
+        Assert.Equal("b", icon.sprite.name);
+        atlas.SetIcon("");
+        Assert.False(icon.gameObject.activeSelf);
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using Xunit;
+
+public class Issue7MotionTests : EngineTest
+{
+    static CombatUnitProxy Unit(Vector3 pos)
+    {
+        var unit = new CombatUnitProxy();
+        unit.Reset();
+        unit.position = pos;
+        return unit;
+    }
+
+    // Pushes the unit toward target; gives the time until the end callback.
+    static float Push(CombatUnitProxy unit, Vector3 target, bool cross, CombatUnitProxy bound = null)
+    {
+        MotionControl motion = unit.motionControl;
+        int ended = 0;
+        motion.executor = unit;
+        motion.targetPos = target;
+        motion.speed = 4;
+        motion.endSpeed = 0;
+        motion.crossNotWalkable = cross;
+        motion.SetEndCallback(m => ended++);
+        motion.Start();
+        Assert.True(unit.IsMotion());
+        if (bound != null)
+        {
+            motion.AddBindMotion(bound);
+        }
+        float time = 0;
+        while (ended == 0 && time < 10)
+        {
+            unit.Update(0.05f);
+            time += 0.05f;
+        }
+        Assert.Equal(1, ended);
+        Assert.False(unit.IsMotion());
+        return time;
+    }
+
+    [Fact]
+    public void MotionPushesUnitsToWalkableTargets()
+    {
+        UnitProxyMgr.Instance.Init();
+        Issue7Map.Load(Issue7Map.Walled());
+        Issue7Map.Ground();
+        CombatUnitProxy unit = Unit(Issue7Map.Tile(1, 7));
+        CombatUnitProxy bound = Unit(Issue7Map.Tile(1, 6));
+
+        float time = Push(unit, Issue7Map.Tile(9, 7), false, bound);
+        Assert.True(Vector3.Distance(Issue7Map.Tile(9, 7), unit.position) < 0.01f);
+        Assert.True(Vector3.Distance(Issue7Map.Tile(9, 6), bound.position) < 0.01f);
+        Assert.InRange(time, 1.95f, 2.15f);
+
+        unit.position = Issue7Map.Tile(2, 2);
+        Push(unit, Issue7Map.Tile(8, 2), false);
+        Assert.InRange(unit.position.x, -1.25f, -0.75f);
+
+        Push(unit, Issue7Map.Tile(8, 2), true);
+        Assert.True(Vector3.Distance(Issue7Map.Tile(8, 2), unit.position) < 0.01f);
+
+        unit.position = Issue7Map.Tile(2, 2);
+        Push(unit, Issue7Map.Tile(5, 2), true);
+        Assert.InRange(unit.position.x, -1.25f, -0.75f);
+    }
+}
