@@ -59,9 +59,8 @@ public class ArrowAnim : MonoBehaviour
     {
         if (_tran != null)
         {
-            Quaternion quater = Quaternion.FromToRotation(Vector3.forward, end - start);
-
-            _tran.localRotation = Quaternion.AngleAxis(quater.eulerAngles.z, Vector3.forward);
+            Vector3 dir = end - start;
+            _tran.localRotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90, Vector3.forward);
         }
     }
 

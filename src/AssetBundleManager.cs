@@ -197,7 +197,10 @@ public static class AssetBundleManager
     private static AssetBundleLoadOperation AddOperation(AssetBundleLoadOperation operation)
     {
         Drive();
+        if (Step(operation))
+        {
             s_Operations.Add(operation);
+        }
         return operation;
     }
 

@@ -87,6 +87,7 @@ public class Issue4LoaderTests : Issue4Base
     public void ALoadRightAfterAnotherOfTheSameBundleGetsTheAsset()
     {
         string url = Bundle("t4/again.ab", "again.txt=again");
+        AssetBundleManager.LoadAssetAsync(url, "again", typeof(TextAsset), null, false);
         var texts = new List<string>();
         LoaderManager.Instance.Load(url, (ab, args) =>
         {

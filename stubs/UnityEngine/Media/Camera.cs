@@ -263,6 +263,7 @@ namespace UnityEngine.Rendering
         readonly List<string> commands = new List<string>();
 
         public string name { get; set; } = "";
+        public int sizeInBytes { get { return commands.Count * 16; } }
 
         public void Clear() { commands.Clear(); }
         public void Release() { Clear(); }
