@@ -3,15 +3,11 @@
 public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
 {
     private readonly string m_AssetBundleName;
-    public readonly string levelName;
-    public readonly bool isAdditive;
     private bool m_Done;
 
-    public AssetBundleLoadLevelOperation(string assetBundleName, string levelName, bool isAdditive)
+    public AssetBundleLoadLevelOperation(string assetBundleName)
     {
         m_AssetBundleName = assetBundleName;
-        this.levelName = levelName;
-        this.isAdditive = isAdditive;
     }
 
     public override bool Update()

@@ -142,7 +142,7 @@ public static class AssetBundleManager
     public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
     {
         LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer, false);
-        return AddOperation(new AssetBundleLoadLevelOperation(assetBundleName, levelName, isAdditive));
+        return AddOperation(new AssetBundleLoadLevelOperation(assetBundleName));
     }
 
     private static void LoadAssetBundle(string assetBundleName, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer, bool withoutDependencies)

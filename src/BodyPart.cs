@@ -173,24 +173,4 @@ public class BodyPart
             animatorControl.Update(dt);
         }
     }
-
-    // Destroys the model and goes back to the pool.
-    public void Release()
-    {
-        if (state == BodyPartState.RELEASE)
-        {
-            return;
-        }
-        state = BodyPartState.RELEASE;
-        animatorControl.Destroy();
-        if (gameObject != null)
-        {
-            Object.Destroy(gameObject);
-        }
-        gameObject = null;
-        sceneUnitInfo = null;
-        collider = null;
-        owner = null;
-        PoolManager<BodyPart>.Release(this);
-    }
 }

@@ -17,17 +17,6 @@ public class ByteArrayEx
         mBuffer = new byte[Math.Max(capacity, 16)];
     }
 
-    public int length
-    {
-        get { return mLength; }
-    }
-
-    public int position
-    {
-        get { return mPosition; }
-        set { mPosition = value; }
-    }
-
     // Copies the first len bytes in and rewinds, ready to read.
     public void InitBytesArray(byte[] bytes, int len)
     {

@@ -20,19 +20,9 @@ public static class GLogger
         }
     }
 
-    public static void Info(object msg)
-    {
-        Debug.Log(msg);
-    }
-
     public static void Info(string fmt, params object[] args)
     {
         Debug.Log(Format(fmt, args));
-    }
-
-    public static void Warning(object msg)
-    {
-        Debug.LogWarning(msg);
     }
 
     public static void Warning(string fmt, params object[] args)

@@ -1,12 +1,10 @@
-// Downloads the extra resources in the background while the game runs; Instance is set while its
-// component lives.
-using System.Collections.Generic;
+// The background updater of the extra resources; Instance is set while its component lives, and
+// it has nothing downloading.
 using UnityEngine;
 
 public class GameExtResUpdater : MonoBehaviour
 {
     public static GameExtResUpdater Instance;
-    private readonly HashSet<string> m_Downloading = new HashSet<string>();
 
     void Awake()
     {
@@ -23,6 +21,6 @@ public class GameExtResUpdater : MonoBehaviour
 
     public bool IsDownloading(string assetBundleName)
     {
-        return m_Downloading.Contains(assetBundleName);
+        return false;
     }
 }

@@ -6,11 +6,6 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
     private static T _instance;
 
-    public static bool Exists
-    {
-        get { return _instance != null; }
-    }
-
     public static T Instance
     {
         get

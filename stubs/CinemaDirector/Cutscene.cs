@@ -21,14 +21,9 @@ namespace CinemaDirector
 
         [SerializeField]
         private float duration = 30f;
-        [SerializeField]
-        private StartMethod startMethod = StartMethod.OnTrigger;
         private State state;
         private List<TimelineItem> items = new List<TimelineItem>();
         private List<RevertInfo> reverts = new List<RevertInfo>();
-
-        public event CutsceneHandler CutsceneStarted;
-        public event CutsceneHandler CutsceneFinished;
 
         public float Duration
         {
@@ -36,25 +31,11 @@ namespace CinemaDirector
             set { duration = value; }
         }
 
-        public StartMethod StartMethod
-        {
-            get { return startMethod; }
-            set { startMethod = value; }
-        }
-
         public float RunningTime { get; set; }
 
         public bool IsPlaying
         {
             get { return state == State.Playing; }
-        }
-
-        void Start()
-        {
-            if (startMethod == StartMethod.OnStart)
-            {
-                Play();
-            }
         }
 
         public void Play()
@@ -85,7 +66,6 @@ namespace CinemaDirector
                 RunningTime = 0;
             }
             state = State.Playing;
-            CutsceneStarted?.Invoke(this, new CutsceneEventArgs());
             Advance(0);
         }
 
@@ -172,7 +152,6 @@ namespace CinemaDirector
             {
                 state = State.Inactive;
                 ForRunning((a, actor) => a.End(actor));
-                CutsceneFinished?.Invoke(this, new CutsceneEventArgs());
             }
         }
 

@@ -9,14 +9,12 @@ namespace CinemaDirector
     {
         const BindingFlags Flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-        public MonoBehaviour MonoBehaviour { get; private set; }
         public object Instance { get; private set; }
         public string MemberName { get; private set; }
         public object Value { get; private set; }
 
         public RevertInfo(MonoBehaviour monoBehaviour, object obj, string memberName, object value)
         {
-            MonoBehaviour = monoBehaviour;
             Instance = obj;
             MemberName = memberName;
             Value = value;

@@ -8,22 +8,12 @@ namespace CinemaDirector
     public class SetParent : CinemaActorEvent
     {
         public GameObject parent;
-        private readonly Dictionary<GameObject, Transform> previous = new Dictionary<GameObject, Transform>();
 
         public override void Trigger(GameObject actor)
         {
             if (actor != null && parent != null)
             {
-                previous[actor] = actor.transform.parent;
                 actor.transform.SetParent(parent.transform);
-            }
-        }
-
-        public override void Reverse(GameObject actor)
-        {
-            if (actor != null && previous.TryGetValue(actor, out Transform old))
-            {
-                actor.transform.SetParent(old);
             }
         }
     }
@@ -32,22 +22,12 @@ namespace CinemaDirector
     public class SetPositionEvent : CinemaActorEvent
     {
         public Vector3 Position;
-        private readonly Dictionary<GameObject, Vector3> previous = new Dictionary<GameObject, Vector3>();
 
         public override void Trigger(GameObject actor)
         {
             if (actor != null)
             {
-                previous[actor] = actor.transform.position;
                 actor.transform.position = Position;
-            }
-        }
-
-        public override void Reverse(GameObject actor)
-        {
-            if (actor != null && previous.TryGetValue(actor, out Vector3 old))
-            {
-                actor.transform.position = old;
             }
         }
     }

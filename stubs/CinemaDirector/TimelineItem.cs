@@ -36,12 +36,6 @@ namespace CinemaDirector
             List<Transform> actors = new List<Transform>();
             for (Transform t = transform.parent; t != null; t = t.parent)
             {
-                IMultiActorTrack multi = t.GetComponent<IMultiActorTrack>();
-                if (multi != null)
-                {
-                    actors.AddRange(multi.Actors ?? new List<Transform>());
-                    break;
-                }
                 IActorTrack single = t.GetComponent<IActorTrack>();
                 if (single != null)
                 {
@@ -121,30 +115,11 @@ namespace CinemaDirector
         }
     }
 
-    public class MultiActorTrackGroup : MonoBehaviour, IMultiActorTrack
-    {
-        [SerializeField]
-        private List<Transform> actors = new List<Transform>();
-
-        public List<Transform> Actors
-        {
-            get { return actors; }
-            set { actors = value; }
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public class CutsceneItemAttribute : Attribute
     {
-        public string Category { get; private set; }
-        public string Label { get; private set; }
-        public CutsceneItemGenre[] Genres { get; private set; }
-
         public CutsceneItemAttribute(string category, string label, params CutsceneItemGenre[] genres)
         {
-            Category = category;
-            Label = label;
-            Genres = genres;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Replacement for DOTween's tweens, written from their callers: Tween/Tweener/Sequence that interpolate by time with loops, delays, eases and callbacks.
+// Replacement for DOTween's tweens, written from their callers: Tween/Tweener/Sequence that interpolate by time with loops, eases and callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,23 +6,20 @@ using DG.Tweening.Core;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo, Incremental }
-
     public abstract class Tween
     {
-        internal float duration, delay, delayLeft, elapsed, seqStart, lastLocal = -1;
+        internal float duration, elapsed, seqStart, lastLocal = -1;
         internal int loops = 1, lastLoop;
-        internal LoopType loopType;
         internal Ease ease = DOTween.defaultEaseType;
-        internal bool active = true, playing = true, started, completed, autoKill = DOTween.defaultAutoKill, unscaled, relative;
+        internal bool active = true, started, completed;
         internal Sequence owner;
         internal object target;
-        internal TweenCallback onComplete, onUpdate, onKill;
+        internal TweenCallback onComplete;
 
-        internal float Full { get { return delay + (loops < 0 ? duration : duration * loops); } }
+        internal float Full { get { return loops < 0 ? duration : duration * loops; } }
 
         internal abstract void Startup();
-        internal abstract void Apply(int loop, float position);
+        internal abstract void Apply(float position);
 
         internal float Eased(float position)
         {
@@ -31,19 +28,9 @@ namespace DG.Tweening
 
         internal void Step(float deltaTime)
         {
-            if (!playing || completed)
+            if (completed)
             {
                 return;
-            }
-            if (delayLeft > 0)
-            {
-                delayLeft -= deltaTime;
-                if (delayLeft > 0)
-                {
-                    return;
-                }
-                deltaTime = -delayLeft;
-                delayLeft = 0;
             }
             if (target is UnityEngine.Object o && o == null)
             {
@@ -85,86 +72,39 @@ namespace DG.Tweening
             }
             if (loop > lastLoop)
             {
-                ApplyLoop(lastLoop, duration);
+                Apply(duration);
             }
             lastLoop = loop;
-            ApplyLoop(loop, position);
+            Apply(position);
             if (!done)
             {
                 completed = false;
             }
-            onUpdate?.Invoke();
             if (done && !completed)
             {
                 completed = true;
                 onComplete?.Invoke();
-                if (autoKill && owner == null)
+                if (owner == null)
                 {
                     Kill();
                 }
             }
         }
 
-        void ApplyLoop(int loop, float position)
-        {
-            Apply(loop, loopType == LoopType.Yoyo && (loop & 1) == 1 ? duration - position : position);
-        }
-
         internal void GotoInSequence(float local)
         {
             lastLocal = local;
-            float time = local - delay;
-            if (time < 0 && !started)
-            {
-                return;
-            }
-            Goto(Math.Max(time, 0f));
+            Goto(local);
         }
 
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (!active)
             {
                 return;
             }
-            if (complete)
-            {
-                Complete();
-                if (!active)
-                {
-                    return;
-                }
-            }
-            active = playing = false;
+            active = false;
             (this as Sequence)?.KillChildren();
-            onKill?.Invoke();
-        }
-
-        public void Complete()
-        {
-            if (!active || completed || loops < 0)
-            {
-                return;
-            }
-            delayLeft = 0;
-            Goto(duration * loops);
-        }
-
-        public void Restart(bool includeDelay = true)
-        {
-            if (!active)
-            {
-                return;
-            }
-            delayLeft = includeDelay ? delay : 0;
-            lastLoop = 0;
-            if (started)
-            {
-                Goto(0);
-            }
-            elapsed = 0;
-            completed = false;
-            playing = true;
         }
     }
 
@@ -177,35 +117,32 @@ namespace DG.Tweening
         readonly DOGetter<T> getter;
         readonly DOSetter<T> setter;
         readonly Func<T, T, float, T> lerp;
-        readonly Func<T, T, T> add;
         readonly T endValue;
-        T start, goal;
+        T start;
 
-        internal TweenerCore(DOGetter<T> getter, DOSetter<T> setter, T endValue, Func<T, T, float, T> lerp, Func<T, T, T> add)
+        internal TweenerCore(DOGetter<T> getter, DOSetter<T> setter, T endValue, Func<T, T, float, T> lerp)
         {
             this.getter = getter;
             this.setter = setter;
             this.endValue = endValue;
             this.lerp = lerp;
-            this.add = add;
         }
 
         internal override void Startup()
         {
             start = getter();
-            goal = relative ? add(start, endValue) : endValue;
         }
 
-        internal override void Apply(int loop, float position)
+        internal override void Apply(float position)
         {
-            setter(lerp(start, goal, (loopType == LoopType.Incremental ? loop : 0) + Eased(position)));
+            setter(lerp(start, endValue, Eased(position)));
         }
     }
 
     public sealed class Sequence : Tween
     {
         readonly List<Tween> items = new List<Tween>();
-        float lastInsert, lastPosition;
+        float lastPosition;
 
         internal Sequence()
         {
@@ -214,26 +151,10 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            return Insert(duration, t);
-        }
-
-        public Sequence Join(Tween t)
-        {
-            return Insert(lastInsert, t);
-        }
-
-        public Sequence Insert(float atPosition, Tween t)
-        {
             t.owner = this;
-            t.seqStart = lastInsert = atPosition;
+            t.seqStart = duration;
             items.Add(t);
-            duration = Math.Max(duration, atPosition + t.Full);
-            return this;
-        }
-
-        public Sequence AppendInterval(float interval)
-        {
-            duration += interval;
+            duration += t.Full;
             return this;
         }
 
@@ -243,7 +164,6 @@ namespace DG.Tweening
             {
                 t.seqStart += interval;
             }
-            lastInsert += interval;
             duration += interval;
             return this;
         }
@@ -260,7 +180,7 @@ namespace DG.Tweening
         {
         }
 
-        internal override void Apply(int loop, float position)
+        internal override void Apply(float position)
         {
             float at = Eased(position) * duration;
             bool back = at < lastPosition;
@@ -281,22 +201,11 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loopType = loopType; return t.SetLoops(loops); }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = t.delayLeft = delay; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { if (t.active) t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
         public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing && !t.completed; }
-        public static bool IsComplete(this Tween t) { return t != null && t.completed; }
     }
 }

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public enum LogSeverity
 {
-    Log,
-    LogDebug,
     LogInfo,
     LogWarning,
     LogAssert,

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class PostEffectsBase : MonoBehaviour
 {
-    protected bool isSupported = true;
-
     protected Material CheckShaderAndCreateMaterial(Shader s, Material m2Create, bool needDepth, bool needHdr)
     {
         if (s == null)
@@ -14,7 +12,7 @@ public class PostEffectsBase : MonoBehaviour
         }
         if (!s.isSupported)
         {
-            NotSupported();
+            enabled = false;
             Debug.Log("The shader " + s.ToString() + " on effect " + ToString() + " is not supported on this platform!");
             return null;
         }
@@ -25,38 +23,5 @@ public class PostEffectsBase : MonoBehaviour
         Material material = new Material(s);
         material.hideFlags = HideFlags.DontSave;
         return material;
-    }
-
-    public virtual bool CheckResources()
-    {
-        CheckSupport(false);
-        if (!isSupported)
-        {
-            ReportAutoDisable();
-        }
-        return isSupported;
-    }
-
-    protected virtual void Start()
-    {
-        CheckResources();
-    }
-
-    protected bool CheckSupport(bool needDepth)
-    {
-        isSupported = true;
-        return isSupported;
-    }
-
-    protected void NotSupported()
-    {
-        enabled = false;
-        isSupported = false;
-    }
-
-    protected void ReportAutoDisable()
-    {
-        Debug.LogWarning("The image effect " + ToString() + " has been disabled as it's not supported on the current platform.");
-        enabled = false;
     }
 }

@@ -4,16 +4,9 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public bool ignoreTimeScale = true;
     public GameObject eventReceiver;
     public string callWhenFinished;
     protected float factor;
-
-    public float tweenFactor
-    {
-        get { return factor; }
-        set { factor = Mathf.Clamp01(value); }
-    }
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
@@ -32,9 +25,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected virtual void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        factor = duration > 0f ? Mathf.Clamp01(factor + delta / duration) : 1f;
-        Sample(factor, factor >= 1f);
+        factor = duration > 0f ? Mathf.Clamp01(factor + Time.unscaledDeltaTime / duration) : 1f;
+        OnUpdate(factor, factor >= 1f);
         if (factor >= 1f)
         {
             enabled = false;
@@ -43,11 +35,6 @@ public abstract class UITweener : MonoBehaviour
                 eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
             }
         }
-    }
-
-    public void Sample(float factor, bool isFinished)
-    {
-        OnUpdate(factor, isFinished);
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);

@@ -82,7 +82,6 @@ namespace UnityEngine.UI
 
         public virtual void SetVerticesDirty() { m_Dirty = true; }
         public virtual void SetMaterialDirty() { }
-        public virtual void SetLayoutDirty() { }
         public virtual void SetNativeSize() { }
 
         public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
@@ -282,6 +281,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 }

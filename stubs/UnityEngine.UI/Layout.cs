@@ -6,16 +6,11 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour
     {
-        public TextAnchor childAlignment = TextAnchor.UpperLeft;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childForceExpandWidth = true;
-        public bool childForceExpandHeight = true;
-        public bool childControlWidth = true;
-        public bool childControlHeight = true;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -24,35 +19,14 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
         public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
-        public Corner startCorner = Corner.UpperLeft;
-        public Axis startAxis = Axis.Horizontal;
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing = Vector2.zero;
-        public Constraint constraint = Constraint.Flexible;
-        public int constraintCount = 2;
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public bool ignoreLayout;
-        public float minWidth = -1f;
-        public float minHeight = -1f;
-        public float preferredWidth = -1f;
         public float preferredHeight = -1f;
-        public float flexibleWidth = -1f;
-        public float flexibleHeight = -1f;
-    }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-
-        public FitMode horizontalFit = FitMode.Unconstrained;
-        public FitMode verticalFit = FitMode.Unconstrained;
     }
 
     [RequireComponent(typeof(Canvas))]
@@ -103,8 +77,6 @@ namespace UnityEngine.UI
 
     public class Mask : UIBehaviour
     {
-        public bool showMaskGraphic = true;
-
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Graphic graphic { get { return GetComponent<Graphic>(); } }
     }

@@ -26,7 +26,6 @@ namespace UnityEngine.UI
         bool m_Dragging;
 
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         protected RectTransform viewRect { get { return viewport != null ? viewport : (RectTransform)transform; } }
 
         public Vector2 normalizedPosition
@@ -135,8 +134,6 @@ namespace UnityEngine.UI
                 UpdateBounds();
             }
         }
-
-        public virtual void StopMovement() { m_Velocity = Vector2.zero; }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData)
         {

@@ -49,7 +49,6 @@ namespace UnityEngine.UI
 
         protected bool isPointerInside { get { return m_PointerInside; } }
         protected bool isPointerDown { get { return m_PointerDown; } }
-        protected bool hasSelection { get { return m_HasSelection; } }
 
         protected SelectionState currentSelectionState
         {
@@ -277,14 +276,5 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
-
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray())
-                t.isOn = false;
-            allowSwitchOff = old;
-        }
     }
 }

@@ -34,7 +34,6 @@ namespace UnityEngine.UI
         }
 
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear()
         {
@@ -43,9 +42,6 @@ namespace UnityEngine.UI
         }
 
         public void Dispose() { Clear(); }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
-        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
 
         public void AddVert(UIVertex v) { m_Verts.Add(v); }
 
@@ -64,24 +60,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = m_Verts.Count;
-            m_Verts.AddRange(verts);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
-
-        // Adds the vertices and the given indices, which count from the first added vertex.
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            int start = m_Verts.Count;
-            m_Verts.AddRange(verts);
-            if (indices != null)
-                foreach (int i in indices)
-                    m_Indices.Add(start + i);
         }
 
         public void AddUIVertexTriangleStream(List<UIVertex> verts)

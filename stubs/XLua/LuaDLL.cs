@@ -18,7 +18,6 @@ namespace XLua
         LUA_TTABLE = 5,
         LUA_TFUNCTION = 6,
         LUA_TUSERDATA = 7,
-        LUA_TTHREAD = 8,
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
@@ -86,7 +85,6 @@ namespace XLua.LuaDLL
         [DllImport(D, CallingConvention = C)] public static extern void lua_rawseti(IntPtr L, int idx, long n);
         [DllImport(D, CallingConvention = C)] public static extern void lua_createtable(IntPtr L, int narr, int nrec);
         [DllImport(D, CallingConvention = C)] public static extern IntPtr lua_newuserdatauv(IntPtr L, UIntPtr size, int nuv);
-        [DllImport(D, CallingConvention = C)] public static extern int lua_getmetatable(IntPtr L, int idx);
         [DllImport(D, CallingConvention = C)] public static extern int lua_setmetatable(IntPtr L, int idx);
         [DllImport(D, CallingConvention = C)] public static extern int lua_next(IntPtr L, int idx);
         [DllImport(D, CallingConvention = C)] public static extern int lua_pcallk(IntPtr L, int nargs, int nresults, int msgh, IntPtr ctx, IntPtr k);
@@ -94,7 +92,6 @@ namespace XLua.LuaDLL
         [DllImport(D, CallingConvention = C)] static extern int luaL_loadbufferx(IntPtr L, byte* buff, UIntPtr sz, byte[] name, IntPtr mode);
         [DllImport(D, CallingConvention = C)] public static extern int luaL_ref(IntPtr L, int t);
         [DllImport(D, CallingConvention = C)] public static extern void luaL_unref(IntPtr L, int t, int r);
-        [DllImport(D, CallingConvention = C)] public static extern IntPtr lua_setupvalue(IntPtr L, int funcindex, int n);
 
         public static LuaTypes lua_type(IntPtr L, int idx) => (LuaTypes)type_(L, idx);
         public static bool lua_isnil(IntPtr L, int idx) => type_(L, idx) <= 0;

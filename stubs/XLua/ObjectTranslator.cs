@@ -53,12 +53,10 @@ namespace XLua
 
     public static class Utils
     {
-        public const int OBJ_META_IDX = -4;
         public const int METHOD_IDX = -3;
         public const int GETTER_IDX = -2;
         public const int SETTER_IDX = -1;
         public const int CLS_IDX = -4;
-        public const int CLS_META_IDX = -3;
         public const int CLS_GETTER_IDX = -2;
         public const int CLS_SETTER_IDX = -1;
 
@@ -75,7 +73,7 @@ namespace XLua
 
         public static void EndObjectRegister(Type type, IntPtr L, ObjectTranslator translator, lua_CSFunction csIndexer, lua_CSFunction csNewIndexer, Type base_type, lua_CSFunction arrayIndexer, lua_CSFunction arrayNewIndexer)
         {
-            translator.FinishMeta(L, type, LuaAPI.lua_absindex(L, -4));
+            translator.FinishMeta(L, LuaAPI.lua_absindex(L, -4));
             LuaAPI.lua_settop(L, -5);
         }
 
@@ -131,12 +129,6 @@ namespace XLua
         const int Magic = 0x58554131;
         static readonly lua_CSFunction dispatch = Dispatch, gc = Gc;
         static readonly IntPtr dispatchPtr = Marshal.GetFunctionPointerForDelegate(dispatch), gcPtr = Marshal.GetFunctionPointerForDelegate(gc);
-        static readonly string[][] ops =
-        {
-            new[] { "__add", "op_Addition" }, new[] { "__sub", "op_Subtraction" }, new[] { "__mul", "op_Multiply" },
-            new[] { "__div", "op_Division" }, new[] { "__unm", "op_UnaryNegation" }, new[] { "__lt", "op_LessThan" },
-            new[] { "__le", "op_LessThanOrEqual" },
-        };
 
         class Member
         {
@@ -144,13 +136,12 @@ namespace XLua
             public FieldInfo Field;
             public PropertyInfo Prop;
             public Type Nested;
-            public bool Extension;
         }
 
         readonly LuaEnv env;
         internal IntPtr L;
         internal int wrapRef, indexRef, newindexRef, sIndexRef, sNewIndexRef;
-        int oIndexRef, oNewIndexRef, toStringRef, eqRef, callRef, cacheRef;
+        int oIndexRef, oNewIndexRef, toStringRef, eqRef, cacheRef;
         internal readonly List<lua_CSFunction> funcs = new List<lua_CSFunction>();
         internal readonly Dictionary<Type, int> metas = new Dictionary<Type, int>(), classes = new Dictionary<Type, int>();
         readonly HashSet<Type> wrapTried = new HashSet<Type>();
@@ -159,11 +150,9 @@ namespace XLua
         readonly Dictionary<object, int> reverse = new Dictionary<object, int>(new IdentityComparer());
         readonly Dictionary<(Type, string, bool), Member> members = new Dictionary<(Type, string, bool), Member>();
         readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
-        ILookup<string, MethodInfo> extensions;
         readonly Dictionary<(IntPtr, Type), WeakReference<Delegate>> delegates = new Dictionary<(IntPtr, Type), WeakReference<Delegate>>();
         int pruneAt = 256;
         static readonly Dictionary<Type, Func<LuaFunction, Delegate>> factories = new Dictionary<Type, Func<LuaFunction, Delegate>>();
-        static readonly ConditionalWeakTable<Delegate, LuaFunction> luaDelegates = new ConditionalWeakTable<Delegate, LuaFunction>();
 
         class IdentityComparer : IEqualityComparer<object>
         {
@@ -186,11 +175,6 @@ namespace XLua
             sNewIndexRef = RefFunc(L, StaticNewIndex);
             toStringRef = RefFunc(L, l => { object o = FastGetCSObj(l, 1); LuaAPI.lua_pushstring(l, o?.ToString() ?? o?.GetType().Name ?? "null"); return 1; });
             eqRef = RefFunc(L, Eq);
-            callRef = RefFunc(L, l =>
-            {
-                Delegate d = (Delegate)FastGetCSObj(l, 1);
-                return Invoke(l, new MethodBase[] { d.GetType().GetMethod("Invoke") }, 2, d);
-            });
             LuaAPI.lua_createtable(L, 0, 0);
             LuaAPI.lua_createtable(L, 0, 1);
             LuaAPI.lua_pushstring(L, "__mode");
@@ -321,9 +305,6 @@ namespace XLua
                 case Enum:
                     PushObject(L, o);
                     return;
-                case Delegate d when luaDelegates.TryGetValue(d, out LuaFunction lf):
-                    lf.push(L);
-                    return;
             }
             switch (Type.GetTypeCode(o.GetType()))
             {
@@ -439,7 +420,7 @@ namespace XLua
             LuaAPI.lua_rawset(L, meta);
         }
 
-        internal void FinishMeta(IntPtr L, Type type, int meta)
+        internal void FinishMeta(IntPtr L, int meta)
         {
             SetIndexers(L, meta, meta + 1, meta + 2, meta + 3, oIndexRef, oNewIndexRef, false);
             LuaAPI.lua_pushstring(L, "__gc");
@@ -447,28 +428,6 @@ namespace XLua
             LuaAPI.lua_rawset(L, meta);
             SetMeta(L, meta, "__tostring", toStringRef);
             SetMeta(L, meta, "__eq", eqRef);
-            if (typeof(Delegate).IsAssignableFrom(type))
-            {
-                SetMeta(L, meta, "__call", callRef);
-            }
-            foreach (string[] op in ops)
-            {
-                MethodBase[] ms = type.GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == op[1]).ToArray();
-                if (ms.Length > 0 && !HasField(L, meta, op[0]))
-                {
-                    bool unary = op[0] == "__unm";
-                    LuaAPI.lua_pushstring(L, op[0]);
-                    PushCSFunction(L, l =>
-                    {
-                        if (unary)
-                        {
-                            LuaAPI.lua_settop(l, 1);
-                        }
-                        return Invoke(l, ms, 1, null);
-                    });
-                    LuaAPI.lua_rawset(L, meta);
-                }
-            }
         }
 
         static bool HasField(IntPtr L, int table, string name)
@@ -537,15 +496,10 @@ namespace XLua
             LuaAPI.lua_rawgeti(L, LuaAPI.LUA_REGISTRYINDEX, classes[t]);
         }
 
-        // import(name) gives the class table of a type; import(name, T1, ...) that of the generic type name<T1, ...>.
+        // import(name) gives the class table of a type.
         internal int Import(IntPtr L)
         {
-            int n = LuaAPI.lua_gettop(L) - 1;
-            Type t = FindType(LuaAPI.lua_tostring(L, 1) + (n > 0 ? "`" + n : ""));
-            if (t != null && n > 0)
-            {
-                t = t.MakeGenericType(Enumerable.Range(2, n).Select(i => ClassType(L, i)).ToArray());
-            }
+            Type t = FindType(LuaAPI.lua_tostring(L, 1));
             if (t == null)
             {
                 return 0;
@@ -580,37 +534,11 @@ namespace XLua
             {
                 m.Methods = ms;
             }
-            else if ((m.Field = t.GetField(name, bf)) == null && (m.Prop = t.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)) == null)
+            else if ((m.Field = t.GetField(name, bf)) == null && (m.Prop = t.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)) == null && isStatic)
             {
-                if (isStatic)
-                {
-                    m.Nested = t.GetNestedType(name);
-                }
-                else
-                {
-                    ms = Extensions()[name].Where(x => x.GetParameters()[0].ParameterType.IsAssignableFrom(t)).ToArray();
-                    m.Methods = ms.Length > 0 ? ms : null;
-                    m.Extension = true;
-                }
+                m.Nested = t.GetNestedType(name);
             }
             return members[(t, name, isStatic)] = m;
-        }
-
-        // Extension methods of the game's and the engine's assemblies, reached as methods of the extended type.
-        ILookup<string, MethodInfo> Extensions()
-        {
-            if (extensions == null)
-            {
-                LoadAssemblies();
-                extensions = AppDomain.CurrentDomain.GetAssemblies()
-                    .Where(a => !a.IsDynamic && !a.FullName.StartsWith("System") && !a.FullName.StartsWith("Microsoft") && a != typeof(object).Assembly)
-                    .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-                    .Where(x => x.IsAbstract && x.IsSealed && !x.IsGenericType && x.IsDefined(typeof(ExtensionAttribute), false))
-                    .SelectMany(x => x.GetMethods(BindingFlags.Public | BindingFlags.Static))
-                    .Where(x => !x.IsGenericMethodDefinition && x.IsDefined(typeof(ExtensionAttribute), false))
-                    .ToLookup(x => x.Name);
-            }
-            return extensions;
         }
 
         lua_CSFunction MethodFunc(Type t, MethodBase[] ms, bool isStatic)
@@ -644,7 +572,7 @@ namespace XLua
                 Member m = Lookup(t, LuaAPI.lua_tostring(L, 2), false);
                 if (m.Methods != null)
                 {
-                    PushCSFunction(L, MethodFunc(t, m.Methods, m.Extension));
+                    PushCSFunction(L, MethodFunc(t, m.Methods, false));
                     LuaAPI.lua_pushboolean(L, true);
                     return 2;
                 }
@@ -654,26 +582,13 @@ namespace XLua
                     return 1;
                 }
             }
-            else if (LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER && o is IList list)
-            {
-                Push(L, list[LuaAPI.xlua_tointeger(L, 2)]);
-                return 1;
-            }
             return 0;
         }
 
         int ObjNewIndex(IntPtr L)
         {
             object o = FastGetCSObj(L, 1);
-            Type t = o?.GetType();
-            string name = LuaAPI.lua_tostring(L, 2);
-            if (o is IList list && LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
-            {
-                Type et = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
-                list[LuaAPI.xlua_tointeger(L, 2)] = GetObject(L, 3, et);
-                return 0;
-            }
-            return SetMember(L, t, name, o, false);
+            return SetMember(L, o?.GetType(), LuaAPI.lua_tostring(L, 2), o, false);
         }
 
         int SetMember(IntPtr L, Type t, string name, object o, bool isStatic)
@@ -1063,7 +978,6 @@ namespace XLua
             LuaAPI.lua_pushvalue(L, idx);
             LuaFunction fn = new LuaFunction(LuaAPI.luaL_ref(L, LuaAPI.LUA_REGISTRYINDEX), env);
             d = f(fn);
-            luaDelegates.AddOrUpdate(d, fn);
             if (delegates.Count >= pruneAt)
             {
                 foreach (var k in delegates.Where(p => !p.Value.TryGetTarget(out _)).Select(p => p.Key).ToList())

@@ -15,12 +15,6 @@ namespace UnityEngine.EventSystems
         public bool used { get { return m_Used; } }
         public void Use() { m_Used = true; }
         public void Reset() { m_Used = false; }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
     }
 
     public struct RaycastResult
@@ -35,34 +29,20 @@ namespace UnityEngine.EventSystems
         public Vector3 worldNormal;
         public Vector2 screenPosition;
 
-        public bool isValid { get { return gameObject != null; } }
-
         public void Clear() { this = default(RaycastResult); }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
-
-        public GameObject pointerEnter;
-        public GameObject rawPointerPress;
-        public GameObject pointerDrag;
-        public RaycastResult pointerCurrentRaycast;
-        public RaycastResult pointerPressRaycast;
-        public bool eligibleForClick;
         public int pointerId;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
-        public int clickCount;
         public bool dragging;
         public InputButton button;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public GameObject pointerPress;
-
-        public Camera enterEventCamera { get { return null; } }
         public Camera pressEventCamera { get { return null; } }
     }
 

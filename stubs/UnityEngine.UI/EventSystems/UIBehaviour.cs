@@ -13,10 +13,5 @@ namespace UnityEngine.EventSystems
         {
             return this != null && enabled && gameObject.activeInHierarchy;
         }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 }

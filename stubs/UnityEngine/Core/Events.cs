@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) { listeners.Remove(d); }
         protected Delegate[] Listeners { get { return listeners.ToArray(); } }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         internal UnityEventBase CloneWithoutListeners() { return (UnityEventBase)Activator.CreateInstance(GetType(), true); }
     }
 

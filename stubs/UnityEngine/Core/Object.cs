@@ -217,8 +217,6 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type) { return FindAll(type).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindAll(typeof(T)).Cast<T>().ToArray(); }
-        public static Object FindObjectOfType(Type type) { return FindAll(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindAll(typeof(T)).FirstOrDefault(); }
 
         static IEnumerable<Object> FindAll(Type type)
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         internal virtual Bounds localBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
 
         public Bounds bounds
@@ -73,15 +72,12 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
         internal override Bounds localBounds { get { return new Bounds(Vector3.zero, new Vector3(1f, 0f, 1f)); } }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         internal static bool Hit(Collider c, Ray ray, float radius, float maxDistance, out RaycastHit hit)
         {

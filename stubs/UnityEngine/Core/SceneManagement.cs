@@ -9,10 +9,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
         public string path { get { return name; } }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
         public GameObject[] GetRootGameObjects() { return GameObject.all.Where(g => g.transform.parent == null && !g.dontDestroy).ToArray(); }
     }
 

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-        public static void SetLayerName(int layer, string layerName) => names[layer] = layerName;
         public static string LayerToName(int layer) => (uint)layer < 32 ? names[layer] ?? "" : "";
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
 

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -28,9 +27,6 @@ namespace UnityEngine
     {
         public string name;
         public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
         public int nameHash { get { return Animator.StringToHash(name); } }
     }
 
@@ -40,19 +36,10 @@ namespace UnityEngine
         internal float norm, len, spd;
 
         public int fullPathHash { get { return full; } }
-        public int shortNameHash { get { return shortHash; } }
         public int nameHash { get { return full; } }
         public float normalizedTime { get { return norm; } }
         public float length { get { return len; } }
         public float speed { get { return spd; } }
-        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
-    }
-
-    public struct AnimatorClipInfo
-    {
-        internal AnimationClip c;
-        public AnimationClip clip { get { return c; } }
-        public float weight { get { return c != null ? 1f : 0f; } }
     }
 
     public class Animator : Behaviour
@@ -67,7 +54,6 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public int layerCount { get { return 1; } }
 
         public static int StringToHash(string name)
         {
@@ -110,14 +96,6 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { Set(id, value, AnimatorControllerParameterType.Int); }
         public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
         public int GetInteger(int id) { return Get<int>(id); }
-        public void SetBool(string name, bool value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Bool); }
-        public void SetBool(int id, bool value) { Set(id, value, AnimatorControllerParameterType.Bool); }
-        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Get<bool>(id); }
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { Set(id, true, AnimatorControllerParameterType.Trigger); }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { Set(id, false, AnimatorControllerParameterType.Trigger); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }
 
@@ -140,9 +118,6 @@ namespace UnityEngine
             stateStart = Time.time;
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateName, layer, normalizedTimeOffset); }
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Play(stateHashName, layer, normalizedTimeOffset); }
-
         AnimationClip Clip { get { return runtimeAnimatorController != null ? runtimeAnimatorController.Clip(stateName) : null; } }
         float Length { get { AnimationClip c = Clip; return c != null && c.length > 0f ? c.length : 1f; } }
 
@@ -151,25 +126,9 @@ namespace UnityEngine
             return new AnimatorStateInfo { full = fullHash, shortHash = shortHash, len = Length, spd = 1f, norm = StateTime() / Length };
         }
 
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default; }
         public bool IsInTransition(int layerIndex) { return false; }
 
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
-        {
-            AnimationClip c = Clip;
-            return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } };
-        }
-
         public void Update(float deltaTime) { stateTime += deltaTime * speedRaw; }
-
-        public void Rebind()
-        {
-            values.Clear();
-            stateName = null;
-            fullHash = shortHash = 0;
-            stateTime = 0f;
-            stateStart = Time.time;
-        }
     }
 
     public sealed class AnimationState
@@ -181,7 +140,6 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public string name { get; internal set; }
         public bool enabled { get { return playing; } set { if (value != playing) { baseTime = time; startTime = Time.time; playing = value; } } }
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -222,7 +180,6 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationClip clipRaw;
 
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public bool isPlaying { get { return states.Exists(s => s.Running); } }
@@ -261,7 +218,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
         public bool IsPlaying(string name) { AnimationState st = this[name]; return st != null && st.Running; }
 
         public void Stop()

@@ -58,9 +58,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public string[] GetAllAssetBundles() { return deps.Keys.ToArray(); }
-        public string[] GetAllAssetBundlesWithVariant() { return deps.Keys.Where(k => Path.GetFileName(k).Contains('.')).ToArray(); }
         public string[] GetDirectDependencies(string assetBundleName) { return deps.TryGetValue(assetBundleName, out string[] d) ? (string[])d.Clone() : new string[0]; }
 
         public string[] GetAllDependencies(string assetBundleName)
@@ -151,7 +148,6 @@ namespace UnityEngine
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc = 0, ulong offset = 0) { return Done(LoadFromFile(path, crc, offset)); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc = 0) { return Done(LoadFromMemory(binary, crc)); }
 
         public static AssetBundle[] GetAllLoadedAssetBundles()
         {
@@ -161,16 +157,7 @@ namespace UnityEngine
             }
         }
 
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in GetAllLoadedAssetBundles())
-            {
-                b.Unload(unloadAllObjects);
-            }
-        }
-
         public bool Contains(string name) { return entries.ContainsKey(Key(name)); }
-        public string[] GetAllAssetNames() { return entries.Values.Select(e => e.path.ToLowerInvariant()).ToArray(); }
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-
     public sealed class AudioClip : Object
     {
         float[] data;
@@ -75,11 +73,7 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
-        public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
 
         static float Now { get { return Time.time; } }
         float Length { get { return clipRaw != null ? clipRaw.length : 0f; } }
@@ -157,12 +151,6 @@ namespace UnityEngine
             }
         }
 
-        public int timeSamples
-        {
-            get { return clipRaw != null ? (int)(time * clipRaw.frequency) : 0; }
-            set { time = clipRaw != null && clipRaw.frequency > 0 ? (float)value / clipRaw.frequency : 0f; }
-        }
-
         void Begin(float pos, float delay)
         {
             playing = clipRaw != null;
@@ -188,14 +176,6 @@ namespace UnityEngine
             {
                 startPos = Position();
                 paused = playing;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (playing && paused)
-            {
-                Begin(startPos, 0f);
             }
         }
 

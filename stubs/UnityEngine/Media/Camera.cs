@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<Camera> cameras = new List<Camera>();
         readonly Dictionary<CameraEvent, List<CommandBuffer>> buffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
         float aspectRaw = -1f;
-        Matrix4x4? projection;
 
         public Camera()
         {
@@ -43,8 +42,6 @@ namespace UnityEngine
 
         public static Camera current { get; private set; }
         public static Camera main { get { return Live().Find(c => c.CompareTag("MainCamera")); } }
-        public static Camera[] allCameras { get { return Live().ToArray(); } }
-        public static int allCamerasCount { get { return Live().Count; } }
 
         static List<Camera> Live()
         {
@@ -65,9 +62,6 @@ namespace UnityEngine
             get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight); }
             set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
         }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public float aspect
         {
@@ -118,47 +112,8 @@ namespace UnityEngine
             return new Ray(near, orthographic ? transform.forward : (near - transform.position).normalized);
         }
 
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Matrix4x4 m = Matrix4x4.identity;
-                Vector3 r = transform.right, u = transform.up, f = -transform.forward, p = transform.position;
-                m.m00 = r.x; m.m01 = r.y; m.m02 = r.z; m.m03 = -Vector3.Dot(r, p);
-                m.m10 = u.x; m.m11 = u.y; m.m12 = u.z; m.m13 = -Vector3.Dot(u, p);
-                m.m20 = f.x; m.m21 = f.y; m.m22 = f.z; m.m23 = -Vector3.Dot(f, p);
-                return m;
-            }
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (projection.HasValue)
-                {
-                    return projection.Value;
-                }
-                float n = nearClipPlane, f = farClipPlane, hh = HalfHeight(1f), hw = hh * aspect;
-                var m = new Matrix4x4();
-                if (orthographic)
-                {
-                    m.m00 = 1f / hw; m.m11 = 1f / hh; m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
-                }
-                else
-                {
-                    m.m00 = 1f / hw; m.m11 = 1f / hh; m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
-                }
-                return m;
-            }
-            set { projection = value; }
-        }
-
-        public void ResetProjectionMatrix() { projection = null; }
-
         public void Render() { RenderOne(this); }
         public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
-        public void ResetReplacementShader() { replacementShader = null; }
 
         List<CommandBuffer> Buffers(CameraEvent evt)
         {
@@ -238,7 +193,6 @@ namespace UnityEngine.Rendering
 {
     public enum CameraEvent { BeforeDepthTexture, AfterDepthTexture, BeforeDepthNormalsTexture, AfterDepthNormalsTexture, BeforeGBuffer, AfterGBuffer, BeforeLighting, AfterLighting, BeforeFinalPass, AfterFinalPass, BeforeForwardOpaque, AfterForwardOpaque, BeforeImageEffectsOpaque, AfterImageEffectsOpaque, BeforeSkybox, AfterSkybox, BeforeForwardAlpha, AfterForwardAlpha, BeforeImageEffects, AfterImageEffects, AfterEverything, BeforeReflections, AfterReflections, BeforeHaloAndLensFlares, AfterHaloAndLensFlares }
     public enum BuiltinRenderTextureType { None = 0, CurrentActive = 1, CameraTarget = 2, Depth = 3, DepthNormals = 4 }
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 
     public struct RenderTargetIdentifier
     {

@@ -6,7 +6,6 @@ using UnityEngine.Rendering;
 namespace UnityEngine
 {
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit, Forward, DeferredLighting, DeferredShading }
 
     public sealed class Shader : Object
@@ -109,12 +108,9 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public string[] shaderKeywords { get { return new List<string>(keywords).ToArray(); } set { keywords = new HashSet<string>(value ?? new string[0]); } }
         public int renderQueue { get { return queue >= 0 ? queue : shader != null ? shader.renderQueue : 2000; } set { queue = value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         // A copy made by Instantiate shares the tables until its first write.
         void Put(string name, object value)
@@ -133,8 +129,6 @@ namespace UnityEngine
 
         T Get<T>(string name, T fallback) { return props.TryGetValue(name, out object v) && v is T t ? t : fallback; }
 
-        public bool HasProperty(string name) { return props.ContainsKey(name) || props.ContainsKey(name + "_ST"); }
-        public bool HasProperty(int nameID) { return HasProperty(Shader.IdName(nameID)); }
         public void SetFloat(string name, float value) { Put(name, value); }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.IdName(nameID), value); }
         public float GetFloat(string name) { return Get(name, 0f); }
@@ -147,9 +141,6 @@ namespace UnityEngine
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdName(nameID), value); }
         public Vector4 GetVector(string name) { return props.TryGetValue(name, out object v) && v is Color c ? new Vector4(c.r, c.g, c.b, c.a) : Get(name, Vector4.zero); }
         public Vector4 GetVector(int nameID) { return GetVector(Shader.IdName(nameID)); }
-        public void SetMatrix(string name, Matrix4x4 value) { Put(name, value); }
-        public void SetMatrix(int nameID, Matrix4x4 value) { SetMatrix(Shader.IdName(nameID), value); }
-        public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
         public void SetTexture(string name, Texture value) { Put(name, value); }
         public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IdName(nameID), value); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
@@ -180,12 +171,9 @@ namespace UnityEngine
         bool[] instanced = new bool[0];
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
 
         public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { sharedMaterials = new[] { value }; } }
 
@@ -261,17 +249,11 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
         public bool updateWhenOffscreen { get; set; }
-        public Transform rootBone { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[0];
-
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, Math.Max(0, value)); } }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public Vector3 GetPosition(int index) { return points[index]; }
@@ -292,8 +274,6 @@ namespace UnityEngine
         bool playing, paused;
 
         public bool isPlaying { get { return playing && !paused; } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !playing; } }
         public float time { get; set; }
 
         public void Play(bool withChildren = true) { Each(withChildren, p => { p.playing = true; p.paused = false; }); }
@@ -323,7 +303,6 @@ namespace UnityEngine
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get { return Array.ConvertAll(colors, c => (Color32)c); } set { colors = Array.ConvertAll(value, c => (Color)c); } }
-        public int vertexCount { get { return verts.Length; } }
         public Bounds bounds { get; set; }
 
         public void Clear(bool keepVertexLayout = true)
@@ -366,9 +345,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
         public int cullingMask { get; set; } = -1;
     }
 
@@ -379,7 +355,5 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest) { blitted?.Invoke(source, dest, null); }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { blitted?.Invoke(source, dest, mat); }
         public static void Blit(Texture source, Material mat, int pass = -1) { blitted?.Invoke(source, null, mat); }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera = null, int submeshIndex = 0) { }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera = null, int submeshIndex = 0) { }
     }
 }

@@ -20,16 +20,13 @@ namespace UnityEngine
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
     {
         Color[] pixels;
-        static Texture2D white;
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get; private set; } = 1;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -43,19 +40,6 @@ namespace UnityEngine
         {
             format = textureFormat;
             SetSize(width, height);
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                if (white == null)
-                {
-                    white = new Texture2D(4, 4);
-                    Array.Fill(white.pixels, Color.white);
-                }
-                return white;
-            }
         }
 
         void SetSize(int w, int h)
@@ -99,37 +83,6 @@ namespace UnityEngine
                 pixels[y * width + x] = color;
             }
         }
-
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-                }
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-                }
-            }
-        }
-
-        public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
-        public void SetPixels32(Color32[] colors) { SetPixels(Array.ConvertAll(colors, c => (Color)c)); }
 
         public void Apply()
         {
@@ -203,12 +156,10 @@ namespace UnityEngine
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;
         public bool autoGenerateMips { get; set; } = true;
-        public bool useMipMap { get; set; }
 
         public bool Create() { return created = true; }
         public void Release() { created = false; }
         public bool IsCreated() { return created; }
-        public void DiscardContents() { }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
         {
@@ -236,7 +187,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }

@@ -67,12 +67,8 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
 
-        public bool cull;
-
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
-        public float GetAlpha() { return m_Color.a; }
         public void Clear() { }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_Pivot = new Vector2(0.5f, 0.5f), m_SizeDelta = new Vector2(100f, 100f);
@@ -60,12 +59,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = V(value.x, value.y); Vector3 lp = localPosition; lp.z = value.z; localPosition = lp; }
-        }
-
         public Vector2 anchorMin { get { return m_AnchorMin; } set { Vector2 a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { Vector2 a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
         public Vector2 pivot { get { return m_Pivot; } set { Vector2 a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
@@ -95,35 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect p = ParentRect();
-            if (axis == Axis.Horizontal)
-                m_SizeDelta.x = size - p.width * (m_AnchorMax.x - m_AnchorMin.x);
-            else
-                m_SizeDelta.y = size - p.height * (m_AnchorMax.y - m_AnchorMin.y);
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 a = anchoredPosition;
-            if (edge == Edge.Top || edge == Edge.Bottom)
-            {
-                m_AnchorMin.y = m_AnchorMax.y = anchor;
-                m_SizeDelta.y = size;
-                a.y = end ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-            }
-            else
-            {
-                m_AnchorMin.x = m_AnchorMax.x = anchor;
-                m_SizeDelta.x = size;
-                a.x = end ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-            }
-            anchoredPosition = a;
-        }
-
         public void GetLocalCorners(Vector3[] corners)
         {
             Rect r = rect;
@@ -139,8 +103,6 @@ namespace UnityEngine
             for (int i = 0; i < 4; i++)
                 corners[i] = TransformPoint(corners[i]);
         }
-
-        public void ForceUpdateRectTransforms() { }
     }
 
     public static class RectTransformUtility
