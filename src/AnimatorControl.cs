@@ -481,7 +481,7 @@ public class AnimatorControl : IAnimationEventHandler {
     }
 
     public void SetAnimatorQueueTrigger(List<int> animStateNameQueueList){
-        queueList = ListPool<AnimatorTriggerInfo>.Claim();
+        var queueList = ListPool<AnimatorTriggerInfo>.Claim();
         int animState = 0;
         for (int i = 0,len = animStateNameQueueList.Count; i < len; i++)
         {
