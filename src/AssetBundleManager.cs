@@ -69,12 +69,7 @@ public static class AssetBundleManager
 
     public static LoadedAssetBundle GetLoadedAssetBundle(string assetBundleName, out string error)
     {
-        if (s_Errors.TryGetValue(assetBundleName, out error))
-        {
-            return null;
-        }
-        LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
-        if (bundle == null || !bundle.isDone)
+        if (!IsLoaded(assetBundleName, out error))
         {
             return null;
         }
@@ -83,18 +78,23 @@ public static class AssetBundleManager
         {
             foreach (string dependency in dependencies)
             {
-                if (s_Errors.TryGetValue(dependency, out error))
-                {
-                    return null;
-                }
-                LoadedAssetBundle loaded = GetLoadingAssetBundle(dependency);
-                if (loaded == null || !loaded.isDone)
+                if (!IsLoaded(dependency, out error))
                 {
                     return null;
                 }
             }
         }
-        return bundle;
+        return GetLoadingAssetBundle(assetBundleName);
+    }
+
+    private static bool IsLoaded(string assetBundleName, out string error)
+    {
+        if (s_Errors.TryGetValue(assetBundleName, out error))
+        {
+            return false;
+        }
+        LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
+        return bundle != null && bundle.isDone;
     }
 
     public static void ReferenceAssetBundle(string assetBundleName)
@@ -174,14 +174,15 @@ public static class AssetBundleManager
 
         string source = ResUrl.MappingUrl(assetBundleName);
         string path = ApplicationConfig.cacheRootPath + "/" + assetBundleName;
+        bool cached = File.Exists(path);
         AssetBundleDownloadFromWWWOperation operation;
-        if (!File.Exists(path) && loadFromCacheOrWebServer)
+        if (!cached && loadFromCacheOrWebServer)
         {
             operation = new AssetBundleWWWLoader(assetBundleName, ApplicationConfig.cdnResRootUrl + source, true);
         }
         else
         {
-            if (!File.Exists(path))
+            if (!cached)
             {
                 path = Application.streamingAssetsPath + "/" + source;
             }

@@ -94,9 +94,6 @@ public class GUITabButton : UButton
 
     public void SetActiveSelf(GameObject obj, bool bSelfState)
     {
-        if (obj != null && obj.activeSelf != bSelfState)
-        {
-            obj.SetActive(bSelfState);
-        }
+        GameUtility.SetActiveSelf(obj, bSelfState);
     }
 }

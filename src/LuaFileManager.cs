@@ -5,21 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Reads the Lua modules under dataPath + ResUrl.LuaFilePrePath; "A.B" is "A/B.lua".
 /// </summary>
-public class LuaFileManager
+public class LuaFileManager : Singleton<LuaFileManager>
 {
-    private static LuaFileManager _instance;
-    public static LuaFileManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new LuaFileManager();
-            }
-            return _instance;
-        }
-    }
-
     private Dictionary<string, byte[]> _luaBytes = new Dictionary<string, byte[]>();
     private HashSet<string> _usedModules = new HashSet<string>();
 

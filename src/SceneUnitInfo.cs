@@ -152,28 +152,11 @@ public class SceneUnitInfo : MonoBehaviour
         {
             return node;
         }
-        node = FindNode(transform, nodeName);
+        node = TransformUtil.FindNode(transform, nodeName);
         if (node != null)
         {
             mNodes[nodeName] = node;
         }
         return node;
-    }
-
-    static Transform FindNode(Transform parent, string nodeName)
-    {
-        if (parent.name == nodeName)
-        {
-            return parent;
-        }
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            Transform found = FindNode(parent.GetChild(i), nodeName);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
     }
 }

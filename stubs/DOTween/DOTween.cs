@@ -68,12 +68,12 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Make(getter, setter, endValue, duration, null, (a, b, k) => a + (b - a) * k);
+            return Make(getter, setter, endValue, duration, null, Mathf.LerpUnclamped);
         }
 
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
         {
-            return Make(getter, setter, endValue, duration, null, (a, b, k) => a + (b - a) * k);
+            return Make(getter, setter, endValue, duration, null, Vector2.LerpUnclamped);
         }
 
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)

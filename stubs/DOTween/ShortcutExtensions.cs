@@ -7,7 +7,7 @@ namespace DG.Tweening
     {
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return DOTween.Make(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, target, (a, b, k) => a + (b - a) * k);
+            return DOTween.Make(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, target, Vector3.LerpUnclamped);
         }
 
         public static Tweener DOLocalRotateQuaternion(this Transform target, Quaternion endValue, float duration)

@@ -49,13 +49,14 @@ namespace UnityEngine.UI.Extensions
             List<UIVertex> result = new List<UIVertex>(mesh.Count * 9);
             float x = m_EffectDistance.x, y = m_EffectDistance.y;
             Vector2[] offsets = { new Vector2(x, y), new Vector2(x, -y), new Vector2(-x, y), new Vector2(-x, -y), new Vector2(x, 0f), new Vector2(-x, 0f), new Vector2(0f, y), new Vector2(0f, -y) };
+            Color32 effect = m_EffectColor;
             foreach (Vector2 offset in offsets)
             {
                 foreach (UIVertex source in mesh)
                 {
                     UIVertex v = source;
                     v.position = source.position + new Vector3(offset.x, offset.y, 0f);
-                    Color32 c = m_EffectColor;
+                    Color32 c = effect;
                     if (m_UseGraphicAlpha)
                     {
                         c.a = (byte)(c.a * source.color.a / 255);

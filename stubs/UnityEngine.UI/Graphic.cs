@@ -244,8 +244,10 @@ namespace UnityEngine.UI
             var hits = new List<Graphic>();
             foreach (var g in s_Active.ToArray())
             {
-                var canvas = g != null && g.raycastTarget ? g.canvas : null;
-                if (g != null && g.raycastTarget && (canvas == null || canvas.enabled) && g.Raycast(sp, canvas != null ? canvas.worldCamera : null))
+                if (g == null || !g.raycastTarget)
+                    continue;
+                var canvas = g.canvas;
+                if ((canvas == null || canvas.enabled) && g.Raycast(sp, canvas != null ? canvas.worldCamera : null))
                     hits.Add(g);
             }
             hits.Sort((a, b) => Compare(DrawOrder(a.transform), DrawOrder(b.transform)));

@@ -19,20 +19,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         internal virtual Bounds localBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Bounds local = localBounds;
-                Vector3 min = local.min, max = local.max;
-                var world = new Bounds(transform.TransformPoint(min), Vector3.zero);
-                for (int i = 1; i < 8; i++)
-                {
-                    world.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z)));
-                }
-                return world;
-            }
-        }
+        public Bounds bounds { get { return transform.WorldBounds(localBounds); } }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {

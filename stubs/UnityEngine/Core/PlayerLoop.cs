@@ -230,21 +230,23 @@ namespace UnityEngine
 
         internal static bool Call(object target, string name, object arg = null)
         {
-            if (Find(target.GetType(), name, arg != null) == null)
+            MethodInfo m = Find(target.GetType(), name, arg != null);
+            if (m == null)
             {
                 return false;
             }
-            Invoke(target, name, arg);
+            Invoke(target, m, arg);
             return true;
         }
 
         internal static object Invoke(object target, string name, object arg)
         {
             MethodInfo m = Find(target.GetType(), name, arg != null);
-            if (m == null)
-            {
-                return null;
-            }
+            return m == null ? null : Invoke(target, m, arg);
+        }
+
+        static object Invoke(object target, MethodInfo m, object arg)
+        {
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             try

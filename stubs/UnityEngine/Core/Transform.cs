@@ -178,6 +178,18 @@ namespace UnityEngine
         }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
+        // The world-space box around the eight corners of a local box.
+        internal Bounds WorldBounds(Bounds local)
+        {
+            Vector3 min = local.min, max = local.max;
+            var world = new Bounds(TransformPoint(min), Vector3.zero);
+            for (int i = 1; i < 8; i++)
+            {
+                world.Encapsulate(TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z)));
+            }
+            return world;
+        }
+
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentRaw != null)

@@ -13,6 +13,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> cameras = new List<Camera>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         readonly Dictionary<CameraEvent, List<CommandBuffer>> buffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
         float aspectRaw = -1f;
 
@@ -76,7 +77,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 c = ToCamera(position);
-            float hh = orthographic ? orthographicSize : c.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            float hh = HalfHeight(c.z);
             if (hh == 0f)
             {
                 return new Vector3(0.5f, 0.5f, c.z);
@@ -174,17 +175,25 @@ namespace UnityEngine
             }
         }
 
+        // Looked up once per component type: every camera renders every frame.
         static MethodInfo Message(Component c, string name, int args)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            lock (messages)
             {
-                MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (m != null && m.GetParameters().Length == args)
+                if (messages.TryGetValue((c.GetType(), name, args), out MethodInfo found))
                 {
-                    return m;
+                    return found;
                 }
+                for (Type t = c.GetType(); t != null && t != typeof(Component) && found == null; t = t.BaseType)
+                {
+                    MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (m != null && m.GetParameters().Length == args)
+                    {
+                        found = m;
+                    }
+                }
+                return messages[(c.GetType(), name, args)] = found;
             }
-            return null;
         }
     }
 }

@@ -231,12 +231,7 @@ namespace UnityEngine
                 {
                     return new Bounds(t.position, Vector3.zero);
                 }
-                Bounds local = mesh.bounds, world = new Bounds(t.TransformPoint(local.min), Vector3.zero);
-                for (int i = 1; i < 8; i++)
-                {
-                    world.Encapsulate(t.TransformPoint(new Vector3((i & 1) != 0 ? local.max.x : local.min.x, (i & 2) != 0 ? local.max.y : local.min.y, (i & 4) != 0 ? local.max.z : local.min.z)));
-                }
-                return world;
+                return t.WorldBounds(mesh.bounds);
             }
         }
     }

@@ -32,7 +32,7 @@ namespace UnityEngine
                 var canvas = GetComponent<Canvas>();
                 if (canvas != null && canvas.renderMode != RenderMode.WorldSpace && canvas.isRootCanvas)
                 {
-                    float s = canvas.scaleFactor > 0f ? canvas.scaleFactor : 1f;
+                    float s = RectTransformUtility.Scale(canvas);
                     size = V(Screen.width / s, Screen.height / s);
                 }
                 else
@@ -116,7 +116,7 @@ namespace UnityEngine
             return c != null && c.renderMode != RenderMode.WorldSpace ? c : null;
         }
 
-        static float Scale(Canvas c) { return c.scaleFactor > 0f ? c.scaleFactor : 1f; }
+        internal static float Scale(Canvas c) { return c.scaleFactor > 0f ? c.scaleFactor : 1f; }
 
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
