@@ -1,4 +1,6 @@
-// The game's tile bits in a map file's tile byte, as XPathfinder reads and writes them.
+/// <summary>
+/// The tile bits of a map file's tile byte, as XPathfinder reads and writes them.
+/// </summary>
 public enum AStarTileFlag : byte
 {
     walkable = 1,

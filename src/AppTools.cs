@@ -1,8 +1,10 @@
-// File helpers of the cache and voice code: each creates the missing folders and reports failure
-// by its result instead of throwing.
 using System;
 using System.IO;
 
+/// <summary>
+/// File helpers of the cache and voice code: each creates the missing folders and reports failure
+/// by its result instead of throwing.
+/// </summary>
 public static class AppTools
 {
     public static string FileToString(string path)

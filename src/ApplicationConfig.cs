@@ -1,8 +1,10 @@
-// The client's configuration: cache folders, channel, versions, design resolution, CDN root and
-// the list of resources held in the local cache.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The client's configuration: cache folders, channel, versions, design resolution, CDN root and
+/// the list of resources held in the local cache.
+/// </summary>
 public static class ApplicationConfig
 {
     public static string FNChannel = "default";
@@ -10,7 +12,7 @@ public static class ApplicationConfig
     public static VersionCode resVersion = new VersionCode();
     public static int ResolutionW = 1280;
     public static int ResolutionH = 720;
-    public static string cdnResRootUrl = "http://127.0.0.1/";
+    public static string cdnResRootUrl = "";
     public static readonly Dictionary<string, ResItem> localItems = new Dictionary<string, ResItem>();
 
     public static string cacheRootPath

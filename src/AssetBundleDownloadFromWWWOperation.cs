@@ -1,5 +1,7 @@
-// Base of the operations that bring one bundle in: FinishDownload runs once, when the subclass
-// reports the download done.
+/// <summary>
+/// Base of the operations that bring one bundle in: FinishDownload runs once, when the subclass
+/// reports the download done.
+/// </summary>
 public abstract class AssetBundleDownloadFromWWWOperation : AssetBundleLoadOperation
 {
     public LoadedAssetBundle assetBundle;

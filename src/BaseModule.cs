@@ -1,4 +1,6 @@
-// Base of the game's modules: GameMain forwards every frame, focus and quit event to them.
+/// <summary>
+/// Base of the game's modules: GameMain forwards every frame, focus and quit event to them.
+/// </summary>
 public class BaseModule
 {
     public virtual void Init()

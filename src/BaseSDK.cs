@@ -1,6 +1,8 @@
-// Base of the SDK bridge: each call goes to the phone's current activity.
 using UnityEngine;
 
+/// <summary>
+/// Base of the SDK bridge: each call goes to the phone's current activity.
+/// </summary>
 public class BaseSDK
 {
     private AndroidJavaObject _activity;
@@ -19,26 +21,11 @@ public class BaseSDK
 
     public void Call(string funname, params object[] args)
     {
-        try
-        {
-            Activity.Call(funname, args);
-        }
-        catch (System.Exception e)
-        {
-            GLogger.Error("SDK call {0} failed: {1}", funname, e.Message);
-        }
+        Activity.Call(funname, args);
     }
 
     public T CallReturn<T>(string funname, params object[] args)
     {
-        try
-        {
-            return Activity.Call<T>(funname, args);
-        }
-        catch (System.Exception e)
-        {
-            GLogger.Error("SDK call {0} failed: {1}", funname, e.Message);
-            return default(T);
-        }
+        return Activity.Call<T>(funname, args);
     }
 }

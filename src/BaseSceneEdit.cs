@@ -1,6 +1,8 @@
-// The game's base for scene editing components: an object placed in a scene with an id.
 using UnityEngine;
 
+/// <summary>
+/// Base of the scene editing components: an object placed in a scene with an id.
+/// </summary>
 public class BaseSceneEdit : MonoBehaviour
 {
     public int id;

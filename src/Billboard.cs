@@ -1,6 +1,8 @@
-// The game's marker component for objects that face the camera; GameUtility finds them by type.
 using UnityEngine;
 
+/// <summary>
+/// Marks an object that faces the camera; GameUtility finds them by type.
+/// </summary>
 public class Billboard : MonoBehaviour
 {
 }

@@ -1,8 +1,10 @@
-// The game's pooled body part of a unit (body, weapon, mount, ...): its loaded model, collider,
-// SceneUnitInfo and the AnimatorControl that its animation calls go to.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A unit's pooled body part (body, weapon, mount, ...): its loaded model, collider,
+/// SceneUnitInfo and the AnimatorControl that its animation calls go to.
+/// </summary>
 public class BodyPart
 {
     public enum BodyPartState

@@ -1,7 +1,8 @@
-// The game's growable little-endian byte buffer, with the readers and writers XAstarData uses.
 using System;
-using System.Buffers.Binary;
 
+/// <summary>
+/// A growable little-endian byte buffer.
+/// </summary>
 public class ByteArrayEx
 {
     private byte[] mBuffer;
@@ -34,22 +35,23 @@ public class ByteArrayEx
         return bytes;
     }
 
-    private Span<byte> Read(int size)
+    // Moves past size bytes and gives the offset that they start at.
+    private int Read(int size)
     {
         if (mPosition + size > mLength)
         {
             throw new IndexOutOfRangeException("ByteArrayEx: read past the end");
         }
         mPosition += size;
-        return new Span<byte>(mBuffer, mPosition - size, size);
+        return mPosition - size;
     }
 
-    private Span<byte> Write(int size)
+    private void Write(byte[] bytes)
     {
-        Reserve(mPosition + size);
-        mPosition += size;
+        Reserve(mPosition + bytes.Length);
+        Buffer.BlockCopy(bytes, 0, mBuffer, mPosition, bytes.Length);
+        mPosition += bytes.Length;
         mLength = Math.Max(mLength, mPosition);
-        return new Span<byte>(mBuffer, mPosition - size, size);
     }
 
     private void Reserve(int size)
@@ -62,41 +64,41 @@ public class ByteArrayEx
 
     public byte ReadByte()
     {
-        return Read(1)[0];
+        return mBuffer[Read(1)];
     }
 
     public ushort ReadUShort()
     {
-        return BinaryPrimitives.ReadUInt16LittleEndian(Read(2));
+        return BitConverter.ToUInt16(mBuffer, Read(2));
     }
 
     public int ReadInt()
     {
-        return BinaryPrimitives.ReadInt32LittleEndian(Read(4));
+        return BitConverter.ToInt32(mBuffer, Read(4));
     }
 
     public float ReadFloat()
     {
-        return BinaryPrimitives.ReadSingleLittleEndian(Read(4));
+        return BitConverter.ToSingle(mBuffer, Read(4));
     }
 
     public void WriteByte(byte value)
     {
-        Write(1)[0] = value;
+        Write(new byte[] { value });
     }
 
     public void WriteUShort(ushort value)
     {
-        BinaryPrimitives.WriteUInt16LittleEndian(Write(2), value);
+        Write(BitConverter.GetBytes(value));
     }
 
     public void WriteInt(int value)
     {
-        BinaryPrimitives.WriteInt32LittleEndian(Write(4), value);
+        Write(BitConverter.GetBytes(value));
     }
 
     public void WriteFloat(float value)
     {
-        BinaryPrimitives.WriteSingleLittleEndian(Write(4), value);
+        Write(BitConverter.GetBytes(value));
     }
 }

@@ -1,4 +1,6 @@
-// The game's fighting unit proxy: a MoveUnitProxy that a MotionControl can push (knock-back, dash).
+/// <summary>
+/// A fighting unit: a MoveUnitProxy that a MotionControl can push (knock-back, dash).
+/// </summary>
 public class CombatUnitProxy : MoveUnitProxy
 {
     protected MotionControl mMotionControl = new MotionControl();

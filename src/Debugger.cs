@@ -1,4 +1,6 @@
-// Debug output of the push-service helpers, written through UnityEngine.Debug.
+/// <summary>
+/// Debug output of the push-service helpers.
+/// </summary>
 public static class Debugger
 {
     public static void Log(object msg)

@@ -1,4 +1,6 @@
-// File queries of the update and cache code.
+/// <summary>
+/// File queries of the update and cache code.
+/// </summary>
 public static class FileTools
 {
     public static bool IsExistFile(string path)

@@ -1,7 +1,9 @@
-// The game's main logger: formats a message and writes it through UnityEngine.Debug.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// The game's main logger: formats a message and writes it to the log.
+/// </summary>
 public static class GLogger
 {
     internal static string Format(string fmt, object[] args)
@@ -10,14 +12,7 @@ public static class GLogger
         {
             return fmt;
         }
-        try
-        {
-            return string.Format(fmt, args);
-        }
-        catch (FormatException)
-        {
-            return fmt + " " + string.Join(", ", args);
-        }
+        return string.Format(fmt, args);
     }
 
     public static void Info(string fmt, params object[] args)

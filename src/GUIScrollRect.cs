@@ -1,8 +1,10 @@
-// The game's scroll view: a ScrollRect with its own movement, scrollbar and direction settings.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
+    /// <summary>
+    /// A ScrollRect with its own movement, scrollbar and direction settings.
+    /// </summary>
     public class GUIScrollRect : ScrollRect
     {
         public new enum MovementType

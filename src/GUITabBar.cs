@@ -1,8 +1,10 @@
-// A group of GUITabButtons of which one at most is selected; selecting a button (by index, by the
-// button or by a click) asks tabButtonCanSelected first and tells buttonSelectedChange after.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A group of GUITabButtons of which one at most is selected; selecting a button (by index, by the
+/// button or by a click) asks tabButtonCanSelected first and tells buttonSelectedChange after.
+/// </summary>
 public class GUITabBar : MonoBehaviour
 {
     public delegate void ButtonSelectedChange(GUITabButton button, int index);

@@ -1,8 +1,10 @@
-// One button of a GUITabBar: being selected shows its content panel and swaps its sprite and
-// colour, its icon and icon colour, its width and offset; deselected, it gets back what it had.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// One button of a GUITabBar: being selected shows its content panel and swaps its sprite and
+/// colour, its icon and icon colour, its width and offset; deselected, it gets back what it had.
+/// </summary>
 public class GUITabButton : UButton
 {
     public GameObject contentPanel;
@@ -61,35 +63,30 @@ public class GUITabButton : UButton
             m_Size = rect != null ? rect.sizeDelta : Vector2.zero;
             m_Position = transform.localPosition;
         }
-        if (image != null)
-        {
-            if (selectedSprite != null)
-            {
-                image.sprite = value ? selectedSprite : m_Sprite;
-            }
-            image.color = value ? selectedColor : m_Color;
-            if (setNativeSize)
-            {
-                image.SetNativeSize();
-            }
-        }
-        if (iconImage != null)
-        {
-            if (selectedIcon != null)
-            {
-                iconImage.sprite = value ? selectedIcon : m_Icon;
-            }
-            iconImage.color = value ? selectedImageColor : m_IconColor;
-            if (setNativeSize)
-            {
-                iconImage.SetNativeSize();
-            }
-        }
+        Swap(image, value, selectedSprite, m_Sprite, selectedColor, m_Color);
+        Swap(iconImage, value, selectedIcon, m_Icon, selectedImageColor, m_IconColor);
         if (rect != null && selectedWidth > 0f)
         {
             rect.sizeDelta = value ? new Vector2(selectedWidth, m_Size.y) : m_Size;
         }
         transform.localPosition = value ? m_Position + selectedOffset : m_Position;
+    }
+
+    private void Swap(Image target, bool value, Sprite onSprite, Sprite offSprite, Color onColor, Color offColor)
+    {
+        if (target == null)
+        {
+            return;
+        }
+        if (onSprite != null)
+        {
+            target.sprite = value ? onSprite : offSprite;
+        }
+        target.color = value ? onColor : offColor;
+        if (setNativeSize)
+        {
+            target.SetNativeSize();
+        }
     }
 
     public void SetActiveSelf(GameObject obj, bool bSelfState)

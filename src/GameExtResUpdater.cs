@@ -1,7 +1,8 @@
-// The background updater of the extra resources; Instance is set while its component lives, and
-// it has nothing downloading.
 using UnityEngine;
 
+/// <summary>
+/// The background updater of the extra resources; Instance is set while its component lives.
+/// </summary>
 public class GameExtResUpdater : MonoBehaviour
 {
     public static GameExtResUpdater Instance;

@@ -1,6 +1,8 @@
-// The game's skill-range shape renderer; only its shape kinds are reached from Lua.
 using UnityEngine;
 
+/// <summary>
+/// The skill-range shape renderer.
+/// </summary>
 public class GeometryMeshRenderer : MonoBehaviour
 {
     public enum GeometryType

@@ -1,25 +1,27 @@
-// The game's afterimage effect object; ClearAll removes every one still alive.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// An afterimage effect object; ClearAll removes every one still alive.
+/// </summary>
 public class GhostItem : MonoBehaviour
 {
-    static readonly List<GhostItem> sItems = new List<GhostItem>();
+    static readonly List<GhostItem> _items = new List<GhostItem>();
 
     void Awake()
     {
-        sItems.Add(this);
+        _items.Add(this);
     }
 
     void OnDestroy()
     {
-        sItems.Remove(this);
+        _items.Remove(this);
     }
 
     public static void ClearAll()
     {
-        GhostItem[] items = sItems.ToArray();
-        sItems.Clear();
+        GhostItem[] items = _items.ToArray();
+        _items.Clear();
         foreach (GhostItem item in items)
         {
             if (item != null)

@@ -1,6 +1,8 @@
-// The game's keyed slot table for XPathfinder's open and closed lists: one slot per node ID.
 using System.Collections.Generic;
 
+/// <summary>
+/// A keyed slot table for XPathfinder's open and closed lists: one slot per node ID.
+/// </summary>
 public class HashSetList<T> where T : class
 {
     private readonly T[] mSlots;

@@ -1,7 +1,9 @@
-// The game's math helpers for the projected shadow: collider extents, a frustum test and
-// Direct3D-style left-handed, row-vector view and orthographic matrices.
 using UnityEngine;
 
+/// <summary>
+/// Math helpers of the projected shadow: collider extents, a frustum test and
+/// left-handed, row-vector view and orthographic matrices.
+/// </summary>
 public static class IzMisc
 {
     // Half size and centre of the collider, in its own space (a BoxCollider's size and center),

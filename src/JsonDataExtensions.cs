@@ -1,7 +1,9 @@
-// Typed reads of LitJson values: a missing key gives null, 0 or null.
 using System.Collections.Generic;
 using LitJson;
 
+/// <summary>
+/// Typed reads of LitJson values: a missing key gives null or 0.
+/// </summary>
 public static class JsonDataExtensions
 {
     private static JsonData Child(JsonData data, string key)

@@ -1,7 +1,9 @@
-// A bundle that AssetBundleManager loads or holds, with its reference count and the asset request
-// made on it.
 using UnityEngine;
 
+/// <summary>
+/// A bundle that AssetBundleManager loads or holds, with its reference count and the asset request
+/// made on it.
+/// </summary>
 public class LoadedAssetBundle
 {
     public string name;

@@ -1,6 +1,8 @@
-// Tagged logging: "[tag] message", written through UnityEngine.Debug.
 using UnityEngine;
 
+/// <summary>
+/// Tagged logging: "[tag] message".
+/// </summary>
 public static class LogUtils
 {
     public static void LogErrorFormat(string tag, string fmt, params object[] args)

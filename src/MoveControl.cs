@@ -1,8 +1,10 @@
-// The game's path follower for a MoveUnitProxy: walks it along a path at moveSpeed, turns it toward
-// targetDirection at turnSpeed (degrees per second) and can block its tiles as a dynamic obstacle.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Walks a MoveUnitProxy along a path at moveSpeed, turns it toward targetDirection at turnSpeed
+/// (degrees per second) and can block its tiles as a dynamic obstacle.
+/// </summary>
 public class MoveControl
 {
     public MoveUnitProxy controller;

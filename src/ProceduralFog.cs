@@ -1,6 +1,8 @@
-// The game's fog component: keeps the eye fog parameters and hands them to shaders as globals.
 using UnityEngine;
 
+/// <summary>
+/// Keeps the eye fog parameters and hands them to shaders as globals.
+/// </summary>
 public class ProceduralFog : MonoBehaviour
 {
     public Color fogColor = Color.gray;

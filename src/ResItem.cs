@@ -1,4 +1,6 @@
-// One entry of the local resource list: a bundle's path, MD5 and size.
+/// <summary>
+/// One entry of the local resource list: a bundle's path, MD5 and size.
+/// </summary>
 public class ResItem
 {
     public string path;

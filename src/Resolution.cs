@@ -1,7 +1,9 @@
-// A screen resolution, and the choice of the one the game renders at from the device's size,
-// the design sizes and the screen density.
 using UnityEngine;
 
+/// <summary>
+/// A screen resolution, and the choice of the one the game renders at from the device's size,
+/// the design sizes and the screen density.
+/// </summary>
 public struct Resolution
 {
     public int width;
@@ -13,19 +15,19 @@ public struct Resolution
         this.height = height;
     }
 
-    private static Resolution s_Device;
-    private static Resolution s_Applied;
+    private static Resolution _device;
+    private static Resolution _applied;
 
     // The screen's size, kept while the screen shows a size that ApplyToScreen set.
     public static Resolution DeviceDefault
     {
         get
         {
-            if (s_Device.width <= 0 || Screen.width != s_Applied.width || Screen.height != s_Applied.height)
+            if (_device.width <= 0 || Screen.width != _applied.width || Screen.height != _applied.height)
             {
-                s_Device = new Resolution(Screen.width, Screen.height);
+                _device = new Resolution(Screen.width, Screen.height);
             }
-            return s_Device;
+            return _device;
         }
     }
 
@@ -77,9 +79,9 @@ public struct Resolution
     {
         if (resolution.width > 0 && resolution.height > 0)
         {
-            s_Device = DeviceDefault;
+            _device = DeviceDefault;
             Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
-            s_Applied = resolution;
+            _applied = resolution;
         }
     }
 

@@ -1,8 +1,10 @@
-// The game's component on a unit model: collects its renderers, materials and animator, swaps the
-// materials' shaders and finds named nodes of the model.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The component on a unit model: collects its renderers, materials and animator, swaps the
+/// materials' shaders and finds named nodes of the model.
+/// </summary>
 public class SceneUnitInfo : MonoBehaviour
 {
     public const string XRAY_SHADER = "X/Role/XRay";

@@ -1,21 +1,23 @@
-// Finds shaders by name (cached) and points the materials of loaded objects back at them.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Finds shaders by name (cached) and points the materials of loaded objects back at them.
+/// </summary>
 public static class ShaderManager
 {
     public const string GRAY_SHADER = "UI/Gray";
-    private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+    private static readonly Dictionary<string, Shader> _shaders = new Dictionary<string, Shader>();
 
     public static Shader Find(string name)
     {
         Shader shader;
-        if (!s_Shaders.TryGetValue(name, out shader) || shader == null)
+        if (!_shaders.TryGetValue(name, out shader) || shader == null)
         {
             shader = Shader.Find(name);
             if (shader != null)
             {
-                s_Shaders[name] = shader;
+                _shaders[name] = shader;
             }
         }
         return shader;

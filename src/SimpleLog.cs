@@ -1,6 +1,8 @@
-// A small debug logger that writes through UnityEngine.Debug.
 using UnityEngine;
 
+/// <summary>
+/// A small debug logger.
+/// </summary>
 public static class SimpleLog
 {
     public static void Debug(object msg)

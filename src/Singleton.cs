@@ -1,4 +1,6 @@
-// Base of the game's plain managers: one instance, made on first use.
+/// <summary>
+/// Base of the game's plain managers: one instance, made on first use.
+/// </summary>
 public class Singleton<T> where T : class
 {
     private static T _instance;

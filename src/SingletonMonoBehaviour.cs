@@ -1,7 +1,9 @@
-// Base of the game's component managers: one instance, whose GameObject is made on first use and
-// kept across scenes.
 using UnityEngine;
 
+/// <summary>
+/// Base of the game's component managers: one instance, whose GameObject is made on first use and
+/// kept across scenes.
+/// </summary>
 public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
     private static T _instance;

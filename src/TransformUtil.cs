@@ -1,6 +1,8 @@
-// Walks and searches transform hierarchies.
 using UnityEngine;
 
+/// <summary>
+/// Walks and searches transform hierarchies.
+/// </summary>
 public class TransformUtil
 {
     public delegate bool ON_WALK(Transform node);

@@ -1,9 +1,11 @@
-// A selectable that reports pointer events to delegates: click, double click, long click, enter,
-// exit, down, press (each frame while held) and up.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
+/// <summary>
+/// A selectable that reports pointer events to delegates: click, double click, long click, enter,
+/// exit, down, press (each frame while held) and up.
+/// </summary>
 public class UButton : Selectable
 {
     public delegate void VoidDelegate(GameObject go);

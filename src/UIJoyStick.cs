@@ -1,6 +1,8 @@
-// The on-screen joystick component; its wrap names only the axes it may use.
 using UnityEngine;
 
+/// <summary>
+/// The on-screen joystick.
+/// </summary>
 public class UIJoyStick : MonoBehaviour
 {
     public enum AxisOption

@@ -1,20 +1,22 @@
-// The waiting indicator shown while a view loads.
 using UnityEngine;
 
+/// <summary>
+/// The waiting indicator shown while a view loads.
+/// </summary>
 public class UIWaitLoading : MonoBehaviour
 {
-    private static UIWaitLoading s_Instance;
+    private static UIWaitLoading _instance;
 
     void Awake()
     {
-        s_Instance = this;
+        _instance = this;
     }
 
     public static void Close()
     {
-        if (s_Instance != null)
+        if (_instance != null)
         {
-            s_Instance.gameObject.SetActive(false);
+            _instance.gameObject.SetActive(false);
         }
     }
 }

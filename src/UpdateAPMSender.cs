@@ -1,4 +1,6 @@
-// Stand-in for the report to the app monitoring service: it only logs the report.
+/// <summary>
+/// Stand-in for the report to the app monitoring service: it only logs the report.
+/// </summary>
 public static class UpdateAPMSender
 {
     public static void Send(int code, string msg)

@@ -1,8 +1,10 @@
-// The game's walk map as stored in a map file. Binary format, little-endian, in field order:
-// id int32, width uint16, height uint16, offsetx float32, offsetz float32,
-// then width * height tile bytes (AStarTileFlag bits) and width * height float32 heights, row by row (z * width + x).
 using System.Collections.Generic;
 
+/// <summary>
+/// A walk map as stored in a map file. Binary, little-endian, in field order:
+/// id int32, width uint16, height uint16, offsetx float32, offsetz float32,
+/// then width * height tile bytes (AStarTileFlag bits) and width * height float32 heights, row by row (z * width + x).
+/// </summary>
 public class XAstarData
 {
     public int id;

@@ -1,6 +1,8 @@
-// The game's pathfinding grid cell, written from XPathfinder: grid index, world centre, flags and A* costs.
 using UnityEngine;
 
+/// <summary>
+/// A pathfinding grid cell: grid index, world centre, flags and A* costs.
+/// </summary>
 public class XNode
 {
     public int x;

@@ -1,4 +1,6 @@
-// The game's open-heap entry for XPathfinder: a node ID and its F cost.
+/// <summary>
+/// An open-heap entry of XPathfinder: a node ID and its F cost.
+/// </summary>
 public class XNodeSearch
 {
     public int ID;

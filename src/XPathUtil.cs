@@ -1,6 +1,8 @@
-// The game's walk-map queries over XPathfinder.Instance: nodes at a point, walkability and ground points.
 using UnityEngine;
 
+/// <summary>
+/// Walk-map queries over XPathfinder.Instance: nodes at a point, walkability and ground points.
+/// </summary>
 public static class XPathUtil
 {
     static readonly Vector3 NaN = new Vector3(float.NaN, float.NaN, float.NaN);

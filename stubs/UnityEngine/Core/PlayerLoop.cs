@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour mb, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static float fixedAccumulator;
         internal static volatile bool quitRequested;
         internal static Action afterFrame;
@@ -209,20 +209,20 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float delay) { destroyQueue.Add((obj, Time.time + delay)); }
 
-        static MethodInfo Find(Type type, string name, bool withArg)
+        internal static MethodInfo Find(Type type, string name, int args)
         {
             lock (methods)
             {
-                if (!methods.TryGetValue((type, name, withArg), out MethodInfo found))
+                if (!methods.TryGetValue((type, name, args), out MethodInfo found))
                 {
                     for (Type t = type; t != null && found == null; t = t.BaseType)
                     {
                         var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                            .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters)
-                            .OrderBy(m => m.GetParameters().Length == (withArg ? 1 : 0) ? 0 : 1);
+                            .Where(m => m.Name == name && m.GetParameters().Length <= Math.Max(args, 1) && !m.ContainsGenericParameters)
+                            .OrderBy(m => m.GetParameters().Length == args ? 0 : 1);
                         found = candidates.FirstOrDefault();
                     }
-                    methods[(type, name, withArg)] = found;
+                    methods[(type, name, args)] = found;
                 }
                 return found;
             }
@@ -230,7 +230,7 @@ namespace UnityEngine
 
         internal static bool Call(object target, string name, object arg = null)
         {
-            MethodInfo m = Find(target.GetType(), name, arg != null);
+            MethodInfo m = Find(target.GetType(), name, arg != null ? 1 : 0);
             if (m == null)
             {
                 return false;
@@ -241,7 +241,7 @@ namespace UnityEngine
 
         internal static object Invoke(object target, string name, object arg)
         {
-            MethodInfo m = Find(target.GetType(), name, arg != null);
+            MethodInfo m = Find(target.GetType(), name, arg != null ? 1 : 0);
             return m == null ? null : Invoke(target, m, arg);
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> cameras = new List<Camera>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         readonly Dictionary<CameraEvent, List<CommandBuffer>> buffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
         float aspectRaw = -1f;
 
@@ -149,9 +148,9 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    Message(c, "OnPreRender", 0)?.Invoke(c, null);
-                    MethodInfo m = Message(c, "OnRenderImage", 2);
-                    if (m != null)
+                    PlayerLoop.Find(c.GetType(), "OnPreRender", 0)?.Invoke(c, null);
+                    MethodInfo m = PlayerLoop.Find(c.GetType(), "OnRenderImage", 2);
+                    if (m != null && m.GetParameters().Length == 2)
                     {
                         effects.Add((c, m));
                     }
@@ -172,27 +171,6 @@ namespace UnityEngine
             finally
             {
                 current = null;
-            }
-        }
-
-        // Looked up once per component type: every camera renders every frame.
-        static MethodInfo Message(Component c, string name, int args)
-        {
-            lock (messages)
-            {
-                if (messages.TryGetValue((c.GetType(), name, args), out MethodInfo found))
-                {
-                    return found;
-                }
-                for (Type t = c.GetType(); t != null && t != typeof(Component) && found == null; t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (m != null && m.GetParameters().Length == args)
-                    {
-                        found = m;
-                    }
-                }
-                return messages[(c.GetType(), name, args)] = found;
             }
         }
     }
