@@ -106,6 +106,18 @@ public static class AssetBundleManager
         }
     }
 
+    public static bool IsKept(AssetBundle assetBundle)
+    {
+        foreach (LoadedAssetBundle bundle in s_Bundles.Values)
+        {
+            if (bundle.assetBundle == assetBundle)
+            {
+                return bundle.referencedCount > 0 || s_Common.Contains(bundle.name);
+            }
+        }
+        return false;
+    }
+
     public static void UnloadAssetBundle(string assetBundleName)
     {
         LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
@@ -142,7 +154,7 @@ public static class AssetBundleManager
     public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
     {
         LoadAssetBundle(assetBundleName, progressLoaders, loadFromCacheOrWebServer, false);
-        return AddOperation(new AssetBundleLoadLevelOperation(assetBundleName));
+        return AddOperation(new AssetBundleLoadLevelOperation(assetBundleName, levelName, isAdditive));
     }
 
     private static void LoadAssetBundle(string assetBundleName, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer, bool withoutDependencies)

@@ -91,7 +91,7 @@ public class LoadTaskItem
 		{
 			return 0.0f;
 		}
-		var subCount = subLoaders.Count;
+		var subCount = urls.Count;
 		if (subCount == 0)
 			return 0.0f;
 		
@@ -136,6 +136,10 @@ public class LoadTaskItem
             if (null == bundle.GetAssetBundle())
             {
                 LogUtils.LogErrorFormat(LogDefine.LOG_TAG, "有资源加载未完成，无法卸载");
+                continue;
+            }
+            if (AssetBundleManager.IsKept(bundle.GetAssetBundle()))
+            {
                 continue;
             }
             

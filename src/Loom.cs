@@ -39,6 +39,7 @@ public class Loom : MonoBehaviour
 
     public static void QueueOnMainThread(Action action)
     {
+        Initialize();
         lock (s_Queue)
         {
             s_Queue.Add(action);

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class Issue4LoaderTests : Issue4Base
@@ -44,13 +47,15 @@ public class Issue4LoaderTests : Issue4Base
     [Fact]
     public void ProgressRisesToOne()
     {
-        string url = Bundle("t4/progress.ab", "progress.txt");
+        var urls = new List<string> { Bundle("t4/progress.ab", "progress.txt"), Bundle("t4/progress2.ab", "progress2.txt"), Bundle("t4/progress3.ab", "progress3.txt") };
         var seen = new List<float>();
-        var task = LoaderManager.Instance.Load(url, (ab, args) => { });
+        bool done = false;
+        var task = LoaderManager.Instance.Load(urls, (ab, args) => done = true, null, null);
         task.OnAssetLoadProgress = p => seen.Add(p);
-        Frames(10);
+        Until(() => done);
         Assert.Equal(0f, seen[0]);
         Assert.Equal(1f, seen[seen.Count - 1]);
+        Assert.Equal(seen.OrderBy(p => p), seen);
     }
 
     [Fact]
@@ -96,5 +101,31 @@ public class Issue4LoaderTests : Issue4Base
         });
         Until(() => texts.Count == 2);
         Assert.Equal(new[] { "again", "again" }, texts);
+    }
+
+    [Fact]
+    public void SceneTasksLoadTheirLevelSingleOrAdditive()
+    {
+        string town = Bundle("t4/scenes/town.ab", "town.unity");
+        string cave = Bundle("t4/scenes/cave.ab", "cave.unity");
+        var seen = new List<string>();
+        UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) => seen.Add(scene.name + ":" + mode);
+        SceneManager.sceneLoaded += onLoaded;
+        try
+        {
+            LoaderManager.Instance.Load(town, (ab, args) => seen.Add("town done")).sceneName = town;
+            var task = LoaderManager.Instance.Load(cave, (ab, args) => seen.Add("cave done"));
+            task.sceneName = cave;
+            task.additive = true;
+            Until(() => seen.Count == 4);
+            Frames(3);
+            Assert.Equal(new[] { "town:Single", "cave:Additive", "town done", "cave done" }, seen);
+            Assert.Equal("town", SceneManager.GetActiveScene().name);
+            Assert.False(Logged("有资源加载未完成"));
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoaded;
+        }
     }
 }

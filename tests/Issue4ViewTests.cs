@@ -74,4 +74,26 @@ public class Issue4ViewTests : Issue4Base
         atlas.SetIcon("");
         Assert.False(icon.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void AtlasIconsAndCommonBundlesOutliveTheTaskThatLoadedThem()
+    {
+        ResUrl.SetCommonAssetBundles();
+        string common = Bundle("ui/uiatlas/common_atlas.ab", "c.png");
+        string url = Bundle("t4/icons.ab", "a.png", "b.png");
+        var first = new GameObject("first").AddComponent<Image>();
+        var second = new GameObject("second").AddComponent<Image>();
+        first.gameObject.AddComponent<GUIAltasIcon>().assetbundleUrl = url;
+        second.gameObject.AddComponent<GUIAltasIcon>().assetbundleUrl = url;
+        bool loaded = false;
+        LoaderManager.Instance.Load(common, (ab, args) => loaded = true);
+        first.GetComponent<GUIAltasIcon>().SetIcon("a");
+        Until(() => loaded && first.sprite != null);
+        Frames(3);
+        first.GetComponent<GUIAltasIcon>().SetIcon("b");
+        second.GetComponent<GUIAltasIcon>().SetIcon("a");
+        Assert.Equal("b", first.sprite.name);
+        Assert.Equal("a", second.sprite.name);
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle(common).LoadAsset<Sprite>("c"));
+    }
 }

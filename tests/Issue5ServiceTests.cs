@@ -99,4 +99,13 @@ public class Issue5ServiceTests : Issue5Test
         Assert.Equal(typeof(BaseLogger).GetMethod("ProcessExceptionReport"), BuglyAgent.LogCallback.Method);
         Assert.Null(go.GetComponent<BuglyInit>());
     }
+
+    [Fact]
+    public void LoomRunsAnActionQueuedBeforeAnythingElse()
+    {
+        bool ran = false;
+        Loom.QueueOnMainThread(() => ran = true);
+        Frames(1);
+        Assert.True(ran);
+    }
 }
