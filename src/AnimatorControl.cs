@@ -23,8 +23,8 @@ public class AnimatorControl : IAnimationEventHandler {
     private bool mLockAnimator;
 
     protected int mPlayState;
-    private List<AnimatorTriggerInfo> queueList;
     private List<AnimatorTriggerInfo> _animStateQueuedInfoList;
+    private float _animStateQueuedTime;
 
     private bool mIsAnimatorReady;
     
@@ -89,7 +89,6 @@ public class AnimatorControl : IAnimationEventHandler {
         mAnimClips = new Dictionary<string, AnimationClip>();
         mAnimatorParams = new Dictionary<string, int>();
         mAnimClipLengthInfos = new Dictionary<string, float>();
-        queueList = new List<AnimatorTriggerInfo>();
         speedMixData = new BlendTreeMixData("speed");
     }
 
@@ -134,7 +133,6 @@ public class AnimatorControl : IAnimationEventHandler {
     {
         mAnimator = null;
         mLockAnimator = false;
-        queueList.Clear();
         mAnimatorParams.Clear();
         mAnimSpeed = 1.0f;
         mAnimClips.Clear();
@@ -174,6 +172,7 @@ public class AnimatorControl : IAnimationEventHandler {
             return;
 
         CheckState(deltaTime);
+        CheckQueue(deltaTime);
 
         speedMixData.Update(deltaTime);
     }
@@ -267,6 +266,30 @@ public class AnimatorControl : IAnimationEventHandler {
                 }
             }
             stateSettle = false;
+        }
+    }
+
+    // When the queue's entry is over (its time, or else its state's animation, has run out), triggers the next; after the last, drops the queue.
+    protected void CheckQueue(float dt)
+    {
+        if (_animStateQueuedInfoList == null)
+            return;
+
+        AnimatorTriggerInfo info = _animStateQueuedInfoList[0];
+        AnimatorStateInfo stateInfo = mAnimator.GetCurrentAnimatorStateInfo(0);
+        _animStateQueuedTime += dt;
+        if (info.time >= 0 ? _animStateQueuedTime < info.time : (Hash2State(stateInfo.fullPathHash) != info.trigger || stateInfo.normalizedTime < 1))
+            return;
+
+        _animStateQueuedInfoList.RemoveAt(0);
+        _animStateQueuedTime = 0;
+        if (_animStateQueuedInfoList.Count > 0)
+        {
+            SetAnimatorTrigger(_animStateQueuedInfoList[0].trigger, _animStateQueuedInfoList[0].speed);
+        }
+        else
+        {
+            CleanAnimStateQueue();
         }
     }
 
@@ -473,6 +496,7 @@ public class AnimatorControl : IAnimationEventHandler {
         }
 
         _animStateQueuedInfoList = animStateQueuedInfoList;
+        _animStateQueuedTime = 0;
 
         if (0 < animStateQueuedInfoList.Count)
         {

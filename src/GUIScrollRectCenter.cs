@@ -111,15 +111,13 @@ public class GUIScrollRectCenter : MonoBehaviour
                 // 起始坐标为 布局起始为上 子物体的起始坐标
                 float startPos = _container.GetChild(0).GetComponent<RectTransform>().sizeDelta.y * 0.5f - _scrollView.GetComponent<RectTransform>().rect.height * 0.5f;
                 // Positions increase downward and stay between 0 and the largest offset.
-                startPos = Mathf.Clamp(startPos,0,height);
-                _childrenPos.Add(startPos);
+                _childrenPos.Add(Mathf.Clamp(startPos, 0, height));
 
                 for (int i = 0; i < _container.childCount - 1; i++)
                 {
                     // 子物体位置 = 上一个子物体位置 + （子物体高度 + 子物体间的间距）
                     startPos += (_container.GetChild(i).GetComponent<LayoutElement>().preferredHeight + verticalLayout.spacing);
-                    startPos = Mathf.Clamp(startPos, 0, height);
-                    _childrenPos.Add(startPos);
+                    _childrenPos.Add(Mathf.Clamp(startPos, 0, height));
                 }
             }
         }

@@ -15,6 +15,7 @@ public class GameMain : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         GameContext.Init();
         SDK.Init(gameObject);
+        UnitProxyMgr.Instance.Init();
 
         var luaModule = new LuaModule();
         _modules.Add(luaModule);
@@ -30,6 +31,7 @@ public class GameMain : MonoBehaviour
         {
             module.Update();
         }
+        UnitProxyMgr.Instance.Update(Time.deltaTime);
     }
 
     void FixedUpdate()
@@ -66,6 +68,7 @@ public class GameMain : MonoBehaviour
 
     void OnApplicationQuit()
     {
+        UnitProxyMgr.Instance.Destroy();
         foreach (var module in _modules)
         {
             module.OnApplicationQuit();

@@ -229,7 +229,9 @@ public class MoveUnitProxy : BaseUnitProxy
             BodyPart part = mBodyParts[i];
             if (part.state == BodyPart.BodyPartState.ACTIVE)
             {
-                part.SetAnimatorQueueTrigger(triggerInfos);
+                List<AnimatorTriggerInfo> partInfos = ListPool<AnimatorTriggerInfo>.Claim();
+                partInfos.AddRange(triggerInfos);
+                part.SetAnimatorQueueTrigger(partInfos);
             }
         }
     }

@@ -140,6 +140,12 @@ public class TouchInput
 			if (Physics.Raycast(currentCamTS.position, currentCamTS.forward, out hitInfo, 30f, occlusionMask))
 			{
 				GameObject obj = hitInfo.collider.gameObject;
+				if (lastOcclusionRenderer != null)
+				{
+					Color last = lastOcclusionRenderer.material.GetColor(colorPropID);
+					last.a = 1;
+					lastOcclusionRenderer.material.SetColor(colorPropID, last);
+				}
 				lastOcclusionRenderer = obj.GetComponent<MeshRenderer>();
 				// Renderer.material gives this renderer its own instance, so the fade affects only
 				// this renderer.

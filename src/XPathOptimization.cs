@@ -32,18 +32,28 @@ public static class XPathOptimization
         }
     }
 
-    // Samples the segment between the two tile centres every tenth of a tile, in grid units.
+    // Walks every tile that the segment between the two tile centres crosses, in grid units.
     static bool CanSee(XNode[,] map, XNode a, XNode b)
     {
-        float dx = b.x - a.x;
-        float dy = b.y - a.y;
-        int steps = Mathf.CeilToInt(Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dy)) * 10);
-        for (int s = 1; s < steps; s++)
+        int dx = Mathf.Abs(b.x - a.x);
+        int dy = Mathf.Abs(b.y - a.y);
+        int x = a.x;
+        int y = a.y;
+        for (int i = 0, j = 0; i < dx || j < dy; )
         {
-            float t = (float)s / steps;
-            int x = Mathf.FloorToInt(a.x + dx * t + 0.5f);
-            int y = Mathf.FloorToInt(a.y + dy * t + 0.5f);
-            if (x < 0 || y < 0 || x >= map.GetLength(0) || y >= map.GetLength(1) || !map[x, y].walkable)
+            // The segment leaves its column at (2i + 1) / 2dx of its length and its row at (2j + 1) / 2dy.
+            int order = (2 * i + 1) * dy - (2 * j + 1) * dx;
+            if (order <= 0)
+            {
+                x += b.x > a.x ? 1 : -1;
+                i++;
+            }
+            if (order >= 0)
+            {
+                y += b.y > a.y ? 1 : -1;
+                j++;
+            }
+            if (!map[x, y].walkable)
             {
                 return false;
             }

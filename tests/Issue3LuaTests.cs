@@ -134,6 +134,21 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
         Assert.Equal((long)Screen.width, env.Global.Get<long>("resized"));
     }
 
+    [Fact]
+    public void LuaSetsTheForwardOfMovingAndFightingUnits()
+    {
+        var env = StartGame();
+        UnitProxyMgr.Instance.Init();
+        var units = new BaseUnitProxy[] { new MoveUnitProxy(), new CombatUnitProxy() };
+        foreach (BaseUnitProxy unit in units)
+        {
+            unit.Reset();
+            env.Global.Set("unit", unit);
+            env.DoString("unit.forward = CS.UnityEngine.Vector3(-1, 0, 0)");
+            Assert.Equal(270, unit.angle, 3);
+        }
+    }
+
     static RectTransform Node(Transform parent, string name, params Type[] components)
     {
         var go = new GameObject(name, typeof(RectTransform));

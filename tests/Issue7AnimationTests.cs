@@ -48,6 +48,44 @@ public class Issue7AnimationTests : EngineTest
     }
 
     [Fact]
+    public void AnimatorControlPlaysItsQueueEntryByEntry()
+    {
+        AnimatorControl.InitAnimationStates(new Dictionary<string, int> { { "idle", 1 }, { "skill", 50 }, { "die", 60 } }, new List<int> { 1 });
+        var model = new GameObject("model");
+        Animator animator = model.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "skill", length = 0.5f } } };
+        animator.SetInteger("trigger", 0);
+        animator.Play("idle");
+        var ctl = new AnimatorControl();
+        ctl.OnInit();
+        ctl.OnAnimatorReady(animator, new BaseUnitProxy());
+        void Step(float dt)
+        {
+            Frames(1, dt);
+            ctl.Update(dt);
+        }
+
+        var queue = ListPool<AnimatorTriggerInfo>.Claim();
+        queue.AddRange(new[] { new AnimatorTriggerInfo(50), new AnimatorTriggerInfo(60, 0.3f, 2f), new AnimatorTriggerInfo(1, 0.1f) });
+        ctl.SetAnimatorQueueTrigger(queue);
+        animator.Play("skill");
+        Step(0.3f);
+        Assert.NotEqual(60, animator.GetInteger("trigger"));
+        Step(0.3f);
+        Assert.Equal(60, animator.GetInteger("trigger"));
+        Assert.Equal(2f, animator.speed);
+        animator.Play("die");
+        Step(0.2f);
+        Assert.NotEqual(1, animator.GetInteger("trigger"));
+        Step(0.2f);
+        Assert.Equal(1, animator.GetInteger("trigger"));
+        Assert.Equal(1f, animator.speed);
+        animator.Play("idle");
+        Step(0.2f);
+        Assert.Same(queue, ListPool<AnimatorTriggerInfo>.Claim());
+    }
+
+    [Fact]
     public void ListenersPassAnimationEventsOn()
     {
         var unit = new BaseUnitProxy();

@@ -135,6 +135,18 @@ public class Issue7PathTests : EngineTest
     }
 
     [Fact]
+    public void SmoothingSkipsNodesOnlyOverWalkableTiles()
+    {
+        XPathfinder finder = Issue7Map.Load(Issue7Map.Make(16, 12, 0, 0, (x, z) => (byte)(x == 8 && z == 7 ? 0 : 1)));
+        var clipped = new List<XNode> { finder.GetNode(8, 8), finder.GetNode(9, 7), finder.GetNode(13, 2) };
+        var clear = new List<XNode> { finder.GetNode(9, 8), finder.GetNode(10, 7), finder.GetNode(13, 2) };
+        XPathOptimization.Floyd(clipped);
+        XPathOptimization.Floyd(clear);
+        Assert.Equal(3, clipped.Count);
+        Assert.Equal(2, clear.Count);
+    }
+
+    [Fact]
     public void RaycastMapSizesTheSearchLists()
     {
         XPathfinder finder = Issue7Map.Load(Issue7Map.Make(2, 2, 0, 0, (x, z) => 1));

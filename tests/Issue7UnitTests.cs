@@ -7,10 +7,12 @@ public class Issue7UnitTests : EngineTest
     class CountingUnit : BaseUnitProxy
     {
         public int ticks;
+        public float time;
 
         public override void Update(float dt)
         {
             ticks++;
+            time += dt;
         }
     }
 
@@ -94,5 +96,38 @@ public class Issue7UnitTests : EngineTest
         UnitProxyMgr.Instance.Destroy();
         Assert.Equal(BaseUnitProxy.State.DEACTIVE, other.state);
         Assert.Equal(2, other.ticks);
+    }
+
+    [Fact]
+    public void EachAnimatedPartGetsItsOwnQueue()
+    {
+        UnitProxyMgr.Instance.Init();
+        AnimatorControl.InitAnimationStates(new Dictionary<string, int> { { "idle", 1 }, { "skill", 50 } }, new List<int> { 1 });
+        var unit = new MoveUnitProxy();
+        unit.Reset();
+        var animators = new List<Animator>();
+        for (int i = 1; i <= 2; i++)
+        {
+            GameObject model = Model(out _);
+            animators.Add(model.GetComponent<Animator>());
+            animators[^1].SetInteger("trigger", 0);
+            unit.CreateBodyPart(i, i, i == 1).OnModelLoaded(model);
+        }
+
+        unit.SetAnimatorQueueTrigger(new List<AnimatorTriggerInfo> { new AnimatorTriggerInfo(50) });
+        unit.SetAnimatorQueueTrigger(new List<AnimatorTriggerInfo> { new AnimatorTriggerInfo(1) });
+        Assert.All(animators, a => Assert.Equal(1, a.GetInteger("trigger")));
+    }
+
+    [Fact]
+    public void GameMainStartsTicksAndEndsTheUnits()
+    {
+        var main = new GameObject("GameRoot").AddComponent<GameMain>();
+        var unit = new CountingUnit();
+        unit.Reset();
+        Frames(2, 0.25f);
+        Assert.Equal(0.5f, unit.time, 3);
+        main.SendMessage("OnApplicationQuit");
+        Assert.Equal(BaseUnitProxy.State.DEACTIVE, unit.state);
     }
 }

@@ -73,8 +73,14 @@ public class Issue8InputTests : Issue8Test
         TouchInput.OcclusionDetection();
         Assert.Equal(0.25f, look.material.color.a);
         wall.transform.position += Vector3.right * 9;
+        var next = new GameObject("next wall");
+        next.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+        next.layer = wall.layer;
+        var nextLook = next.AddComponent<MeshRenderer>();
+        nextLook.sharedMaterial = new Material(Shader.Find("X/Wall")) { color = Color.white };
         TouchInput.OcclusionDetection();
         Assert.Equal(Color.white, look.material.color);
+        Assert.Equal(0.25f, nextLook.material.color.a);
     }
 
     [Fact]

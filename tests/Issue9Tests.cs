@@ -78,6 +78,18 @@ public class Issue9Tests : EngineTest
     }
 
     [Fact]
+    public void CenterGoToIndexCentresAVerticalRow()
+    {
+        var scroll = Scroll<VerticalLayoutGroup>(200f, 300f, new Vector2(0.5f, 1f), i => new Vector2(0f, -50f - i * 120f), out var items);
+        items.ForEach(item => item.gameObject.AddComponent<LayoutElement>().preferredHeight = 100f);
+        var center = scroll.gameObject.AddComponent<GUIScrollRectCenter>();
+        center.dirType = GUIScrollRect.DirectionType.Vertical;
+        center.UpdateChildPos();
+        center.GoToIndex(1);
+        Assert.Equal(-150f, scroll.transform.InverseTransformPoint(items[1].position).y, 3);
+    }
+
+    [Fact]
     public void SnapEasesToTheIndexAndSnapsToTheNearestChildAfterADrag()
     {
         var scroll = Scroll<VerticalLayoutGroup>(200f, 300f, new Vector2(0.5f, 1f), i => new Vector2(0f, -50f - i * 120f), out var items);

@@ -594,13 +594,14 @@ namespace XLua
         int SetMember(IntPtr L, Type t, string name, object o, bool isStatic)
         {
             Member m = t == null || name == null ? null : Lookup(t, name, isStatic);
+            PropertyInfo p = m?.Prop?.GetAccessors()[0].GetBaseDefinition().DeclaringType.GetProperty(name, m.Prop.PropertyType);
             if (m?.Field != null && !m.Field.IsInitOnly && !m.Field.IsLiteral)
             {
                 m.Field.SetValue(o, GetObject(L, 3, m.Field.FieldType));
             }
-            else if (m?.Prop != null && m.Prop.CanWrite)
+            else if (p != null && p.CanWrite)
             {
-                m.Prop.SetValue(o, GetObject(L, 3, m.Prop.PropertyType));
+                p.SetValue(o, GetObject(L, 3, p.PropertyType));
             }
             else
             {
