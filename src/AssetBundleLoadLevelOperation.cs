@@ -1,8 +1,10 @@
-// Loading of a scene bundle: once the bundle is loaded the level is loaded from it; done when the
-// level is loaded or the bundle has failed.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+/// <summary>
+/// Loading of a scene bundle: once the bundle is loaded the level is loaded from it; done when the
+/// level is loaded or the bundle has failed.
+/// </summary>
 public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
 {
     private readonly string m_AssetBundleName;

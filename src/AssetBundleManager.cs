@@ -1,9 +1,11 @@
-// Loads bundles from the local cache, the streaming assets or the CDN, keeps them with reference
-// counts, and drives the load operations each frame.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
+/// <summary>
+/// Loads bundles from the local cache, the streaming assets or the CDN, keeps them with reference
+/// counts, and drives the load operations each frame.
+/// </summary>
 public static class AssetBundleManager
 {
     private class Driver : MonoBehaviour
@@ -19,13 +21,13 @@ public static class AssetBundleManager
     public static bool BundleLoadAssetAsync = true;
     public static AssetBundleManifest AssetBundleManifestObject;
 
-    private static Driver s_Driver;
-    private static readonly Dictionary<string, LoadedAssetBundle> s_Bundles = new Dictionary<string, LoadedAssetBundle>();
-    private static readonly Dictionary<string, string> s_Errors = new Dictionary<string, string>();
-    private static readonly HashSet<string> s_Common = new HashSet<string>();
-    private static readonly HashSet<string> s_Simulated = new HashSet<string>();
-    private static readonly Dictionary<string, string[]> s_Dependencies = new Dictionary<string, string[]>();
-    private static readonly List<AssetBundleLoadOperation> s_Operations = new List<AssetBundleLoadOperation>();
+    private static Driver _driver;
+    private static readonly Dictionary<string, LoadedAssetBundle> _bundles = new Dictionary<string, LoadedAssetBundle>();
+    private static readonly Dictionary<string, string> _errors = new Dictionary<string, string>();
+    private static readonly HashSet<string> _common = new HashSet<string>();
+    private static readonly HashSet<string> _simulated = new HashSet<string>();
+    private static readonly Dictionary<string, string[]> _dependencies = new Dictionary<string, string[]>();
+    private static readonly List<AssetBundleLoadOperation> _operations = new List<AssetBundleLoadOperation>();
 
     public static AssetBundleLoadOperation Initialize()
     {
@@ -35,29 +37,29 @@ public static class AssetBundleManager
 
     private static void Drive()
     {
-        if (s_Driver == null)
+        if (_driver == null)
         {
             GameObject go = new GameObject("AssetBundleManager");
             Object.DontDestroyOnLoad(go);
-            s_Driver = go.AddComponent<Driver>();
+            _driver = go.AddComponent<Driver>();
         }
     }
 
     public static void SetCommonAssetBundle(string assetBundleName)
     {
-        s_Common.Add(assetBundleName);
+        _common.Add(assetBundleName);
     }
 
     public static void CreateSimulateAssetBundle(string assetBundleName)
     {
-        s_Simulated.Add(assetBundleName);
-        s_Bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName) { isDone = true };
+        _simulated.Add(assetBundleName);
+        _bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName) { isDone = true };
     }
 
     public static LoadedAssetBundle GetLoadingAssetBundle(string assetBundleName)
     {
         LoadedAssetBundle bundle;
-        s_Bundles.TryGetValue(assetBundleName, out bundle);
+        _bundles.TryGetValue(assetBundleName, out bundle);
         return bundle;
     }
 
@@ -74,7 +76,7 @@ public static class AssetBundleManager
             return null;
         }
         string[] dependencies;
-        if (s_Dependencies.TryGetValue(assetBundleName, out dependencies))
+        if (_dependencies.TryGetValue(assetBundleName, out dependencies))
         {
             foreach (string dependency in dependencies)
             {
@@ -89,7 +91,7 @@ public static class AssetBundleManager
 
     private static bool IsLoaded(string assetBundleName, out string error)
     {
-        if (s_Errors.TryGetValue(assetBundleName, out error))
+        if (_errors.TryGetValue(assetBundleName, out error))
         {
             return false;
         }
@@ -108,11 +110,11 @@ public static class AssetBundleManager
 
     public static bool IsKept(AssetBundle assetBundle)
     {
-        foreach (LoadedAssetBundle bundle in s_Bundles.Values)
+        foreach (LoadedAssetBundle bundle in _bundles.Values)
         {
             if (bundle.assetBundle == assetBundle)
             {
-                return bundle.referencedCount > 0 || s_Common.Contains(bundle.name);
+                return bundle.referencedCount > 0 || _common.Contains(bundle.name);
             }
         }
         return false;
@@ -121,7 +123,7 @@ public static class AssetBundleManager
     public static void UnloadAssetBundle(string assetBundleName)
     {
         LoadedAssetBundle bundle = GetLoadingAssetBundle(assetBundleName);
-        if (bundle == null || --bundle.referencedCount > 0 || s_Common.Contains(assetBundleName))
+        if (bundle == null || --bundle.referencedCount > 0 || _common.Contains(assetBundleName))
         {
             return;
         }
@@ -129,11 +131,11 @@ public static class AssetBundleManager
         {
             bundle.assetBundle.Unload(false);
         }
-        s_Bundles.Remove(assetBundleName);
+        _bundles.Remove(assetBundleName);
         string[] dependencies;
-        if (s_Dependencies.TryGetValue(assetBundleName, out dependencies))
+        if (_dependencies.TryGetValue(assetBundleName, out dependencies))
         {
-            s_Dependencies.Remove(assetBundleName);
+            _dependencies.Remove(assetBundleName);
             foreach (string dependency in dependencies)
             {
                 UnloadAssetBundle(dependency);
@@ -143,7 +145,7 @@ public static class AssetBundleManager
 
     public static AssetBundleLoadOperation LoadAssetAsync(string assetBundleName, string assetName, System.Type type, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer)
     {
-        if (s_Simulated.Contains(assetBundleName))
+        if (_simulated.Contains(assetBundleName))
         {
             return null;
         }
@@ -159,10 +161,10 @@ public static class AssetBundleManager
 
     private static void LoadAssetBundle(string assetBundleName, List<AssetBundleLoadOperation> progressLoaders, bool loadFromCacheOrWebServer, bool withoutDependencies)
     {
-        if (!withoutDependencies && AssetBundleManifestObject != null && !s_Dependencies.ContainsKey(assetBundleName))
+        if (!withoutDependencies && AssetBundleManifestObject != null && !_dependencies.ContainsKey(assetBundleName))
         {
             string[] dependencies = AssetBundleManifestObject.GetAllDependencies(assetBundleName);
-            s_Dependencies[assetBundleName] = dependencies;
+            _dependencies[assetBundleName] = dependencies;
             foreach (string dependency in dependencies)
             {
                 LoadAssetBundle(dependency, progressLoaders, loadFromCacheOrWebServer, true);
@@ -180,9 +182,9 @@ public static class AssetBundleManager
         }
         else
         {
-            s_Bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName);
+            _bundles[assetBundleName] = new LoadedAssetBundle(assetBundleName);
         }
-        s_Errors.Remove(assetBundleName);
+        _errors.Remove(assetBundleName);
 
         string source = ResUrl.MappingUrl(assetBundleName);
         string path = ApplicationConfig.cacheRootPath + "/" + assetBundleName;
@@ -212,7 +214,7 @@ public static class AssetBundleManager
         Drive();
         if (Step(operation))
         {
-            s_Operations.Add(operation);
+            _operations.Add(operation);
         }
         return operation;
     }
@@ -226,23 +228,23 @@ public static class AssetBundleManager
         AssetBundleDownloadFromWWWOperation download = operation as AssetBundleDownloadFromWWWOperation;
         if (download != null && !string.IsNullOrEmpty(download.error))
         {
-            s_Errors[download.assetBundleName] = download.error;
-            s_Bundles.Remove(download.assetBundleName);
+            _errors[download.assetBundleName] = download.error;
+            _bundles.Remove(download.assetBundleName);
         }
         return false;
     }
 
     private static void Update()
     {
-        for (int i = 0; i < s_Operations.Count; )
+        for (int i = 0; i < _operations.Count; )
         {
-            if (Step(s_Operations[i]))
+            if (Step(_operations[i]))
             {
                 i++;
             }
             else
             {
-                s_Operations.RemoveAt(i);
+                _operations.RemoveAt(i);
             }
         }
     }

@@ -1,23 +1,25 @@
-// Runs work on a pool thread and hands results back to the main thread, where its component
-// runs the queued actions each frame.
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 
+/// <summary>
+/// Runs work on a pool thread and hands results back to the main thread, where its component
+/// runs the queued actions each frame.
+/// </summary>
 public class Loom : MonoBehaviour
 {
-    private static Loom s_Current;
-    private static readonly List<Action> s_Queue = new List<Action>();
+    private static Loom _current;
+    private static readonly List<Action> _queue = new List<Action>();
     private readonly List<Action> m_Running = new List<Action>();
 
     public static void Initialize()
     {
-        if (s_Current == null)
+        if (_current == null)
         {
             GameObject go = new GameObject("Loom");
             DontDestroyOnLoad(go);
-            s_Current = go.AddComponent<Loom>();
+            _current = go.AddComponent<Loom>();
         }
     }
 
@@ -40,18 +42,18 @@ public class Loom : MonoBehaviour
     public static void QueueOnMainThread(Action action)
     {
         Initialize();
-        lock (s_Queue)
+        lock (_queue)
         {
-            s_Queue.Add(action);
+            _queue.Add(action);
         }
     }
 
     void Update()
     {
-        lock (s_Queue)
+        lock (_queue)
         {
-            m_Running.AddRange(s_Queue);
-            s_Queue.Clear();
+            m_Running.AddRange(_queue);
+            _queue.Clear();
         }
         foreach (Action action in m_Running)
         {

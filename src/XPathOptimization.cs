@@ -1,7 +1,9 @@
-// The game's path smoothing for XPathfinder: Floyd-style removal of waypoints that can be skipped.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Path smoothing for XPathfinder: Floyd-style removal of waypoints that can be skipped.
+/// </summary>
 public static class XPathOptimization
 {
     // Keeps the path's first and last node; from each kept node it jumps to the farthest later
