@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
+using XLua;
+using Xunit;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test gets a fresh player loop and its own data folder.
 public abstract class EngineTest : IDisposable
@@ -35,6 +41,36 @@ public abstract class EngineTest : IDisposable
         }
     }
 
+    // Steps frames until done, failing after ten seconds.
+    protected static void Until(Func<bool> done, float deltaTime = 1f / 30f)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out");
+            PlayerLoop.Step(deltaTime);
+            Thread.Sleep(1);
+        }
+    }
+
+    protected static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    // Starts the game with the script as its LuaStart; Dispose destroys the Lua module.
+    protected LuaEnv StartLua(string script)
+    {
+        Directory.CreateDirectory(dataDir + "/ScriptsLua/XGame");
+        File.WriteAllText(dataDir + "/ScriptsLua/XGame/LuaStart.lua", script);
+        new GameObject("GameRoot").AddComponent<GameMain>();
+        return LuaModule.GetLuaEnv();
+    }
+
     protected bool Logged(string text)
     {
         lock (logs)
@@ -45,6 +81,7 @@ public abstract class EngineTest : IDisposable
 
     public virtual void Dispose()
     {
+        LuaModule.Instance?.Destroy();
         Application.logMessageReceived -= OnLog;
         PlayerLoop.Reset();
         Directory.Delete(dataDir, true);

@@ -16,6 +16,7 @@ public class PoolTests : EngineTest
         var list = ListPool<int>.Claim();
         list.Add(1);
         ListPool<int>.Release(list);
+        Assert.Throws<InvalidOperationException>(() => ListPool<int>.Release(list));
         Assert.Same(list, ListPool<int>.Claim());
         Assert.Empty(list);
 

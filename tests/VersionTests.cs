@@ -50,4 +50,14 @@ public class VersionTests : EngineTest
         Assert.True(GameContext.CheckNewVerUpdate());
         Assert.False(GameContext.CheckNewVerUpdate());
     }
+
+    [Fact]
+    public void VersionParserLoadsAVersionFileFromResources()
+    {
+        Directory.CreateDirectory(dataDir + "/Resources");
+        File.WriteAllText(dataDir + "/Resources/version.txt", Json);
+        VersionParser parser = VersionParser.LoadResources("version");
+        Assert.Equal("android", parser.platform);
+        Assert.Equal(7, parser.resVersion.resCode);
+    }
 }

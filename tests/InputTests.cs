@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue8InputTests : Issue8Test
+public class InputTests : CameraInputTest
 {
     [Fact]
     public void InputManagerTurnsWasdIntoJoystickCallsAndRunsKeyActionsOnRelease()

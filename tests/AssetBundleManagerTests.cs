@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-public class Issue4BundleTests : Issue4Base
+public class AssetBundleManagerTests : BundleTest
 {
     IEnumerator Wait(IEnumerator routine, bool[] done)
     {
@@ -13,22 +13,22 @@ public class Issue4BundleTests : Issue4Base
     [Fact]
     public void InitializeLoadsTheManifestAndDependenciesLoadWithTheirBundle()
     {
-        Bundle("StreamingAssets", "AssetBundleManifest.txt=t4/main.ab: t4/dep.ab");
-        Bundle("t4/main.ab", "main.txt=main");
-        Bundle("t4/dep.ab", "dep.txt=dep");
+        Bundle("StreamingAssets", "AssetBundleManifest.txt=ui/main.ab: ui/dep.ab");
+        Bundle("ui/main.ab", "main.txt=main");
+        Bundle("ui/dep.ab", "dep.txt=dep");
         var done = new bool[1];
         try
         {
             LoaderManager.Instance.StartCoroutine(Wait(LoaderManager.Instance.Initialize(), done));
             Until(() => done[0]);
-            Assert.Equal(new[] { "t4/dep.ab" }, AssetBundleManager.AssetBundleManifestObject.GetAllDependencies("t4/main.ab"));
+            Assert.Equal(new[] { "ui/dep.ab" }, AssetBundleManager.AssetBundleManifestObject.GetAllDependencies("ui/main.ab"));
             LoadedAssetBundle got = null;
-            LoaderManager.Instance.Load("t4/main.ab", (ab, args) => got = ab);
+            LoaderManager.Instance.Load("ui/main.ab", (ab, args) => got = ab);
             Until(() => got != null);
-            Assert.Equal("dep", AssetBundleManager.GetLoadedAssetBundle("t4/dep.ab").LoadAsset<TextAsset>("dep").text);
-            AssetBundleManager.ReferenceAssetBundle("t4/main.ab");
-            AssetBundleManager.UnloadAssetBundle("t4/main.ab");
-            Assert.Null(AssetBundleManager.GetLoadingAssetBundle("t4/dep.ab"));
+            Assert.Equal("dep", AssetBundleManager.GetLoadedAssetBundle("ui/dep.ab").LoadAsset<TextAsset>("dep").text);
+            AssetBundleManager.ReferenceAssetBundle("ui/main.ab");
+            AssetBundleManager.UnloadAssetBundle("ui/main.ab");
+            Assert.Null(AssetBundleManager.GetLoadingAssetBundle("ui/dep.ab"));
         }
         finally
         {
@@ -41,7 +41,7 @@ public class Issue4BundleTests : Issue4Base
     {
         ResUrl.SetCommonAssetBundles();
         string common = Bundle(ResUrl.ShaderPath, "shader.txt");
-        string plain = Bundle("t4/plain.ab", "plain.txt");
+        string plain = Bundle("ui/plain.ab", "plain.txt");
         AssetBundleManager.LoadAssetAsync(common, "shader", typeof(TextAsset), null, false);
         AssetBundleManager.LoadAssetAsync(plain, "plain", typeof(TextAsset), null, false);
         Until(() => AssetBundleManager.GetLoadedAssetBundle(plain) != null && AssetBundleManager.GetLoadedAssetBundle(common) != null);
@@ -60,7 +60,7 @@ public class Issue4BundleTests : Issue4Base
     [Fact]
     public void ATaskUnloadsItsBundlesWhenItEnds()
     {
-        string url = Bundle("t4/task.ab", "task.txt=kept");
+        string url = Bundle("ui/task.ab", "task.txt=kept");
         AssetBundle loaded = null;
         LoaderManager.Instance.Load(url, (ab, args) => loaded = ab.assetBundle);
         Until(() => loaded != null);

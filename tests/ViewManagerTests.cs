@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue4ViewTests : Issue4Base
+public class ViewManagerTests : BundleTest
 {
     class PanelView : MonoBehaviour
     {
@@ -11,7 +11,7 @@ public class Issue4ViewTests : Issue4Base
     [Fact]
     public void ViewLoadsReusesItsBundleAndDisposes()
     {
-        string url = Bundle("t4/ui/panel.ab", "panel.prefab");
+        string url = Bundle("ui/ui/panel.ab", "panel.prefab");
         GameObject first = null, second = null;
         ViewLoadItem item = ViewManager.Instance.Load(url, go => first = go);
         item.uiController = typeof(PanelView);
@@ -31,10 +31,10 @@ public class Issue4ViewTests : Issue4Base
     [Fact]
     public void TexturesAreSharedReleasedWhenUnusedOrAlwaysKept()
     {
-        string url = Bundle("t4/tex/shared.ab", "shared.png");
-        string kept = Bundle("t4/tex/keep.ab", "keep.png");
+        string url = Bundle("ui/tex/shared.ab", "shared.png");
+        string kept = Bundle("ui/tex/keep.ab", "keep.png");
         TextureManager textures = TextureManager.Instance;
-        textures.SetAlwaysCache("t4/tex/keep");
+        textures.SetAlwaysCache("ui/tex/keep");
         Texture first = null, second = null, third = null;
         var info = textures.LoadTexture(url, (tex, sp) => first = tex);
         var keptInfo = textures.LoadTexture(kept, (tex, sp) => third = tex);
@@ -54,8 +54,8 @@ public class Issue4ViewTests : Issue4Base
     [Fact]
     public void ComponentsShowTheLoadedSpriteOrTexture()
     {
-        string pic = Bundle("t4/tex/pic.ab", "pic.png");
-        Bundle("t4/atlas.ab", "a.png", "b.png");
+        string pic = Bundle("ui/tex/pic.ab", "pic.png");
+        Bundle("ui/atlas.ab", "a.png", "b.png");
         var image = new GameObject("image").AddComponent<Image>();
         image.gameObject.AddComponent<GUIDynamicImage>().Load(pic);
         var quad = new GameObject("quad").AddComponent<MeshRenderer>();
@@ -63,7 +63,7 @@ public class Issue4ViewTests : Issue4Base
         var setter = quad.gameObject.AddComponent<ShaderTextureSetter>();
         var icon = new GameObject("icon").AddComponent<Image>();
         var atlas = icon.gameObject.AddComponent<GUIAltasIcon>();
-        atlas.assetbundleUrl = "t4/atlas.ab";
+        atlas.assetbundleUrl = "ui/atlas.ab";
         Frames(1);
         setter.SetMainTex(pic);
         atlas.SetIcon("b");
@@ -80,7 +80,7 @@ public class Issue4ViewTests : Issue4Base
     {
         ResUrl.SetCommonAssetBundles();
         string common = Bundle("ui/uiatlas/common_atlas.ab", "c.png");
-        string url = Bundle("t4/icons.ab", "a.png", "b.png");
+        string url = Bundle("ui/icons.ab", "a.png", "b.png");
         var first = new GameObject("first").AddComponent<Image>();
         var second = new GameObject("second").AddComponent<Image>();
         first.gameObject.AddComponent<GUIAltasIcon>().assetbundleUrl = url;

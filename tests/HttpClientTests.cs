@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -13,7 +12,7 @@ using Xunit;
 
 // A local server: /fail answers 500, /png a 3x2 picture, /default a 5x4 one, /check {"code":1} when
 // the query holds "/ok" (else 2); anything else echoes method, path, query and body.
-public abstract class Issue5Test : EngineTest
+public abstract class HttpServerTest : EngineTest
 {
     protected readonly string baseUrl;
     protected readonly List<(string path, string contentType, string body)> received = new List<(string, string, string)>();
@@ -21,7 +20,7 @@ public abstract class Issue5Test : EngineTest
     readonly byte[] png = new Texture2D(3, 2).EncodeToPNG();
     readonly byte[] defaultPng = new Texture2D(5, 4).EncodeToPNG();
 
-    protected Issue5Test()
+    protected HttpServerTest()
     {
         baseUrl = "http://127.0.0.1:" + FreePort() + "/";
         server.Prefixes.Add(baseUrl);
@@ -29,15 +28,6 @@ public abstract class Issue5Test : EngineTest
         Task.Run(Serve);
         ((List<HttpClient>)typeof(HttpClientManager).GetField("unusedHttp", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(Singleton<HttpClientManager>.Instance)).Clear();
-    }
-
-    protected static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
     }
 
     async Task Serve()
@@ -76,15 +66,18 @@ public abstract class Issue5Test : EngineTest
         }
     }
 
-    protected static void Until(Func<bool> done, float deltaTime = 1f / 30f)
+    // Makes the request and steps frames until its callback gives the answer.
+    protected static T Answer<T>(Action<Action<T>> request)
     {
-        var clock = Stopwatch.StartNew();
-        while (!done())
+        bool done = false;
+        T got = default;
+        request(t =>
         {
-            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out");
-            PlayerLoop.Step(deltaTime);
-            Thread.Sleep(2);
-        }
+            got = t;
+            done = true;
+        });
+        Until(() => done);
+        return got;
     }
 
     public override void Dispose()
@@ -94,7 +87,7 @@ public abstract class Issue5Test : EngineTest
     }
 }
 
-public class Issue5HttpTests : Issue5Test
+public class HttpClientTests : HttpServerTest
 {
     [Fact]
     public void WebHttpGetAndPostBringTheAnswerToTheMainThread()
@@ -200,31 +193,47 @@ public class Issue5HttpTests : Issue5Test
     }
 
     [Fact]
-    public void HttpRequestDeliversTextTextureBytesOrNull()
+    public void HttpRequestByUrlGivesTheTextOrNull()
     {
-        var env = new XLua.LuaEnv();
+        Assert.Equal("GET /get?q=1 ", Answer<string>(a => HttpRequest.Instance.RequestByUrl(baseUrl + "get?q=1", a)));
+        Assert.Null(Answer<string>(a => HttpRequest.Instance.RequestByUrl(baseUrl + "fail", a)));
+    }
+
+    [Fact]
+    public void HttpRequestByUrlSendsALuaTableAsTheQuery()
+    {
+        using var env = new XLua.LuaEnv();
         var table = (XLua.LuaTable)env.DoString("return { name = 'ann', lv = '3' }")[0];
+        string got = Answer<string>(a => HttpRequest.Instance.RequestByUrl(baseUrl + "lua", a, table));
+        Assert.Contains("name=ann", got);
+        Assert.Contains("lv=3", got);
+    }
+
+    [Fact]
+    public void HttpRequestByFormPostsTheForm()
+    {
         var form = new WWWForm();
         form.AddField("k", "v w");
-        var got = new Dictionary<string, object>();
-        HttpRequest.Instance.RequestByUrl(baseUrl + "get?q=1", t => got["url"] = t);
-        HttpRequest.Instance.RequestByUrl(baseUrl + "lua", t => got["lua"] = t, table);
-        HttpRequest.Instance.RequestByForm(baseUrl + "form", t => got["form"] = t, form);
-        HttpRequest.Instance.RequestTextureByUrl(baseUrl + "png", t => got["tex"] = t);
-        HttpRequest.Instance.RequestVoiceByUrl(baseUrl + "voice", b => got["voice"] = b);
-        HttpRequest.Instance.RequestBaiduVoiceAPI(baseUrl + "baidu", t => got["baidu"] = t, new byte[] { 1, 2, 3 }, "tok", "cu");
-        HttpRequest.Instance.RequestByUrl(baseUrl + "fail", t => got["fail"] = t);
+        Assert.Equal("POST /form k=v+w", Answer<string>(a => HttpRequest.Instance.RequestByForm(baseUrl + "form", a, form)));
+    }
 
-        Until(() => got.Count == 7);
-        env.Dispose();
+    [Fact]
+    public void HttpRequestTextureByUrlGivesTheTexture()
+    {
+        Assert.Equal(3, Answer<Texture>(a => HttpRequest.Instance.RequestTextureByUrl(baseUrl + "png", a)).width);
+    }
 
-        Assert.Equal("GET /get?q=1 ", got["url"]);
-        Assert.Contains("name=ann", (string)got["lua"]);
-        Assert.Contains("lv=3", (string)got["lua"]);
-        Assert.Equal("POST /form k=v+w", got["form"]);
-        Assert.Equal(3, ((Texture)got["tex"]).width);
-        Assert.Equal("GET /voice ", Encoding.UTF8.GetString((byte[])got["voice"]));
-        var baidu = LitJson.JsonMapper.ToObject(((string)got["baidu"]).Substring("POST /baidu ".Length));
+    [Fact]
+    public void HttpRequestVoiceByUrlGivesTheBytes()
+    {
+        Assert.Equal("GET /voice ", Encoding.UTF8.GetString(Answer<byte[]>(a => HttpRequest.Instance.RequestVoiceByUrl(baseUrl + "voice", a))));
+    }
+
+    [Fact]
+    public void HttpRequestBaiduVoiceApiPostsTheSpeechAsJson()
+    {
+        string got = Answer<string>(a => HttpRequest.Instance.RequestBaiduVoiceAPI(baseUrl + "baidu", a, new byte[] { 1, 2, 3 }, "tok", "cu"));
+        var baidu = LitJson.JsonMapper.ToObject(got.Substring("POST /baidu ".Length));
         Assert.Equal("AQID", (string)baidu["speech"]);
         Assert.Equal(3, (int)baidu["len"]);
         Assert.Equal("amr", (string)baidu["format"]);
@@ -234,6 +243,5 @@ public class Issue5HttpTests : Issue5Test
         {
             Assert.Equal("application/json", received.Find(r => r.path == "/baidu").contentType);
         }
-        Assert.Null(got["fail"]);
     }
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Maps for the issue 7 tests: written with XAstarData and read back by an XPathfinder from its TextAsset.
-static class Issue7Map
+// Walk maps for the path and unit tests: written with XAstarData and read back by an XPathfinder from its TextAsset.
+static class WalkMap
 {
     const float OffX = -3.25f, OffZ = 1.75f;
 
@@ -81,39 +81,39 @@ static class Issue7Map
     }
 }
 
-public class Issue7PathTests : EngineTest
+public class PathfinderTests : EngineTest
 {
     [Fact]
     public void MapFileGivesPathsRoundWallsAndAnswersQueries()
     {
-        XAstarData data = Issue7Map.Walled();
-        XPathfinder finder = Issue7Map.Load(data);
+        XAstarData data = WalkMap.Walled();
+        XPathfinder finder = WalkMap.Load(data);
         Assert.True(finder.GetNode(0, 0).isSecurity);
         Assert.Equal(data.tiles, finder.ExportAstarData("7").tiles);
 
         var start = new Vector3(-2.1f, 0, 2.4f);
         var end = new Vector3(1.6f, 0, 2.45f);
-        List<Vector3> path = Issue7Map.Path(finder, start, end);
+        List<Vector3> path = WalkMap.Path(finder, start, end);
         Assert.True(path.Count >= 2);
         Assert.Equal(new Vector3(end.x, 1, end.z), path[path.Count - 1]);
-        Assert.True(Issue7Map.Walkable(start, path));
+        Assert.True(WalkMap.Walkable(start, path));
         Assert.Contains(path, p => XPathUtil.GetNode(p).y >= 6);
 
-        Assert.Empty(Issue7Map.Path(finder, Issue7Map.Tile(5, 3), end));
-        Assert.Equal(Issue7Map.Tile(4, 2), Issue7Map.Path(finder, start, Issue7Map.Tile(5, 2))[^1]);
+        Assert.Empty(WalkMap.Path(finder, WalkMap.Tile(5, 3), end));
+        Assert.Equal(WalkMap.Tile(4, 2), WalkMap.Path(finder, start, WalkMap.Tile(5, 2))[^1]);
 
         XNode node = finder.GetNodeByWorldPoint(end.x, end.z);
         Assert.Equal((9, 1), (node.x, node.y));
         Assert.Null(finder.GetNodeByWorldPoint(-10, 0));
 
         List<Vector2> cells = null;
-        finder.DynamicMapEdit(new List<Vector3> { end, Issue7Map.Tile(5, 3) }, ids => cells = ids);
+        finder.DynamicMapEdit(new List<Vector3> { end, WalkMap.Tile(5, 3) }, ids => cells = ids);
         Assert.Equal(new[] { new Vector2(9, 1) }, cells);
         Assert.False(XPathUtil.IsWalkable(end));
         finder.DynamicRedoMapEdit(cells);
         Assert.True(XPathUtil.IsWalkable(end));
 
-        Issue7Map.Ground();
+        WalkMap.Ground();
         Assert.Equal(new Vector3(1, 1, 3), finder.GetHitGroundPoint(new Vector3(1, 0, 3), out bool hit));
         Assert.True(hit);
         finder.GetHitGroundPoint(new Vector3(100, 0, 100), out hit);
@@ -125,19 +125,19 @@ public class Issue7PathTests : EngineTest
     public void UnreachableEndLeavesTheNextSearchItsFullRingBudget()
     {
         // Tiles of 2 give five rings; column 0 and the lone tile (13, 0) are walkable.
-        XPathfinder finder = Issue7Map.Load(Issue7Map.Make(14, 7, 0, 0, (x, z) => (byte)(x == 0 || (x == 13 && z == 0) ? 1 : 0)), 2f);
-        Vector3 start = Issue7Map.Tile(0, 0, 2f, 0, 0);
+        XPathfinder finder = WalkMap.Load(WalkMap.Make(14, 7, 0, 0, (x, z) => (byte)(x == 0 || (x == 13 && z == 0) ? 1 : 0)), 2f);
+        Vector3 start = WalkMap.Tile(0, 0, 2f, 0, 0);
 
-        Assert.Empty(Issue7Map.Path(finder, start, Issue7Map.Tile(10, 0, 2f, 0, 0)));
+        Assert.Empty(WalkMap.Path(finder, start, WalkMap.Tile(10, 0, 2f, 0, 0)));
 
-        List<Vector3> path = Issue7Map.Path(finder, start, Issue7Map.Tile(3, 6, 2f, 0, 0));
-        Assert.Equal(Issue7Map.Tile(0, 6, 2f, 0, 0), path[^1]);
+        List<Vector3> path = WalkMap.Path(finder, start, WalkMap.Tile(3, 6, 2f, 0, 0));
+        Assert.Equal(WalkMap.Tile(0, 6, 2f, 0, 0), path[^1]);
     }
 
     [Fact]
     public void SmoothingSkipsNodesOnlyOverWalkableTiles()
     {
-        XPathfinder finder = Issue7Map.Load(Issue7Map.Make(16, 12, 0, 0, (x, z) => (byte)(x == 8 && z == 7 ? 0 : 1)));
+        XPathfinder finder = WalkMap.Load(WalkMap.Make(16, 12, 0, 0, (x, z) => (byte)(x == 8 && z == 7 ? 0 : 1)));
         var clipped = new List<XNode> { finder.GetNode(8, 8), finder.GetNode(9, 7), finder.GetNode(13, 2) };
         var clear = new List<XNode> { finder.GetNode(9, 8), finder.GetNode(10, 7), finder.GetNode(13, 2) };
         XPathOptimization.Floyd(clipped);
@@ -149,14 +149,14 @@ public class Issue7PathTests : EngineTest
     [Fact]
     public void RaycastMapSizesTheSearchLists()
     {
-        XPathfinder finder = Issue7Map.Load(Issue7Map.Make(2, 2, 0, 0, (x, z) => 1));
-        Issue7Map.Ground();
+        XPathfinder finder = WalkMap.Load(WalkMap.Make(2, 2, 0, 0, (x, z) => 1));
+        WalkMap.Ground();
         finder.MapStartPosition = new Vector2(0, 2);
         finder.MapEndPosition = new Vector2(4, 6);
         finder.DefaultHeight = 1;
         finder.MakeAstarDataByRaycast();
 
-        List<Vector3> path = Issue7Map.Path(finder, new Vector3(0.1f, 0, 2.1f), new Vector3(3.9f, 0, 5.9f));
+        List<Vector3> path = WalkMap.Path(finder, new Vector3(0.1f, 0, 2.1f), new Vector3(3.9f, 0, 5.9f));
         Assert.True(Vector3.Distance(new Vector3(3.9f, 1, 5.9f), path[^1]) < 0.1f);
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue7MoveTests : EngineTest
+public class MoveUnitTests : EngineTest
 {
     // Ticks until the move ends; every position on the way is walkable. Gives the time taken.
     static float Walk(MoveUnitProxy unit)
@@ -21,8 +21,8 @@ public class Issue7MoveTests : EngineTest
     public void UnitWalksFoundPathsGivenPathsAndDirections()
     {
         UnitProxyMgr.Instance.Init();
-        Issue7Map.Load(Issue7Map.Walled());
-        Issue7Map.Ground();
+        WalkMap.Load(WalkMap.Walled());
+        WalkMap.Ground();
         var unit = new MoveUnitProxy();
         unit.Reset();
         int starts = 0, ends = 0;
@@ -46,7 +46,7 @@ public class Issue7MoveTests : EngineTest
         Assert.True(Vector3.Distance(end, unit.position) < 1e-3f);
         Assert.True(time > 2.5f);
 
-        Vector3 a = Issue7Map.Tile(9, 3), b = Issue7Map.Tile(7, 1);
+        Vector3 a = WalkMap.Tile(9, 3), b = WalkMap.Tile(7, 1);
         nodes.Clear();
         unit.MoveByPath(new[] { a, b }, 4, 0, true);
         Walk(unit);
@@ -54,7 +54,7 @@ public class Issue7MoveTests : EngineTest
         Assert.True(Vector3.Distance(b, unit.position) < 1e-3f);
         Assert.Equal(2, ends);
 
-        unit.position = Issue7Map.Tile(1, 1);
+        unit.position = WalkMap.Tile(1, 1);
         unit.MoveByDirection(Vector3.right, 2, 0);
         Walk(unit);
         Assert.Equal(3, ends);

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using CinemaDirector;
 using UnityEngine;
 using XLua;
 using Xunit;
 
-public class Issue10StoryEditorTests : EngineTest
+public class StoryEditorTests : EngineTest
 {
     // The game's start functions and a StoryEditorWindow whose functions record their calls in `calls`.
     const string StartScript = @"
@@ -26,23 +25,9 @@ for _, name in ipairs({'SetAnimatorTrigger', 'PlayEffect', 'Say', 'UseSkill', 'P
     end
 end";
 
-    LuaEnv StartLua()
-    {
-        Directory.CreateDirectory(dataDir + "/ScriptsLua/XGame");
-        File.WriteAllText(dataDir + "/ScriptsLua/XGame/LuaStart.lua", StartScript);
-        new GameObject("GameRoot").AddComponent<GameMain>();
-        return LuaModule.GetLuaEnv();
-    }
-
-    public override void Dispose()
-    {
-        LuaModule.Instance?.Destroy();
-        base.Dispose();
-    }
-
     static T Item<T>(Cutscene cutscene, GameObject actor, float firetime) where T : TimelineItem
     {
-        return Issue10CutsceneTests.Item<T>(cutscene, actor, firetime);
+        return CutsceneTests.Item<T>(cutscene, actor, firetime);
     }
 
     static StoryEditorActorItem Actor(string name, int uid, Vector3 position)
@@ -56,10 +41,10 @@ end";
     [Fact]
     public void ItemsCallTheStoryEditorWindowInLua()
     {
-        var env = StartLua();
+        var env = StartLua(StartScript);
         var actor = Actor("hero", 7, Vector3.zero).gameObject;
         var stranger = new GameObject("stranger");
-        var cutscene = Issue10CutsceneTests.NewCutscene(2);
+        var cutscene = CutsceneTests.NewCutscene(2);
         var action = Item<S_CutsceneActionItem>(cutscene, actor, 0);
         action.trigger = 12;
         action.speed = 1.5f;
@@ -88,8 +73,8 @@ end";
     [Fact]
     public void SceneEffectMarkerIsDraggedAndPlayedWithItsOffsetAndDirection()
     {
-        var env = StartLua();
-        var cutscene = Issue10CutsceneTests.NewCutscene(1);
+        var env = StartLua(StartScript);
+        var cutscene = CutsceneTests.NewCutscene(1);
         var effect = Item<S_CutsceneSceneEffectItem>(cutscene, null, 0);
         effect.transform.position = new Vector3(10, 0, 0);
         effect.EffectID = "rain";
@@ -111,8 +96,8 @@ end";
     [Fact]
     public void PauseUIItemPausesTheCutsceneCallsLuaAndResumesAfterOverTime()
     {
-        var env = StartLua();
-        var cutscene = Issue10CutsceneTests.NewCutscene(5);
+        var env = StartLua(StartScript);
+        var cutscene = CutsceneTests.NewCutscene(5);
         var pause = Item<S_CutscenePauseUIItem>(cutscene, null, 0.5f);
         pause.uiName = "Choice";
         pause.pauseID = 3;
@@ -157,7 +142,7 @@ end";
     {
         var hero = Actor("hero", 1, new Vector3(1, 0, 0));
         var other = Actor("other", 2, new Vector3(5, 0, 0));
-        var cutscene = Issue10CutsceneTests.NewCutscene(2);
+        var cutscene = CutsceneTests.NewCutscene(2);
         var setPosition = Item<SetPositionEvent>(cutscene, hero.gameObject, 0);
         setPosition.Position = new Vector3(2, 0, 0);
         var curve = Item<CinemaActorClipCurve>(cutscene, other.gameObject, 0);

@@ -11,7 +11,7 @@ using XLua;
 using Xunit;
 using U = GameUtility;
 
-public class Issue9Tests : EngineTest
+public class UITests : EngineTest
 {
     static RectTransform Node(string name, Transform parent, float w, float h, float x = 0f, float y = 0f)
     {
@@ -369,20 +369,35 @@ public class Issue9Tests : EngineTest
     }
 
     [Fact]
-    public void TimeAngleBezierAndColourHelpers()
+    public void TimeHelpersCountLocalDaysAndHours()
     {
         int t = (int)new DateTimeOffset(new DateTime(2021, 3, 4, 10, 0, 0, DateTimeKind.Local)).ToUnixTimeSeconds();
         Assert.Equal(("2021-03-04 10:00", true, false), (U.TimeStampToLocalTime(t, "yyyy-MM-dd HH:mm"), U.IsSameDay(t, t + 13 * 3600), U.IsSameDay(t, t + 14 * 3600)));
         Assert.Equal((t - 36000, t - 32400, 63, 19 * 3600, 3600),
             (U.GetServerStartSecondTime(t), U.GetTodayTimeSecond(t, 3600), U.GetDayOfYear(t), U.GetDTowerTimeSecond(t), U.GetDTowerTimeSecond(t - 6 * 3600)));
+    }
+
+    [Fact]
+    public void AngleHelpersMeasureAndWrap()
+    {
         Assert.Equal((90f, -90f, 270f), (U.GetAngle(Vector3.forward, Vector3.right), U.GetAngle(new Vector3(-1f, 0f, 0f)), U.WrapAngle(-90f)));
+    }
+
+    [Fact]
+    public void BezierGivesPointAndTangent()
+    {
         Vector3 p0 = Vector3.zero, p1 = new Vector3(1f, 2f, 0f), p2 = new Vector3(2f, 0f, 0f);
         Assert.Equal((new Vector3(1f, 1f, 0f), Vector3.right), (U.GetBezierPoint(p0, p1, p2, 0.5f), U.GetBezierTangent(p0, p1, p2, 0.5f)));
+    }
+
+    [Fact]
+    public void ColourHelpersParseHexAndPremultiply()
+    {
         Assert.Equal((new Color(1f, 128f / 255f, 0f), new Color(0.5f, 0.25f, 0f, 0.5f)), (U.HexToColor("#FF8000"), U.ApplyPMA(new Color(1f, 0.5f, 0f, 0.5f))));
     }
 
     [Fact]
-    public void HierarchyHelpersFindAddLayerActivateAndDestroy()
+    public void HierarchyHelpersFindAddLayerAndActivate()
     {
         var root = Node("Root", null, 1f, 1f).gameObject;
         var child = Node("Child", root.transform, 1f, 1f).gameObject;
@@ -400,6 +415,12 @@ public class Issue9Tests : EngineTest
         U.SetActive(child, true);
         U.SetActive(root, false);
         Assert.Equal((false, true, true), (root.activeSelf, child.activeSelf, leaf.activeSelf));
+    }
+
+    [Fact]
+    public void DestroyDetachesAndDropsTheSprite()
+    {
+        var added = Add<Image>("Added", 1f, 1f, Node("Root", null, 1f, 1f));
         added.sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
         U.Destroy(added.gameObject);
         Assert.Equal(((Transform)null, (Sprite)null), (added.transform.parent, added.sprite));
@@ -440,19 +461,29 @@ public class Issue9Tests : EngineTest
     }
 
     [Fact]
-    public void DropdownOptionsFromLuaScreenShotAndOSInfo()
+    public void DropdownOptionsComeFromALuaTable()
     {
         using var env = new LuaEnv();
         var drop = new GameObject("Drop").AddComponent<Dropdown>();
         U.AddOption(drop, "old");
         U.SetDropdownOptions(drop, env.DoString("return {'a', 'b', 'c'}")[0] as LuaTable);
         Assert.Equal("a b c", string.Join(" ", drop.options.Select(o => o.text)));
+    }
+
+    [Fact]
+    public void CaptureScreenShotWritesAPngToTheCache()
+    {
         string path = null;
         Texture2D shot = null;
         U.CaptureScreenShot(32, 16, (p, t) => (path, shot) = (p, t));
         Frames(4);
         Assert.StartsWith(Application.temporaryCachePath, path);
         Assert.Equal(("\x89PNG", 32, 16), (string.Concat(File.ReadAllBytes(path)[..4].Select(c => (char)c)), shot.width, shot.height));
+    }
+
+    [Fact]
+    public void OSInfoSplitsNameAndVersion()
+    {
         string old = SystemInfo.operatingSystem;
         SystemInfo.operatingSystem = "iPhone OS 10.2.1/iPhone9,1";
         U.GetOSInfo(out string name, out string version);
@@ -501,13 +532,5 @@ public class Issue9Tests : EngineTest
         Assert.Equal(3, list.Count(l => l != null));
         ArrayUtils.InitList(ref list, 1);
         Assert.Equal(new[] { 9 }, Assert.Single(list));
-    }
-
-    [Fact]
-    public void ListPoolRefusesAListReleasedTwice()
-    {
-        var list = ListPool<string>.Claim();
-        ListPool<string>.Release(list);
-        Assert.Throws<InvalidOperationException>(() => ListPool<string>.Release(list));
     }
 }

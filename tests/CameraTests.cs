@@ -8,9 +8,9 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 // Fresh CameraControl and InputManager singletons for each test.
-public abstract class Issue8Test : EngineTest
+public abstract class CameraInputTest : EngineTest
 {
-    protected Issue8Test()
+    protected CameraInputTest()
     {
         ResetSingletons();
     }
@@ -50,7 +50,7 @@ public abstract class Issue8Test : EngineTest
     }
 }
 
-public class Issue8CameraTests : Issue8Test
+public class CameraTests : CameraInputTest
 {
     CameraControl cc;
 

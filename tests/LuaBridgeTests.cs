@@ -1,12 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;
 using Xunit;
 
-public class Issue3LuaTests : EngineTest
+public class LuaBridgeTests : EngineTest
 {
     const string StartScript = @"
 function StartGame() CS.UnityEngine.Debug.Log('lua started') end
@@ -19,23 +20,10 @@ function ExitGame() CS.UnityEngine.Application.Quit() end
 function DestroyGame() end
 function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .. ' ' .. param) end";
 
-    LuaEnv StartGame(string script = StartScript)
-    {
-        Directory.CreateDirectory(dataDir + "/ScriptsLua/XGame");
-        File.WriteAllText(dataDir + "/ScriptsLua/XGame/LuaStart.lua", script);
-        new GameObject("GameRoot").AddComponent<GameMain>();
-        return LuaModule.GetLuaEnv();
-    }
-
-    public override void Dispose()
-    {
-        LuaModule.Instance?.Destroy();
-        base.Dispose();
-    }
-
     [Fact]
     public void StartCommandRunsTheShippedStartScriptAndEscapeQuits()
     {
+        typeof(SDK).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         string data = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../data"));
         var escape = new Thread(() =>
         {
@@ -49,12 +37,13 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
 
         Assert.Equal(0, Program.Main(new[] { data }));
         Assert.False(Logged("Lua Init failed"));
+        Assert.True(Logged("setAndroidCallbackUnityObjectName(GameRoot)"));
     }
 
     [Fact]
     public void LuaStartsAndGetsTheFrameTimes()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
         Frames(3, 0.25f);
 
         Assert.True(Logged("lua started"));
@@ -76,7 +65,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void ConsoleReturnsValuesAndTheLogLine()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
 
         var fromLua = env.DoString("return CS_logRecord:DoString(\"CS.UnityEngine.Debug.Log('hello') return 1, 'two'\")");
         Assert.Equal(" [Log]: hello\n( 1  two )", fromLua[0]);
@@ -88,7 +77,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void WrappedTypesWorkFromLua()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
         var results = env.DoString(@"
             local p = CS.VersionParser('{""platform"":""ios"",""appVersion"":""2_30_4"",""resVersion"":""2_30_5"",""forceUpdateVersion"":""1_0_0"",""gameApps"":{""k"":{""2_30_4"":""v""}}}')
             p.platform = p.platform .. '!'
@@ -118,7 +107,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void ObjectsMethodsFieldsAndDelegatesByReflection()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
         var results = env.DoString(@"
             local go = CS.UnityEngine.GameObject('child')
             go.transform:SetParent(CS.GameContext.root.transform, false)
@@ -137,7 +126,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void LuaSetsTheForwardOfMovingAndFightingUnits()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
         UnitProxyMgr.Instance.Init();
         var units = new BaseUnitProxy[] { new MoveUnitProxy(), new CombatUnitProxy() };
         foreach (BaseUnitProxy unit in units)
@@ -163,7 +152,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void SdkCallbacksReachLuaAndInitFailureShowsTheAlert()
     {
-        StartGame();
+        StartLua(StartScript);
         GameContext.root.SendMessage("OnShareSucceed");
         Assert.True(Logged("sdk OnShareSucceed "));
 
@@ -196,7 +185,7 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
     [Fact]
     public void CjsonEncodesAndDecodes()
     {
-        var env = StartGame();
+        var env = StartLua(StartScript);
         var results = env.DoString("local cjson = require 'cjson'; return cjson.encode({a = 'b'}), cjson.decode('{\"list\":[4,5]}').list[2]");
 
         Assert.Equal("{\"a\":\"b\"}", results[0]);

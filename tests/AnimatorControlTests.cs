@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue7AnimationTests : EngineTest
+public class AnimatorControlTests : EngineTest
 {
     [Fact]
     public void AnimatorControlSetsTriggersSpeedsAndQueues()

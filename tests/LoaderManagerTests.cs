@@ -5,14 +5,14 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class Issue4LoaderTests : Issue4Base
+public class LoaderManagerTests : BundleTest
 {
     [Fact]
     public void LoadsABundleANamedAssetAndAList()
     {
-        string one = Bundle("t4/one.ab", "one.txt=hello");
-        string pics = Bundle("t4/pics.ab", "a.txt=x", "pic.png");
-        string two = Bundle("t4/two.ab", "two.txt=world");
+        string one = Bundle("ui/one.ab", "one.txt=hello");
+        string pics = Bundle("ui/pics.ab", "a.txt=x", "pic.png");
+        string two = Bundle("ui/two.ab", "two.txt=world");
         var got = new List<string>();
         LoaderManager.Instance.Load(one, (ab, args) => got.Add(args + ":" + ab.GetAsset<TextAsset>().text), "one");
         LoaderManager.Instance.Load(pics, "pic", typeof(Sprite), (ab, args) => got.Add(args + ":" + ab.GetAsset<Sprite>().texture.width), "pic");
@@ -30,7 +30,7 @@ public class Issue4LoaderTests : Issue4Base
         var names = new List<string>();
         for (int i = 0; i < 7; i++)
         {
-            names.Add(Bundle("t4/q" + i + ".ab", "q" + i + ".txt"));
+            names.Add(Bundle("ui/q" + i + ".ab", "q" + i + ".txt"));
         }
         int done = 0;
         for (int i = 0; i < 7; i++)
@@ -41,13 +41,12 @@ public class Issue4LoaderTests : Issue4Base
         var started = names.FindAll(n => AssetBundleManager.GetLoadingAssetBundle(n) != null);
         Assert.Equal(new[] { names[0], names[1], names[2], names[5], names[6] }, started);
         Until(() => done == 7);
-        Assert.Equal(7, done);
     }
 
     [Fact]
     public void ProgressRisesToOne()
     {
-        var urls = new List<string> { Bundle("t4/progress.ab", "progress.txt"), Bundle("t4/progress2.ab", "progress2.txt"), Bundle("t4/progress3.ab", "progress3.txt") };
+        var urls = new List<string> { Bundle("ui/progress.ab", "progress.txt"), Bundle("ui/progress2.ab", "progress2.txt"), Bundle("ui/progress3.ab", "progress3.txt") };
         var seen = new List<float>();
         bool done = false;
         var task = LoaderManager.Instance.Load(urls, (ab, args) => done = true, null, null);
@@ -63,19 +62,18 @@ public class Issue4LoaderTests : Issue4Base
     {
         bool called = false;
         LoadedAssetBundle got = null;
-        LoaderManager.Instance.Load("t4/missing.ab", (ab, args) => { called = true; got = ab; });
+        LoaderManager.Instance.Load("ui/missing.ab", (ab, args) => { called = true; got = ab; });
         Until(() => called);
-        Assert.True(called);
         Assert.Null(got);
         string error;
-        Assert.Null(AssetBundleManager.GetLoadedAssetBundle("t4/missing.ab", out error));
+        Assert.Null(AssetBundleManager.GetLoadedAssetBundle("ui/missing.ab", out error));
         Assert.Contains("not a valid asset bundle", error);
     }
 
     [Fact]
     public void PooledTasksStartCleanAndKeepTheirOrder()
     {
-        string url = Bundle("t4/pool.ab", "pool.txt");
+        string url = Bundle("ui/pool.ab", "pool.txt");
         var first = LoaderManager.Instance.Load(url, "pool", typeof(TextAsset), (ab, args) => { }, "x");
         int pooled = PoolManager<LoadTaskItem>.GetSize();
         Until(() => PoolManager<LoadTaskItem>.GetSize() > pooled);
@@ -91,7 +89,7 @@ public class Issue4LoaderTests : Issue4Base
     [Fact]
     public void ALoadRightAfterAnotherOfTheSameBundleGetsTheAsset()
     {
-        string url = Bundle("t4/again.ab", "again.txt=again");
+        string url = Bundle("ui/again.ab", "again.txt=again");
         AssetBundleManager.LoadAssetAsync(url, "again", typeof(TextAsset), null, false);
         var texts = new List<string>();
         LoaderManager.Instance.Load(url, (ab, args) =>
@@ -106,8 +104,8 @@ public class Issue4LoaderTests : Issue4Base
     [Fact]
     public void SceneTasksLoadTheirLevelSingleOrAdditive()
     {
-        string town = Bundle("t4/scenes/town.ab", "town.unity");
-        string cave = Bundle("t4/scenes/cave.ab", "cave.unity");
+        string town = Bundle("ui/scenes/town.ab", "town.unity");
+        string cave = Bundle("ui/scenes/cave.ab", "cave.unity");
         var seen = new List<string>();
         UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) => seen.Add(scene.name + ":" + mode);
         SceneManager.sceneLoaded += onLoaded;

@@ -1,20 +1,16 @@
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-public class Issue4WebTests : Issue4Base
+public class BundleDownloadTests : BundleTest
 {
     [Fact]
     public void WebLoadIsCachedAndTheNextLoadReadsTheCache()
     {
         byte[] zip = Zip("web.txt=from web");
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = FreePort();
         var server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
@@ -27,7 +23,7 @@ public class Issue4WebTests : Issue4Base
                 {
                     HttpListenerContext ctx = server.GetContext();
                     served++;
-                    int status = ctx.Request.Url.AbsolutePath == "/t4/web.ab" ? 200 : 404;
+                    int status = ctx.Request.Url.AbsolutePath == "/ui/web.ab" ? 200 : 404;
                     ctx.Response.StatusCode = status;
                     ctx.Response.OutputStream.Write(zip, 0, status == 200 ? zip.Length : 0);
                     ctx.Response.Close();
@@ -42,16 +38,16 @@ public class Issue4WebTests : Issue4Base
         try
         {
             string text = null;
-            LoaderManager.Instance.Load("t4/web.ab", (ab, args) => text = ab.GetAsset<TextAsset>().text).loadFromCacheOrWebServer = true;
-            Until(() => text != null && ApplicationConfig.localItems.ContainsKey("t4/web.ab"), 1000);
+            LoaderManager.Instance.Load("ui/web.ab", (ab, args) => text = ab.GetAsset<TextAsset>().text).loadFromCacheOrWebServer = true;
+            Until(() => text != null && ApplicationConfig.localItems.ContainsKey("ui/web.ab"));
             Assert.Equal("from web", text);
-            ResItem item = ApplicationConfig.localItems["t4/web.ab"];
+            ResItem item = ApplicationConfig.localItems["ui/web.ab"];
             Assert.Equal(Engine.MD5Hash.Get(zip), item.md5);
             Assert.Equal(zip.Length, item.size);
-            Assert.Equal(zip, File.ReadAllBytes(ApplicationConfig.cacheRootPath + "/t4/web.ab"));
+            Assert.Equal(zip, File.ReadAllBytes(ApplicationConfig.cacheRootPath + "/ui/web.ab"));
 
             text = null;
-            LoaderManager.Instance.Load("t4/web.ab", (ab, args) => text = ab.GetAsset<TextAsset>().text).loadFromCacheOrWebServer = true;
+            LoaderManager.Instance.Load("ui/web.ab", (ab, args) => text = ab.GetAsset<TextAsset>().text).loadFromCacheOrWebServer = true;
             Until(() => text != null);
             Assert.Equal("from web", text);
             Assert.Equal(1, served);

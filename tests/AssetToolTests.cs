@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Issue4ToolTests : Issue4Base
+public class AssetToolTests : BundleTest
 {
     [Fact]
     public void LoadAssetBundleLoadsTheEffectWhenItsUrlChanges()
@@ -28,15 +28,5 @@ public class Issue4ToolTests : Issue4Base
         Frames(1);
         Assert.Equal("one", File.ReadAllText(ApplicationConfig.cacheRootPath + "/first.bytes"));
         Assert.Equal("two", File.ReadAllText(ApplicationConfig.cacheRootPath + "/second.bytes"));
-    }
-
-    [Fact]
-    public void VersionParserLoadsAVersionFileFromResources()
-    {
-        Directory.CreateDirectory(dataDir + "/Resources");
-        File.WriteAllText(dataDir + "/Resources/version.txt", "{\"platform\":\"android\",\"appVersion\":\"1_20_3\",\"resVersion\":\"1_20_4\",\"forceUpdateVersion\":\"1_10_0\"}");
-        VersionParser parser = VersionParser.LoadResources("version");
-        Assert.Equal("android", parser.platform);
-        Assert.Equal(4, parser.resVersion.resCode);
     }
 }

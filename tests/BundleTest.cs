@@ -1,12 +1,10 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
 using UnityEngine;
 
 // Writes small zip bundles for the asset-loading tests.
-public abstract class Issue4Base : EngineTest
+public abstract class BundleTest : EngineTest
 {
     protected static byte[] Zip(params string[] entries)
     {
@@ -39,14 +37,5 @@ public abstract class Issue4Base : EngineTest
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllBytes(path, Zip(entries));
         return name;
-    }
-
-    protected static void Until(Func<bool> done, int frames = 300)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-        {
-            Frames(1);
-            System.Threading.Thread.Sleep(1);
-        }
     }
 }

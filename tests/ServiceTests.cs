@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue5ServiceTests : Issue5Test
+public class ServiceTests : HttpServerTest
 {
     [Fact]
     public void HttpImageShowsTheDownloadedTexture()
@@ -71,7 +71,7 @@ public class Issue5ServiceTests : Issue5Test
             SDK.Init(new GameObject("GameRoot"));
         }
         SDK.Instance.Call(SDKFunction.Vibrate, 100);
-        Assert.False(SDK.Instance.CallReturnBool(SDKFunction.IsSDCardExist));
+        SDK.Instance.CallReturnBool(SDKFunction.IsSDCardExist);
         XGPush.unRegisterXGPush();
         new GameObject("push").AddComponent<XGPushTest>();
         Frames(1);

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue7GeometryTests : EngineTest
+public class GeometryTests : EngineTest
 {
     [Fact]
-    public void SkillShapesBoundsAndTriggers()
+    public void SkillShapesAreDrawnAroundTheirCentre()
     {
         List<Vector3> rect = SkillUtils.DrawRect(Vector3.zero, Vector3.forward, 2, 4);
         Assert.True(rect.Count == 4 && rect[0] == new Vector3(1, 0, 0) && rect[1] == new Vector3(1, 0, 4) && rect[2] == new Vector3(-1, 0, 4) && rect[3] == new Vector3(-1, 0, 0));
@@ -15,31 +15,38 @@ public class Issue7GeometryTests : EngineTest
         List<Vector3> sector = SkillUtils.DrawSector(Vector3.zero, Vector3.right, 90, 2);
         Assert.Equal(12, sector.Count);
         Assert.All(sector.GetRange(1, 10), p => Assert.True(p.magnitude > 1.99f && p.x >= 1.41f));
+    }
+
+    [Fact]
+    public void SkillAreasTellWhetherTheyHoldAPoint()
+    {
         Assert.True(SkillUtils.IsInRect(Vector3.zero, Vector3.forward, new Vector3(0.5f, 0, 3), 2, 4));
         Assert.False(SkillUtils.IsInRect(Vector3.zero, Vector3.forward, new Vector3(1.5f, 0, 3), 2, 4));
         Assert.True(SkillUtils.IsInSector(Vector2.zero, new Vector2(0, 1), new Vector3(0.5f, 0, 3), 90, 1, 5));
         Assert.True(SkillUtils.IsInSector(Vector2.zero, new Vector2(0, 1), new Vector3(0, 0, -0.5f), 90, 1, 5));
         Assert.False(SkillUtils.IsInSector(Vector2.zero, new Vector2(0, 1), new Vector3(3, 0, 0.5f), 90, 1, 5));
+    }
 
+    [Fact]
+    public void ColliderBoundSizeIsTwiceItsHalfExtents()
+    {
         var bound = new ColliderBound();
         bound.Reset();
         bound.halfX = 0.75f;
         bound.Caculate();
         Assert.Equal(new Vector3(1.5f, 1, 1), bound.size);
+    }
 
-        var model = new ModelProxy();
-        model.SetTransform(new GameObject("model").transform);
-        model.angle = 90;
-        Assert.Equal(90, model.mMainTS.eulerAngles.y, 3);
-
+    [Fact]
+    public void TriggerShowsItsObjectAndTellsTheListener()
+    {
         var shown = new GameObject("shown");
         shown.SetActive(false);
         var trigger = new GameObject("trigger");
         trigger.AddComponent<OnTrigger>().Object = shown;
         Collider other = new GameObject("other").AddComponent<BoxCollider>();
         Collider entered = null;
-        var listener = trigger.AddComponent<OnCollideListener>();
-        listener.SetOnTriggerEnter(c => entered = c);
+        trigger.AddComponent<OnCollideListener>().SetOnTriggerEnter(c => entered = c);
         trigger.SendMessage("OnTriggerEnter", other);
         Assert.True(shown.activeSelf);
         Assert.Same(other, entered);
@@ -65,13 +72,13 @@ public class Issue7GeometryTests : EngineTest
     [Fact]
     public void TriggerAreaAddsRemovesAndCleansNodes()
     {
-        XPathfinder finder = Issue7Map.Load(Issue7Map.Walled());
+        XPathfinder finder = WalkMap.Load(WalkMap.Walled());
         var edit = new GameObject("area").AddComponent<SceneTriggerEffectEdit>();
-        edit.ShowSelectedArea(Issue7Map.Tile(4, 0), Issue7Map.Tile(6, 1));
+        edit.ShowSelectedArea(WalkMap.Tile(4, 0), WalkMap.Tile(6, 1));
         Assert.Equal(6, edit.selected.Count);
         edit.AddNodes();
         Assert.Equal(new[] { new Vector2(4, 0), new Vector2(6, 0), new Vector2(4, 1), new Vector2(6, 1) }, edit.vec2s);
-        edit.ShowSelectedArea(Issue7Map.Tile(4, 1), Issue7Map.Tile(4, 1));
+        edit.ShowSelectedArea(WalkMap.Tile(4, 1), WalkMap.Tile(4, 1));
         edit.RemoveNodes();
         Assert.Equal(3, edit.vec2s.Count);
 
@@ -80,24 +87,5 @@ public class Issue7GeometryTests : EngineTest
         finder.GetNode(6, 0).walkable = false;
         edit.CleanErrorNode();
         Assert.Equal(new[] { new Vector2(4, 0), new Vector2(6, 1) }, edit.vec2s);
-    }
-
-    [Fact]
-    public void DraggedActorMovesByItsPointOnce()
-    {
-        new GameObject("cutscene").AddComponent<CinemaDirector.Cutscene>();
-        var actor = new GameObject("actor").AddComponent<StoryEditorActorItem>();
-        actor.uid = 1;
-        var point = new GameObject("point");
-        point.transform.SetParent(actor.transform);
-        point.transform.position = new Vector3(1, 0, 0);
-        var other = new GameObject("other").AddComponent<StoryEditorActorItem>();
-        other.uid = 2;
-        other.transform.position = new Vector3(5, 0, 0);
-
-        actor.UpdatePoint();
-
-        Assert.Equal(new Vector3(1, 0, 0), actor.transform.position);
-        Assert.Equal(new Vector3(6, 0, 0), other.transform.position);
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue7UnitTests : EngineTest
+public class UnitProxyTests : EngineTest
 {
     class CountingUnit : BaseUnitProxy
     {
@@ -40,7 +40,7 @@ public class Issue7UnitTests : EngineTest
     {
         UnitProxyMgr.Instance.Init();
         new GameObject("map").AddComponent<XPathfinder>();
-        Issue7Map.Ground();
+        WalkMap.Ground();
         var unit = new MoveUnitProxy();
         unit.Reset();
         GameObject go = unit.mainGo;

@@ -1,21 +1,10 @@
-using System;
 using System.IO;
 using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
-public class Issue6SoundTests : EngineTest
+public class SoundTests : EngineTest
 {
-    class Receiver : MonoBehaviour
-    {
-        public UITweener got;
-
-        void Done(UITweener tweener)
-        {
-            got = tweener;
-        }
-    }
-
     public override void Dispose()
     {
         BaseSettings.musicEnabled = BaseSettings.soundEnabled = BaseSettings.voiceEnabled = true;
@@ -40,73 +29,9 @@ public class Issue6SoundTests : EngineTest
         }
     }
 
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 30 && !done(); i++)
-        {
-            Frames(1, 0.01f);
-        }
-    }
-
     static AudioSource Source(string child)
     {
         return SoundManager.Instance.transform.Find(child).GetComponent<AudioSource>();
-    }
-
-    [Fact]
-    public void TweenVolumeFadesRestartsAndCallsBack()
-    {
-        GameObject go = new GameObject("a");
-        AudioSource source = go.AddComponent<AudioSource>();
-        Receiver receiver = go.AddComponent<Receiver>();
-        TweenVolume tween = TweenVolume.Begin(go, 1f, 0f);
-        Frames(15);
-        Assert.Equal(0.5f, source.volume, 3);
-
-        TweenVolume again = TweenVolume.Begin(go, 1f, 1f);
-        again.eventReceiver = go;
-        again.callWhenFinished = "Done";
-        Frames(15);
-        Assert.Same(tween, again);
-        Assert.Equal(0.75f, source.volume, 3);
-        Assert.Null(receiver.got);
-        Frames(16);
-        Assert.Equal(1f, source.volume);
-        Assert.Same(tween, receiver.got);
-    }
-
-    [Fact]
-    public void ResolutionRules()
-    {
-        Resolution wide = new Resolution(1280, 720), normal = new Resolution(960, 720);
-        Assert.Equal("1200x540", Resolution.MatchDpi(new Resolution(2400, 1080), 500f, 250).ToString());
-        Assert.Equal("2400x1080", Resolution.MatchDpi(new Resolution(2400, 1080), 100f, 250).ToString());
-        Assert.Equal("1600x720", Resolution.FindGood(wide, normal, new Resolution(2400, 1080), 0.1f, 400f, 200).ToString());
-        Assert.Equal("960x720", Resolution.FindGood(wide, normal, new Resolution(2048, 1536), 0.1f, 0f, 0).ToString());
-        Assert.Equal("2160x972", Resolution.FindGood(wide, normal, new Resolution(2400, 1080), 0.9f, 400f, 200).ToString());
-        Assert.Equal("2400x1080", Resolution.FindGood(wide, normal, new Resolution(2400, 1080), 0.1f, 96f, 200).ToString());
-    }
-
-    [Fact]
-    public void QualityStartsAtStoredLevelAndAppliesResolution()
-    {
-        Screen.SetResolution(2400, 1080, true);
-        Screen.dpi = 500f;
-        QualityManager quality = QualityManager.Instance;
-        Assert.Equal(QualityLevel.Medium, quality.CurrentQuality);
-        Assert.Equal(1, QualitySettings.GetQualityLevel());
-        Assert.Equal("1600x720", Screen.width + "x" + Screen.height);
-
-        quality.CurrentQuality = QualityLevel.Low;
-        Assert.Equal((int)QualityLevel.Low, PlayerPrefs.GetInt("QUALITY_SETTINGS"));
-        Assert.Equal(0, QualitySettings.GetQualityLevel());
-        Assert.Equal("1200x540", Screen.width + "x" + Screen.height);
-
-        quality.CurrentQuality = QualityLevel.High;
-        Assert.Equal(2, QualitySettings.GetQualityLevel());
-        Assert.Equal("1600x720", Screen.width + "x" + Screen.height);
-        Screen.dpi = 96f;
-        Screen.SetResolution(1280, 720, false);
     }
 
     [Fact]
@@ -125,14 +50,8 @@ public class Issue6SoundTests : EngineTest
         BaseSettings.InitBaseSettings(1);
         Assert.False(BaseSettings.musicEnabled);
         Assert.Equal(0.2f, SoundManager.Instance.SoundVolume);
-
-        BaseSettings.SetMipMapLevel(2);
-        BaseSettings.SetQualityLevel(2);
-        Assert.Equal(2, QualitySettings.masterTextureLimit);
-        Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(SystemInfo.systemMemorySize, BaseSettings.GetTotalMemory());
         Assert.True(Logged("java.io.FileReader"));
-        QualitySettings.masterTextureLimit = 0;
     }
 
     [Fact]
@@ -189,7 +108,7 @@ public class Issue6SoundTests : EngineTest
         AudioSource music = Source("BackMusic");
         sound.MusicVolume = 0.5f;
         sound.PlayMusic("a");
-        Until(() => music.clip != null);
+        Until(() => music.clip != null, 0.01f);
         Frames(5, 0.1f);
         Assert.Equal("a", music.clip.name);
         Assert.True(music.isPlaying && music.loop);
@@ -198,7 +117,7 @@ public class Issue6SoundTests : EngineTest
         Assert.Equal(0.5f, music.volume);
 
         sound.PlayMusic("b");
-        Until(() => music.volume < 0.5f);
+        Until(() => music.volume < 0.5f, 0.01f);
         Frames(10, 0.1f);
         Assert.Equal("a", music.clip.name);
         Assert.Equal(0.25f, music.volume, 1);
@@ -227,8 +146,7 @@ public class Issue6SoundTests : EngineTest
         SoundManager sound = SoundManager.Instance;
         sound.SoundVolume = 0.5f;
         SoundAudio first = sound.PlaySound("hit");
-        Until(() => first.soundSource.isPlaying);
-        Assert.True(first.soundSource.isPlaying);
+        Until(() => first.soundSource.isPlaying, 0.01f);
         Assert.Equal(0.5f, first.soundSource.volume);
 
         File.Delete(Path.Combine(Application.streamingAssetsPath, "sounds/hit.ab"));

@@ -2,7 +2,7 @@ using CinemaDirector;
 using UnityEngine;
 using Xunit;
 
-public class Issue10CutsceneTests : EngineTest
+public class CutsceneTests : EngineTest
 {
     internal static Cutscene NewCutscene(float duration)
     {

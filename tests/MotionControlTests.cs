@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Issue7MotionTests : EngineTest
+public class MotionControlTests : EngineTest
 {
     static CombatUnitProxy Unit(Vector3 pos)
     {
@@ -43,25 +43,25 @@ public class Issue7MotionTests : EngineTest
     public void MotionPushesUnitsToWalkableTargets()
     {
         UnitProxyMgr.Instance.Init();
-        Issue7Map.Load(Issue7Map.Walled());
-        Issue7Map.Ground();
-        CombatUnitProxy unit = Unit(Issue7Map.Tile(1, 7));
-        CombatUnitProxy bound = Unit(Issue7Map.Tile(1, 6));
+        WalkMap.Load(WalkMap.Walled());
+        WalkMap.Ground();
+        CombatUnitProxy unit = Unit(WalkMap.Tile(1, 7));
+        CombatUnitProxy bound = Unit(WalkMap.Tile(1, 6));
 
-        float time = Push(unit, Issue7Map.Tile(9, 7), false, bound);
-        Assert.True(Vector3.Distance(Issue7Map.Tile(9, 7), unit.position) < 0.01f);
-        Assert.True(Vector3.Distance(Issue7Map.Tile(9, 6), bound.position) < 0.01f);
+        float time = Push(unit, WalkMap.Tile(9, 7), false, bound);
+        Assert.True(Vector3.Distance(WalkMap.Tile(9, 7), unit.position) < 0.01f);
+        Assert.True(Vector3.Distance(WalkMap.Tile(9, 6), bound.position) < 0.01f);
         Assert.InRange(time, 1.95f, 2.15f);
 
-        unit.position = Issue7Map.Tile(2, 2);
-        Push(unit, Issue7Map.Tile(8, 2), false);
+        unit.position = WalkMap.Tile(2, 2);
+        Push(unit, WalkMap.Tile(8, 2), false);
         Assert.InRange(unit.position.x, -1.25f, -0.75f);
 
-        Push(unit, Issue7Map.Tile(8, 2), true);
-        Assert.True(Vector3.Distance(Issue7Map.Tile(8, 2), unit.position) < 0.01f);
+        Push(unit, WalkMap.Tile(8, 2), true);
+        Assert.True(Vector3.Distance(WalkMap.Tile(8, 2), unit.position) < 0.01f);
 
-        unit.position = Issue7Map.Tile(2, 2);
-        Push(unit, Issue7Map.Tile(5, 2), true);
+        unit.position = WalkMap.Tile(2, 2);
+        Push(unit, WalkMap.Tile(5, 2), true);
         Assert.InRange(unit.position.x, -1.25f, -0.75f);
     }
 }

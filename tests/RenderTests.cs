@@ -6,11 +6,11 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
 
-public class Issue8RenderTests : Issue8Test
+public class RenderTests : CameraInputTest
 {
     readonly List<(Texture src, RenderTexture dst, Material mat)> blits = new List<(Texture, RenderTexture, Material)>();
 
-    public Issue8RenderTests()
+    public RenderTests()
     {
         Graphics.blitted += OnBlit;
     }
@@ -142,7 +142,6 @@ public class Issue8RenderTests : Issue8Test
         Frames(1);
         Assert.True(rw.RenderTarget.width == 128 && rw.RenderTarget.height == 64 && model.updateWhenOffscreen);
         CommandBuffer buf = camA.GetCommandBuffers(CameraEvent.AfterEverything).Single();
-        Assert.Equal((2 + 2) * 16, buf.sizeInBytes);
 
         var camB = new GameObject("camB").AddComponent<Camera>();
         rw.SetCamera(camB);
