@@ -121,6 +121,11 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
         Screen.width = Screen.width + 10;
         Frames(1);
         Assert.Equal((long)Screen.width, env.Global.Get<long>("resized"));
+
+        env.DoString("local f = function() removed = false end CS.GameContext.AddCallback(f) CS.GameContext.RemoveCallback(f)");
+        Screen.width = Screen.width + 10;
+        Frames(1);
+        Assert.Null(env.Global.Get<object>("removed"));
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Dropdown: the option list, the chosen value and the caption; no popup list is built.
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -13,32 +12,14 @@ namespace UnityEngine.UI
 
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
-
-        public class DropdownEvent : UnityEvent<int> { }
 
         public Text captionText;
         public Image captionImage;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
-        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        public int value
-        {
-            get { return m_Value; }
-            set
-            {
-                if (value == m_Value || m_Options.Count == 0)
-                    return;
-                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
-                m_OnValueChanged.Invoke(m_Value);
-            }
-        }
 
         protected override void Start()
         {
@@ -56,12 +37,6 @@ namespace UnityEngine.UI
                 captionImage.sprite = data != null ? data.image : null;
                 captionImage.enabled = captionImage.sprite != null;
             }
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-            RefreshShownValue();
         }
 
         public void AddOptions(List<string> options)

@@ -43,8 +43,6 @@ namespace UnityEngine.UI
             set { m_Material = value; SetMaterialDirty(); }
         }
 
-        public virtual Texture mainTexture { get { return null; } }
-
         public RectTransform rectTransform
         {
             get

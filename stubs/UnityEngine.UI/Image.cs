@@ -6,17 +6,11 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] Type m_Type = Type.Simple;
         Sprite m_OverrideSprite;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; SetAllDirty(); } }
         public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; SetAllDirty(); } }
-        public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
-
-        public override Texture mainTexture { get { var s = overrideSprite; return s != null ? s.texture : null; } }
 
         public override void SetNativeSize()
         {
@@ -41,8 +35,6 @@ namespace UnityEngine.UI
         [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture { get { return m_Texture; } set { m_Texture = value; SetAllDirty(); } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; SetVerticesDirty(); } }
-        public override Texture mainTexture { get { return m_Texture; } }
 
         public override void SetNativeSize()
         {
@@ -64,10 +56,8 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] Font m_Font;
 
         public virtual string text { get { return m_Text; } set { if (m_Text != value) { m_Text = value ?? ""; SetVerticesDirty(); } } }
-        public Font font { get { return m_Font; } set { m_Font = value; SetAllDirty(); } }
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {

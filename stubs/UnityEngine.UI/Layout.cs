@@ -75,14 +75,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Mask : UIBehaviour
-    {
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Graphic graphic { get { return GetComponent<Graphic>(); } }
-    }
+    public class Mask : UIBehaviour { }
 
-    public class RectMask2D : UIBehaviour
-    {
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-    }
+    public class RectMask2D : UIBehaviour { }
 }

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -25,7 +25,6 @@ namespace UnityEngine.UI
         Vector2 m_ViewMin, m_ViewMax, m_ContentMin, m_ContentMax;
         bool m_Dragging;
 
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         protected RectTransform viewRect { get { return viewport != null ? viewport : (RectTransform)transform; } }
 
         public Vector2 normalizedPosition
@@ -133,12 +132,6 @@ namespace UnityEngine.UI
                 content.anchoredPosition = position;
                 UpdateBounds();
             }
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left)
-                m_Velocity = Vector2.zero;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)

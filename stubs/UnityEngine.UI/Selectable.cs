@@ -1,6 +1,5 @@
-// Stand-ins for Unity's Selectable, Button, Toggle and ToggleGroup: pointer events drive the state (colour tint of
-// the target graphic) and the click/value events; a group keeps at most one toggle on.
-using System.Collections.Generic;
+// Stand-ins for Unity's Selectable, Button and Toggle: pointer events drive the state (colour tint of the target
+// graphic) and the click/value events.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -46,9 +45,6 @@ namespace UnityEngine.UI
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; Evaluate(false); } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; Evaluate(true); } }
         public Image image { get { return m_TargetGraphic as Image; } set { targetGraphic = value; } }
-
-        protected bool isPointerInside { get { return m_PointerInside; } }
-        protected bool isPointerDown { get { return m_PointerDown; } }
 
         protected SelectionState currentSelectionState
         {
@@ -117,12 +113,6 @@ namespace UnityEngine.UI
             m_TargetGraphic.CrossFadeColor(c * colors.colorMultiplier, instant ? 0f : colors.fadeDuration, true, true);
         }
 
-        public virtual void Select()
-        {
-            if (EventSystem.current != null && !EventSystem.current.alreadySelecting)
-                EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left)
@@ -147,7 +137,7 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { m_HasSelection = false; Evaluate(false); }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -166,11 +156,9 @@ namespace UnityEngine.UI
             if (eventData.button == PointerEventData.InputButton.Left)
                 Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public enum ToggleTransition { None, Fade }
         public class ToggleEvent : UnityEvent<bool> { }
@@ -178,25 +166,7 @@ namespace UnityEngine.UI
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
-
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                if (m_Group != null)
-                    m_Group.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.RegisterToggle(this);
-                    if (m_IsOn)
-                        m_Group.NotifyToggleOn(this);
-                }
-            }
-        }
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 
@@ -205,11 +175,6 @@ namespace UnityEngine.UI
             if (m_IsOn == value)
                 return;
             m_IsOn = value;
-            if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
-            {
-                m_IsOn = true;
-                m_Group.NotifyToggleOn(this);
-            }
             PlayEffect(toggleTransition == ToggleTransition.None);
             if (sendCallback && onValueChanged != null)
                 onValueChanged.Invoke(m_IsOn);
@@ -224,20 +189,7 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
-            if (m_Group != null)
-            {
-                m_Group.RegisterToggle(this);
-                if (m_IsOn)
-                    m_Group.NotifyToggleOn(this);
-            }
             PlayEffect(true);
-        }
-
-        protected override void OnDisable()
-        {
-            if (m_Group != null)
-                m_Group.UnregisterToggle(this);
-            base.OnDisable();
         }
 
         void InternalToggle()
@@ -251,30 +203,5 @@ namespace UnityEngine.UI
             if (eventData.button == PointerEventData.InputButton.Left)
                 InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
-        [System.NonSerialized] readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public void RegisterToggle(Toggle toggle)
-        {
-            if (!m_Toggles.Contains(toggle))
-                m_Toggles.Add(toggle);
-        }
-
-        public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
-
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (var t in m_Toggles.ToArray())
-                if (t != toggle)
-                    t.isOn = false;
-        }
-
-        public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
     }
 }

@@ -13,26 +13,6 @@ namespace UnityEngine.UI
 
         public VertexHelper() { }
 
-        public VertexHelper(Mesh m)
-        {
-            Vector3[] pos = m.vertices, normals = m.normals;
-            Color32[] colors = m.colors32;
-            Vector2[] uv = m.uv, uv1 = m.uv2;
-            Vector4[] tangents = m.tangents;
-            for (int i = 0; i < pos.Length; i++)
-            {
-                var v = UIVertex.simpleVert;
-                v.position = pos[i];
-                if (i < colors.Length) v.color = colors[i];
-                if (i < uv.Length) v.uv0 = uv[i];
-                if (i < uv1.Length) v.uv1 = uv1[i];
-                if (i < normals.Length) v.normal = normals[i];
-                if (i < tangents.Length) v.tangent = tangents[i];
-                m_Verts.Add(v);
-            }
-            m_Indices.AddRange(m.triangles);
-        }
-
         public int currentVertCount { get { return m_Verts.Count; } }
 
         public void Clear()
@@ -42,8 +22,6 @@ namespace UnityEngine.UI
         }
 
         public void Dispose() { Clear(); }
-
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0, Vector2 uv1, Vector3 normal, Vector4 tangent)
         {
@@ -70,18 +48,6 @@ namespace UnityEngine.UI
                 m_Indices.Add(start + i);
         }
 
-        public void FillMesh(Mesh mesh)
-        {
-            mesh.Clear();
-            mesh.vertices = m_Verts.ConvertAll(v => v.position).ToArray();
-            mesh.colors32 = m_Verts.ConvertAll(v => v.color).ToArray();
-            mesh.uv = m_Verts.ConvertAll(v => v.uv0).ToArray();
-            mesh.uv2 = m_Verts.ConvertAll(v => v.uv1).ToArray();
-            mesh.normals = m_Verts.ConvertAll(v => v.normal).ToArray();
-            mesh.tangents = m_Verts.ConvertAll(v => v.tangent).ToArray();
-            mesh.triangles = m_Indices.ToArray();
-        }
-
         // One vertex per triangle corner.
         public void GetUIVertexStream(List<UIVertex> stream)
         {
@@ -93,7 +59,6 @@ namespace UnityEngine.UI
 
     public interface IMeshModifier
     {
-        void ModifyMesh(Mesh mesh);
         void ModifyMesh(VertexHelper verts);
     }
 
@@ -102,15 +67,6 @@ namespace UnityEngine.UI
         public Graphic graphic { get { return GetComponent<Graphic>(); } }
 
         public abstract void ModifyMesh(VertexHelper vh);
-
-        public virtual void ModifyMesh(Mesh mesh)
-        {
-            using (var vh = new VertexHelper(mesh))
-            {
-                ModifyMesh(vh);
-                vh.FillMesh(mesh);
-            }
-        }
 
         protected override void OnEnable()
         {

@@ -16,8 +16,6 @@ namespace XLua
     {
         public static readonly ObjectTranslatorPool Instance = new ObjectTranslatorPool();
         readonly Dictionary<IntPtr, ObjectTranslator> map = new Dictionary<IntPtr, ObjectTranslator>();
-        IntPtr lastL;
-        ObjectTranslator last;
 
         internal void Add(IntPtr L, ObjectTranslator t)
         {
@@ -27,20 +25,12 @@ namespace XLua
         internal void Remove(IntPtr L)
         {
             map.Remove(L);
-            lastL = IntPtr.Zero;
-            last = null;
         }
 
         public ObjectTranslator Find(IntPtr L)
         {
-            if (L == lastL && last != null)
-            {
-                return last;
-            }
             if (map.TryGetValue(L, out ObjectTranslator t))
             {
-                lastL = L;
-                last = t;
                 return t;
             }
             LuaAPI.lua_rawgeti(L, LuaAPI.LUA_REGISTRYINDEX, 1);
@@ -306,26 +296,15 @@ namespace XLua
                     PushObject(L, o);
                     return;
             }
-            switch (Type.GetTypeCode(o.GetType()))
+            if (IsInteger(o.GetType()))
             {
-                case TypeCode.SByte:
-                case TypeCode.Byte:
-                case TypeCode.Int16:
-                case TypeCode.UInt16:
-                case TypeCode.Int32:
-                case TypeCode.UInt32:
-                case TypeCode.Int64:
-                case TypeCode.Char:
-                    LuaAPI.lua_pushinteger(L, Convert.ToInt64(o));
-                    return;
-                case TypeCode.UInt64:
-                    LuaAPI.lua_pushinteger(L, (long)(ulong)o);
-                    return;
-                case TypeCode.Single:
-                case TypeCode.Double:
-                case TypeCode.Decimal:
-                    LuaAPI.lua_pushnumber(L, Convert.ToDouble(o));
-                    return;
+                LuaAPI.lua_pushinteger(L, o is ulong u ? (long)u : Convert.ToInt64(o));
+                return;
+            }
+            if (o is float || o is double || o is decimal)
+            {
+                LuaAPI.lua_pushnumber(L, Convert.ToDouble(o));
+                return;
             }
             PushObject(L, o);
         }

@@ -8,19 +8,13 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         protected EventSystem m_EventSystem;
-        bool m_Used;
 
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public bool used { get { return m_Used; } }
-        public void Use() { m_Used = true; }
-        public void Reset() { m_Used = false; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
         public float index;
         public int depth;
         public int sortingLayer;
@@ -28,18 +22,13 @@ namespace UnityEngine.EventSystems
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-
-        public void Clear() { this = default(RaycastResult); }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
-        public int pointerId;
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
-        public bool dragging;
         public InputButton button;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
@@ -59,7 +48,6 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
-        public bool alreadySelecting { get { return m_Selecting; } }
 
         protected override void OnEnable()
         {
@@ -71,11 +59,6 @@ namespace UnityEngine.EventSystems
         {
             s_Systems.Remove(this);
             base.OnDisable();
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            SetSelectedGameObject(selected, new BaseEventData(this));
         }
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

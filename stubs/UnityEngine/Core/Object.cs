@@ -34,18 +34,10 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, (position, rotation)); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, false, (position, rotation)); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, (position, rotation)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, false, (position, rotation)); }
+        public static Object Instantiate(Object original) { return Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        static Object Clone(Object original)
         {
             if (IsNull(original))
             {
@@ -69,22 +61,10 @@ namespace UnityEngine
                 }
             }
             clone.name = source.name + "(Clone)";
-            Transform t = clone.transform, st = source.transform;
-            if (parent != null)
+            Transform st = source.transform;
+            if (st.parent != null)
             {
-                if (worldStays)
-                {
-                    t.SetPositionAndRotation(st.position, st.rotation);
-                }
-                t.SetParentRaw(parent, worldStays);
-            }
-            else if (st.parent != null)
-            {
-                t.SetPositionAndRotation(st.position, st.rotation);
-            }
-            if (pose.HasValue)
-            {
-                t.SetPositionAndRotation(pose.Value.Item1, pose.Value.Item2);
+                clone.transform.SetPositionAndRotation(st.position, st.rotation);
             }
             PlayerLoop.Activate(clone);
             return original is GameObject ? clone : map[original];

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: messages by name (public or not), frame phases, coroutines, Invoke and the destroy queue.
+// Stand-in for Unity's player loop: messages by name (public or not), frame phases, coroutines and the destroy queue.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         static readonly List<Component> live = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour mb, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static float fixedAccumulator;
@@ -34,17 +33,6 @@ namespace UnityEngine
                 Resume(Coroutine.Phase.Fixed);
             }
             Broadcast("Update");
-            foreach (var inv in invokes.ToArray())
-            {
-                if (inv.at <= Time.time && invokes.Remove(inv) && inv.mb)
-                {
-                    if (inv.repeat > 0f)
-                    {
-                        invokes.Add((inv.mb, inv.name, inv.at + inv.repeat, inv.repeat));
-                    }
-                    Call(inv.mb, inv.name);
-                }
-            }
             Resume(Coroutine.Phase.Update);
             Broadcast("LateUpdate");
             Camera.RenderAll();
@@ -93,7 +81,6 @@ namespace UnityEngine
                 }
             }
             coroutines.Clear();
-            invokes.Clear();
             destroyQueue.Clear();
             afterFrame = null;
             fixedAccumulator = 0f;
@@ -138,7 +125,7 @@ namespace UnityEngine
                     b.started = true;
                     if (Invoke(b, "Start", null) is IEnumerator e && b is MonoBehaviour mb)
                     {
-                        StartCoroutine(mb, e, null);
+                        StartCoroutine(mb, e);
                     }
                 }
             }
@@ -149,7 +136,6 @@ namespace UnityEngine
         {
             live.Remove(c);
             StopCoroutines(co => co.owner == c);
-            invokes.RemoveAll(i => i.mb == c);
         }
 
         internal static void Awaken(Component c)
@@ -264,7 +250,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -275,7 +261,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, method = method };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -348,9 +334,6 @@ namespace UnityEngine
                 return;
             }
         }
-
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) { invokes.Add((mb, name, Time.time + time, repeat)); }
-        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name)); }
     }
 
     public class YieldInstruction
@@ -361,13 +344,10 @@ namespace UnityEngine
     {
         internal enum Phase { Update, Fixed, EndOfFrame }
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Phase phase;
         object wait;
-        float until;
         int frame;
 
         internal void Wait(object w)
@@ -375,10 +355,6 @@ namespace UnityEngine
             wait = w;
             frame = Time.frameCount;
             phase = w is WaitForEndOfFrame ? Phase.EndOfFrame : w is WaitForFixedUpdate ? Phase.Fixed : Phase.Update;
-            if (w is WaitForSeconds s)
-            {
-                until = Time.time + s.seconds;
-            }
         }
 
         internal bool Ready()
@@ -389,8 +365,6 @@ namespace UnityEngine
             }
             switch (wait)
             {
-                case WaitForSeconds _:
-                    return Time.time >= until;
                 case Coroutine c:
                     return c.done;
                 case CustomYieldInstruction cy:
@@ -401,12 +375,6 @@ namespace UnityEngine
                     return true;
             }
         }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction

@@ -47,17 +47,12 @@ namespace UnityEngine
         }
 
         public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
-        public void Expand(Vector3 amount) => extents += amount * 0.5f;
 
         public bool Contains(Vector3 p)
         {
             Vector3 lo = min, hi = max;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
-
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         // distance is negative when the ray starts inside the box.
         public bool IntersectRay(Ray ray, out float distance)

@@ -8,14 +8,6 @@ namespace UnityEngine
     {
         public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3) : this()
-        {
-            SetColumn(0, column0);
-            SetColumn(1, column1);
-            SetColumn(2, column2);
-            SetColumn(3, column3);
-        }
-
         public float this[int index]
         {
             get => (uint)index < 16 ? Unsafe.Add(ref m00, index) : throw new IndexOutOfRangeException("Invalid matrix index!");
@@ -33,17 +25,8 @@ namespace UnityEngine
             set => this[row + column * 4] = value;
         }
 
-        public static Matrix4x4 zero => new Matrix4x4();
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
-
         public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
         public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
-
-        public void SetColumn(int i, Vector4 v)
-        {
-            for (int r = 0; r < 4; r++)
-                this[r, i] = v[r];
-        }
 
         public void SetRow(int i, Vector4 v)
         {
@@ -61,56 +44,6 @@ namespace UnityEngine
                 return m;
             }
         }
-
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                Matrix4x4 a = this, r = identity;
-                for (int c = 0; c < 4; c++)
-                {
-                    int p = c;
-                    for (int i = c + 1; i < 4; i++)
-                        if (MathF.Abs(a[i, c]) > MathF.Abs(a[p, c]))
-                            p = i;
-                    if (a[p, c] == 0f)
-                        return zero;
-                    Vector4 t = a.GetRow(p);
-                    a.SetRow(p, a.GetRow(c));
-                    a.SetRow(c, t);
-                    t = r.GetRow(p);
-                    r.SetRow(p, r.GetRow(c));
-                    r.SetRow(c, t);
-                    float d = 1f / a[c, c];
-                    a.SetRow(c, a.GetRow(c) * d);
-                    r.SetRow(c, r.GetRow(c) * d);
-                    for (int i = 0; i < 4; i++)
-                        if (i != c)
-                        {
-                            float f = a[i, c];
-                            a.SetRow(i, a.GetRow(i) - a.GetRow(c) * f);
-                            r.SetRow(i, r.GetRow(i) - r.GetRow(c) * f);
-                        }
-                }
-                return r;
-            }
-        }
-
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            Vector4 p = pos;
-            p.w = 1f;
-            return new Matrix4x4(q * Vector3.right * s.x, q * Vector3.up * s.y, q * Vector3.forward * s.z, p);
-        }
-
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector4 r = this * new Vector4(p.x, p.y, p.z, 1f);
-            return (Vector3)r / r.w;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p) => this * new Vector4(p.x, p.y, p.z, 1f);
-        public Vector3 MultiplyVector(Vector3 v) => this * new Vector4(v.x, v.y, v.z, 0f);
 
         public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
             Vector4.Dot(m.GetRow(0), v), Vector4.Dot(m.GetRow(1), v), Vector4.Dot(m.GetRow(2), v), Vector4.Dot(m.GetRow(3), v));

@@ -49,9 +49,6 @@ namespace UnityEngine
             return deg < 0f ? (deg + 360f) % 360f : deg;
         }
 
-        public Quaternion normalized => Normalize(this);
-        public void Normalize() => this = Normalize(this);
-
         public static Quaternion Normalize(Quaternion q)
         {
             float m = MathF.Sqrt(Dot(q, q));

@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Log(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(methodName, args); }
-        public T Get<T>(string fieldName) { return Result<T>(fieldName, null); }
-        public void Set<T>(string fieldName, T val) { Log(fieldName + " =", new object[] { val }); }
         public T GetStatic<T>(string fieldName) { return Result<T>(fieldName, null); }
         public void Dispose() { }
     }

@@ -27,19 +27,15 @@ namespace UnityEngine
     {
         public string name;
         public AnimatorControllerParameterType type;
-        public int nameHash { get { return Animator.StringToHash(name); } }
     }
 
     public struct AnimatorStateInfo
     {
         internal int full, shortHash;
-        internal float norm, len, spd;
+        internal float norm;
 
         public int fullPathHash { get { return full; } }
-        public int nameHash { get { return full; } }
         public float normalizedTime { get { return norm; } }
-        public float length { get { return len; } }
-        public float speed { get { return spd; } }
     }
 
     public class Animator : Behaviour
@@ -89,13 +85,9 @@ namespace UnityEngine
         T Get<T>(int id) { return values.TryGetValue(id, out object v) && v is T t ? t : default; }
 
         public void SetFloat(string name, float value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Float); }
-        public void SetFloat(int id, float value) { Set(id, value, AnimatorControllerParameterType.Float); }
         public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Get<float>(id); }
         public void SetInteger(string name, int value) { Set(StringToHash(name), value, AnimatorControllerParameterType.Int); }
-        public void SetInteger(int id, int value) { Set(id, value, AnimatorControllerParameterType.Int); }
         public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Get<int>(id); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }
 
@@ -123,7 +115,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { full = fullHash, shortHash = shortHash, len = Length, spd = 1f, norm = StateTime() / Length };
+            return new AnimatorStateInfo { full = fullHash, shortHash = shortHash, norm = StateTime() / Length };
         }
 
         public bool IsInTransition(int layerIndex) { return false; }
@@ -133,46 +125,10 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        internal float startTime, baseTime;
-        internal bool playing;
-        float speedRaw = 1f;
-
         public AnimationClip clip { get; internal set; }
         public string name { get; internal set; }
-        public bool enabled { get { return playing; } set { if (value != playing) { baseTime = time; startTime = Time.time; playing = value; } } }
         public WrapMode wrapMode { get; set; }
-        public float length { get { return clip != null ? clip.length : 0f; } }
-
-        public float speed
-        {
-            get { return speedRaw; }
-            set { baseTime = time; startTime = Time.time; speedRaw = value; }
-        }
-
-        public float time
-        {
-            get { return playing ? baseTime + (Time.time - startTime) * speedRaw : baseTime; }
-            set { baseTime = value; startTime = Time.time; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
-        internal bool Running
-        {
-            get
-            {
-                if (playing && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && time >= length)
-                {
-                    playing = false;
-                    baseTime = 0f;
-                }
-                return playing;
-            }
-        }
+        public float speed { get; set; } = 1f;
     }
 
     public class Animation : Behaviour
@@ -182,7 +138,6 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-        public bool isPlaying { get { return states.Exists(s => s.Running); } }
 
         public AnimationClip clip
         {
@@ -201,32 +156,6 @@ namespace UnityEngine
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
-        }
-
-        public bool Play() { return clipRaw != null && Play(clipRaw.name); }
-
-        public bool Play(string animation)
-        {
-            AnimationState st = this[animation];
-            if (st == null)
-            {
-                return false;
-            }
-            Stop();
-            st.time = 0f;
-            st.enabled = true;
-            return true;
-        }
-
-        public bool IsPlaying(string name) { AnimationState st = this[name]; return st != null && st.Running; }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in states)
-            {
-                s.enabled = false;
-                s.time = 0f;
-            }
         }
     }
 }

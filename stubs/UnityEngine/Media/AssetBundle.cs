@@ -157,8 +157,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Contains(string name) { return entries.ContainsKey(Key(name)); }
-
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
@@ -226,8 +224,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
         public Object[] LoadAllAssets(Type type) { return entries.Values.Select(e => LoadAsset(e.path, type)).Where(a => a != null).ToArray(); }
 
         static AssetBundleRequest Request(Object[] assets)
@@ -237,10 +233,7 @@ namespace UnityEngine
             return req;
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { Object a = LoadAsset(name, type); return Request(a != null ? new[] { a } : new Object[0]); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
         public AssetBundleRequest LoadAllAssetsAsync(Type type) { return Request(LoadAllAssets(type)); }
 
         public AsyncOperation UnloadAsync(bool unloadAllLoadedObjects)

@@ -72,8 +72,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
-        public int priority { get; set; } = 128;
-        public float maxDistance { get; set; } = 500f;
 
         static float Now { get { return Time.time; } }
         float Length { get { return clipRaw != null ? clipRaw.length : 0f; } }
@@ -199,7 +197,5 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

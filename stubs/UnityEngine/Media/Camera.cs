@@ -178,39 +178,25 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum CameraEvent { BeforeDepthTexture, AfterDepthTexture, BeforeDepthNormalsTexture, AfterDepthNormalsTexture, BeforeGBuffer, AfterGBuffer, BeforeLighting, AfterLighting, BeforeFinalPass, AfterFinalPass, BeforeForwardOpaque, AfterForwardOpaque, BeforeImageEffectsOpaque, AfterImageEffectsOpaque, BeforeSkybox, AfterSkybox, BeforeForwardAlpha, AfterForwardAlpha, BeforeImageEffects, AfterImageEffects, AfterEverything, BeforeReflections, AfterReflections, BeforeHaloAndLensFlares, AfterHaloAndLensFlares }
-    public enum BuiltinRenderTextureType { None = 0, CurrentActive = 1, CameraTarget = 2, Depth = 3, DepthNormals = 4 }
+    public enum CameraEvent { AfterEverything = 20 }
 
     public struct RenderTargetIdentifier
     {
-        public readonly BuiltinRenderTextureType type;
-        public readonly int nameID;
         public readonly Texture texture;
 
-        RenderTargetIdentifier(BuiltinRenderTextureType type, int nameID, Texture texture)
-        {
-            this.type = type;
-            this.nameID = nameID;
-            this.texture = texture;
-        }
+        RenderTargetIdentifier(Texture texture) { this.texture = texture; }
 
-        public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type, -1, null); }
-        public static implicit operator RenderTargetIdentifier(int nameID) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, nameID, null); }
-        public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(BuiltinRenderTextureType.None, -1, tex); }
+        public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(tex); }
     }
 
     public class CommandBuffer : IDisposable
     {
-        readonly List<string> commands = new List<string>();
-
         public string name { get; set; } = "";
-        public int sizeInBytes { get { return commands.Count * 16; } }
 
-        public void Clear() { commands.Clear(); }
-        public void Release() { Clear(); }
-        public void Dispose() { Clear(); }
-        public void SetRenderTarget(RenderTargetIdentifier rt) { commands.Add("SetRenderTarget"); }
-        public void ClearRenderTarget(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f) { commands.Add("ClearRenderTarget"); }
-        public void DrawRenderer(Renderer renderer, Material material, int submeshIndex = 0, int shaderPass = -1) { commands.Add("DrawRenderer"); }
+        public void Clear() { }
+        public void Dispose() { }
+        public void SetRenderTarget(RenderTargetIdentifier rt) { }
+        public void ClearRenderTarget(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f) { }
+        public void DrawRenderer(Renderer renderer, Material material, int submeshIndex = 0, int shaderPass = -1) { }
     }
 }

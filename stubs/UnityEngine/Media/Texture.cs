@@ -88,22 +88,6 @@ namespace UnityEngine
         {
         }
 
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            SetSize(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
-        }
-
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
             for (int j = 0; j < (int)source.height; j++)
@@ -151,7 +135,6 @@ namespace UnityEngine
             this.format = format;
         }
 
-        public static RenderTexture active { get; set; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;

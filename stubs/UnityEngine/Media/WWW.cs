@@ -30,10 +30,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -74,8 +70,6 @@ namespace UnityEngine
                 return bundle;
             }
         }
-
-        public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
 
         async Task Fetch(string target, byte[] postData, Dictionary<string, string> headers)
         {
@@ -156,7 +150,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-        public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
     }
 
     public class WWWForm
@@ -166,7 +159,6 @@ namespace UnityEngine
         bool binary;
 
         public void AddField(string fieldName, string value) { fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, "text/plain; charset=\"utf-8\"")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {

@@ -69,6 +69,5 @@ namespace UnityEngine
 
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
-        public void Clear() { }
     }
 }
