@@ -14,8 +14,8 @@ function StartGame() CS.UnityEngine.Debug.Log('lua started') end
 function Update(time, unscaledTime, deltaTime, unscaledDeltaTime) frames = (frames or 0) + 1; lastTime = time; lastDelta = deltaTime end
 function FixedUpdate(fixedDeltaTime) end
 function LateUpdate() end
-function OnApplicationFocus() end
-function OnApplicationLostFocus() end
+function OnApplicationFocus() focused = true end
+function OnApplicationLostFocus() focused = false end
 function ExitGame() CS.UnityEngine.Application.Quit() end
 function DestroyGame() end
 function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .. ' ' .. param) end";
@@ -50,6 +50,10 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
         Assert.Equal(3L, env.Global.Get<long>("frames"));
         Assert.Equal(0.75, env.Global.Get<double>("lastTime"), 3);
         Assert.Equal(0.25, env.Global.Get<double>("lastDelta"), 3);
+        PlayerLoop.SendFocus(false);
+        Assert.False(env.Global.Get<bool>("focused"));
+        PlayerLoop.SendFocus(true);
+        Assert.True(env.Global.Get<bool>("focused"));
     }
 
     [Fact]

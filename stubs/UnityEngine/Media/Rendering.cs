@@ -64,15 +64,10 @@ namespace UnityEngine
         public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
         public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[name] = value; }
         public static float GetGlobalFloat(string name) { return GetGlobal<float>(name); }
-        public static float GetGlobalFloat(int nameID) { return GetGlobal<float>(IdName(nameID)); }
         public static Vector4 GetGlobalVector(string name) { return GetGlobal<Vector4>(name); }
-        public static Vector4 GetGlobalVector(int nameID) { return GetGlobal<Vector4>(IdName(nameID)); }
         public static Color GetGlobalColor(string name) { return GetGlobal<Color>(name); }
-        public static Color GetGlobalColor(int nameID) { return GetGlobal<Color>(IdName(nameID)); }
         public static Texture GetGlobalTexture(string name) { return GetGlobal<Texture>(name); }
-        public static Texture GetGlobalTexture(int nameID) { return GetGlobal<Texture>(IdName(nameID)); }
         public static Matrix4x4 GetGlobalMatrix(string name) { return GetGlobal<Matrix4x4>(name); }
-        public static Matrix4x4 GetGlobalMatrix(int nameID) { return GetGlobal<Matrix4x4>(IdName(nameID)); }
         public static void EnableKeyword(string keyword) { globalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { globalKeywords.Remove(keyword); }
         public static bool IsKeywordEnabled(string keyword) { return globalKeywords.Contains(keyword); }
