@@ -517,6 +517,11 @@ namespace XLua
             {
                 m.Nested = t.GetNestedType(name);
             }
+            if (m.Prop != null)
+            {
+                // The property where it is first declared: a getter-only override still sets through the setter it inherits.
+                m.Prop = m.Prop.GetAccessors()[0].GetBaseDefinition().DeclaringType.GetProperty(name, m.Prop.PropertyType);
+            }
             return members[(t, name, isStatic)] = m;
         }
 
@@ -573,14 +578,13 @@ namespace XLua
         int SetMember(IntPtr L, Type t, string name, object o, bool isStatic)
         {
             Member m = t == null || name == null ? null : Lookup(t, name, isStatic);
-            PropertyInfo p = m?.Prop?.GetAccessors()[0].GetBaseDefinition().DeclaringType.GetProperty(name, m.Prop.PropertyType);
             if (m?.Field != null && !m.Field.IsInitOnly && !m.Field.IsLiteral)
             {
                 m.Field.SetValue(o, GetObject(L, 3, m.Field.FieldType));
             }
-            else if (p != null && p.CanWrite)
+            else if (m?.Prop != null && m.Prop.CanWrite)
             {
-                p.SetValue(o, GetObject(L, 3, p.PropertyType));
+                m.Prop.SetValue(o, GetObject(L, 3, m.Prop.PropertyType));
             }
             else
             {
