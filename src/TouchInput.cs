@@ -140,12 +140,7 @@ public class TouchInput
 			if (Physics.Raycast(currentCamTS.position, currentCamTS.forward, out hitInfo, 30f, occlusionMask))
 			{
 				GameObject obj = hitInfo.collider.gameObject;
-				if (lastOcclusionRenderer != null)
-				{
-					Color last = lastOcclusionRenderer.material.GetColor(colorPropID);
-					last.a = 1;
-					lastOcclusionRenderer.material.SetColor(colorPropID, last);
-				}
+				RestoreOcclusion();
 				lastOcclusionRenderer = obj.GetComponent<MeshRenderer>();
 				// Renderer.material gives this renderer its own instance, so the fade affects only
 				// this renderer.
@@ -155,15 +150,20 @@ public class TouchInput
 			}
 			else
 			{
-				if (lastOcclusionRenderer != null)
-				{
-					Color c = lastOcclusionRenderer.material.GetColor(colorPropID);
-					// Alpha is restored to 1, not to its value before fading.
-					c.a = 1;
-					lastOcclusionRenderer.material.SetColor(colorPropID, c);
-					lastOcclusionRenderer = null;
-				}
+				RestoreOcclusion();
 			}
+		}
+	}
+
+	static void RestoreOcclusion()
+	{
+		if (lastOcclusionRenderer != null)
+		{
+			Color c = lastOcclusionRenderer.material.GetColor(colorPropID);
+			// Alpha is restored to 1, not to its value before fading.
+			c.a = 1;
+			lastOcclusionRenderer.material.SetColor(colorPropID, c);
+			lastOcclusionRenderer = null;
 		}
 	}
 }
