@@ -24,7 +24,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        Keyframe[] m_Keys;
+        Keyframe[] m_Keys = new Keyframe[0];
 
         public float Evaluate(float time)
         {
