@@ -59,9 +59,9 @@ public class DraggerRotation : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        // The release speed is the last horizontal movement scaled by 0.1. For example, 50 pixels
-        // gives a speed of 5.
-        dragUpSpeed = (eventData.position - lastMousePos).x * 0.1f;
+        // The release speed is the last horizontal drag movement scaled by 0.1. For example, 50
+        // pixels gives a speed of 5.
+        dragUpSpeed = delta.x * 0.1f;
         isDragging = false;
     }
 

@@ -94,11 +94,11 @@ public class InputTests : CameraInputTest
         drag.OnBeginDrag(Ev(100));
         drag.OnDrag(Ev(130));
         Assert.Equal(330, unit.angle, 3);
-        drag.OnEndDrag(Ev(150));
+        drag.OnEndDrag(Ev(130));
         Frames(1, 0.05f);
-        Assert.Equal(328.8f, unit.angle, 3);
+        Assert.Equal(327.8f, unit.angle, 3);
         Frames(5, 0.05f);
-        Assert.Equal(328.4f, unit.angle, 3);
+        Assert.Equal(325.8f, unit.angle, 3);
 
         var model = new ModelProxy();
         model.SetTransform(new GameObject("model").transform);
