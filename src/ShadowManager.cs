@@ -37,7 +37,12 @@ public class ShadowManager {
 		if (mShadowRT != null)
 		{
 			mShadowRT.Release();
+			GameObject.Destroy(mShadowRT);
 			mShadowRT = null;
+		}
+		if (mRenderShadowCamera != null)
+		{
+			GameObject.Destroy(mRenderShadowCamera.gameObject);
 		}
 		mShadowRT = new RenderTexture(rtWidth, rtHeight, 16);
 		mShadowRT.anisoLevel = 0;
@@ -206,6 +211,7 @@ public class ShadowManager {
         }
 	}
 	public void RenderShadow() {
+		mShadowCastObjects.RemoveWhere(item => item == null);
 		if (mShadowCastObjects.Count == 0) {
 			mRenderShadowCamera.cullingMask = 0;
             mRenderShadowCamera.Render();

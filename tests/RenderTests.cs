@@ -82,6 +82,14 @@ public class RenderTests : CameraInputTest
         Assert.Equal(0, shadowCam.cullingMask);
         Assert.Equal(0, ((Vector2)Project(both)).magnitude, 4);
 
+        BoxCollider lamp = Box("lamp", Vector3.zero, new Vector3(0, 2, 0), Vector3.one);
+        sm.AddOnlyCaster(lamp, new Vector3(1, -1, 1), 12);
+        Frames(1);
+        Assert.True(Gap(centred, Project(new Vector3(0, 2, 0))) < 1e-4f);
+        Object.Destroy(lamp.gameObject);
+        Frames(2);
+        Assert.Equal(0, shadowCam.cullingMask);
+
         sm.Release();
         Frames(1);
         Assert.True(sm.renderTexture == null && ShadowManager.Instance == null && !rt.IsCreated() && shadowCam == null);
