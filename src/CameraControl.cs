@@ -85,6 +85,11 @@ public class CameraControl : Singleton<CameraControl>
                 m_LookAtTS = (m_LookAtTarget as GameObject).transform;
                 m_LookAtProxy = null;
             }
+            else if (m_LookAtTarget == null)
+            {
+                m_LookAtProxy = null;
+                m_LookAtTS = null;
+            }
         }
     }
 
@@ -345,7 +350,12 @@ public class CameraControl : Singleton<CameraControl>
 				_touched = false;
 				Touch newTouch1 = Input.GetTouch(0);
 				Touch newTouch2 = Input.GetTouch(1);
-				if (newTouch1.phase == TouchPhase.Moved || newTouch2.phase == TouchPhase.Moved)
+				if (newTouch1.phase == TouchPhase.Began || newTouch2.phase == TouchPhase.Began)
+				{
+					oldPosition1 = newTouch1.position;
+					oldPosition2 = newTouch2.position;
+				}
+				else if (newTouch1.phase == TouchPhase.Moved || newTouch2.phase == TouchPhase.Moved)
 				{
 					var posNew1 = Input.GetTouch(0).position;
 					var posNew2 = Input.GetTouch(1).position;

@@ -24,7 +24,7 @@ public class ShaderLODLocker : MonoBehaviour
 
             // maximumLOD belongs to the shader, so the cap affects every material anywhere that
             // uses these shaders.
-            mMaterials = arrRenders[i].materials;
+            mMaterials = arrRenders[i].sharedMaterials;
             if (mMaterials == null)
             {
                 continue;
@@ -49,9 +49,13 @@ public class ShaderLODLocker : MonoBehaviour
 
     void OnDestroy()
     {
+        if (arrRenders == null)
+        {
+            return;
+        }
         for (int i = 0; i < arrRenders.Length; i++)
         {
-            mMaterials = arrRenders[i].materials;
+            mMaterials = arrRenders[i].sharedMaterials;
             if (mMaterials == null)
             {
                 continue;

@@ -30,7 +30,7 @@ namespace ArtHelper
         /// </summary>
         void CaptureTexture()
         {
-            string fileName = System.DateTime.Now.ToString("yyyy-M-d_hh-mm-ss") + ".png";
+            string fileName = System.DateTime.Now.ToString("yyyy-M-d_HH-mm-ss") + ".png";
             // Saved beside the Assets folder. superSzie multiplies resolution, so 2 on a 1920x1080
             // view gives 3840x2160.
             Application.CaptureScreenshot(Application.dataPath + "/../" + fileName, superSzie);

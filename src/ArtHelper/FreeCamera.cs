@@ -60,6 +60,14 @@ namespace ArtHelper
             Input.multiTouchEnabled = true;
         }
 
+        void OnDestroy()
+        {
+            if (target)
+            {
+                Destroy(target.gameObject);
+            }
+        }
+
         private Vector2 oPos1 = new Vector2();
         private Vector2 oPos2 = new Vector2();
 
