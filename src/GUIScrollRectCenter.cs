@@ -73,13 +73,17 @@ public class GUIScrollRectCenter : MonoBehaviour
             {
                 // 保存子物体有效 否则transform中有些null child
                 List<Transform> childrenList = new List<Transform>();
-                // Only active children count. The line below needs at least one of them.
+                // Only active children count; with none, there are no positions.
                 for (int i = 0; i < _container.childCount; i++)
                 {
                     if (_container.GetChild(i).gameObject.activeSelf)
                     {
                         childrenList.Add(_container.GetChild(i).gameObject.transform);
                     }
+                }
+                if (childrenList.Count == 0)
+                {
+                    return;
                 }
                 var rt = _scrollView.GetComponent<RectTransform>().rect;
                 // 起始坐标为 ： ScrollView宽度的一半 - 子物体宽度的一半
@@ -107,7 +111,7 @@ public class GUIScrollRectCenter : MonoBehaviour
             {
                 // 限制高度  
                 // 子物体 - rect
-                float height = _container.childCount * _container.GetChild(0).GetComponent<LayoutElement>().preferredHeight - _scrollView.GetComponent<RectTransform>().rect.height;
+                float height = _container.childCount * _container.GetChild(0).GetComponent<LayoutElement>().preferredHeight + (_container.childCount - 1) * verticalLayout.spacing - _scrollView.GetComponent<RectTransform>().rect.height;
                 // 起始坐标为 布局起始为上 子物体的起始坐标
                 float startPos = _container.GetChild(0).GetComponent<RectTransform>().sizeDelta.y * 0.5f - _scrollView.GetComponent<RectTransform>().rect.height * 0.5f;
                 // Positions increase downward and stay between 0 and the largest offset.

@@ -86,6 +86,10 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
                         actived.Add(_container.GetChild(i).gameObject.transform);
                     }
                 }
+                if (actived.Count == 0)
+                {
+                    return;
+                }
 
                 var scrollRect = _scrollView.GetComponent<RectTransform>().rect;
                 var posX = scrollRect.width * 0.5f - actived[0].GetComponent<RectTransform>().sizeDelta.x * 0.5f;//第一个位置, 顶部对齐

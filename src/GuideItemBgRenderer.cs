@@ -53,10 +53,10 @@ public class GuideItemBgRenderer : BaseMeshEffect
 		Color col = graphic.color ;
 		// Outer corners are 0–3 and hole corners 4–7, each ordered top-left, top-right,
 		// bottom-left, bottom-right.
-		vh.AddVert (new Vector2 (-rect.width / 2, rect.height / 2), col, new Vector2 (uv.x, uv.w));
-		vh.AddVert (new Vector2 (rect.width / 2, rect.height / 2), col, new Vector2 (uv.z, uv.w));
-		vh.AddVert (new Vector2 (-rect.width / 2, -rect.height / 2), col, new Vector2 (uv.x, uv.y));
-		vh.AddVert (new Vector2 (rect.width / 2, -rect.height / 2), col, new Vector2 (uv.z, uv.y));
+		vh.AddVert (new Vector2 (rect.x, rect.y + rect.height), col, new Vector2 (uv.x, uv.w));
+		vh.AddVert (new Vector2 (rect.x + rect.width, rect.y + rect.height), col, new Vector2 (uv.z, uv.w));
+		vh.AddVert (new Vector2 (rect.x, rect.y), col, new Vector2 (uv.x, uv.y));
+		vh.AddVert (new Vector2 (rect.x + rect.width, rect.y), col, new Vector2 (uv.z, uv.y));
 		vh.AddVert (new Vector2 (holeSize.x, holeSize.w), col, new Vector2 (uv2.x, uv2.w));
 		vh.AddVert (new Vector2 (holeSize.z, holeSize.w), col, new Vector2 (uv2.z, uv2.w));
 		vh.AddVert (new Vector2 (holeSize.x, holeSize.y), col, new Vector2 (uv2.x, uv2.y));

@@ -87,6 +87,23 @@ public class UITests : EngineTest
         center.UpdateChildPos();
         center.GoToIndex(1);
         Assert.Equal(-150f, scroll.transform.InverseTransformPoint(items[1].position).y, 3);
+        center.GoToIndex(2);
+        Assert.Equal(-150f, scroll.transform.InverseTransformPoint(items[2].position).y, 3);
+        center.GoToIndex(3);
+        Assert.Equal(-250f, scroll.transform.InverseTransformPoint(items[3].position).y, 3);
+    }
+
+    [Fact]
+    public void CenterAndSnapHaveNoPositionsForARowOfInactiveChildren()
+    {
+        var scroll = Scroll<HorizontalLayoutGroup>(600f, 100f, new Vector2(0f, 0.5f), i => new Vector2(i * 120f - 70f, 0f), out var items);
+        items.ForEach(item => item.gameObject.SetActive(false));
+        var center = scroll.gameObject.AddComponent<GUIScrollRectCenter>();
+        var snap = scroll.gameObject.AddComponent<GUIScrollRectSnap>();
+        center.UpdateChildPos();
+        snap.UpdateChildPos();
+        Assert.Throws<ArgumentOutOfRangeException>(() => center.GoToIndex(0));
+        Assert.Throws<ArgumentOutOfRangeException>(() => snap.GoToIndex(0));
     }
 
     [Fact]
@@ -300,6 +317,10 @@ public class UITests : EngineTest
         var image = Add<Image>("Guide", 400f, 400f);
         image.gameObject.AddComponent<GuideItemBgRenderer>().HoleSize = new Vector4(-50f, -20f, 50f, 80f);
         Assert.Equal((false, false, true, true, true), (Covered(image, 0f, 0f), Covered(image, 40f, 70f), Covered(image, 60f, 0f), Covered(image, 0f, -30f), Covered(image, -190f, 190f)));
+        var corner = Add<Image>("GuideFromCorner", 400f, 400f);
+        corner.rectTransform.pivot = Vector2.zero;
+        corner.gameObject.AddComponent<GuideItemBgRenderer>().HoleSize = new Vector4(150f, 180f, 250f, 280f);
+        Assert.Equal((false, true, true, false), (Covered(corner, 200f, 200f), Covered(corner, 390f, 390f), Covered(corner, 10f, 10f), Covered(corner, -10f, -10f)));
     }
 
     [Fact]
