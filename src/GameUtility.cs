@@ -902,6 +902,7 @@ public class GameUtility
         if(texWidth != tex.width || texHeight != tex.height)
         {
             scaleTex = ScaleTexture(tex, texWidth,texHeight);
+            UnityEngine.Object.Destroy(tex);
         }
         // Encode tex into PNG  
         try

@@ -155,12 +155,12 @@ public class UIAlert : MonoBehaviour
     protected void OnAlertClose(int buttonFlag)
     {
         GameUtility.SetActiveSelf(gameObject, false);
+        var toggle = noRemindToggle.GetComponent<Toggle>();
+        toggle.onValueChanged.RemoveAllListeners();
         if (mCloseHandler != null)
         {
             CloseHandler localHandler = mCloseHandler;
             mCloseHandler = null;
-            var toggle = noRemindToggle.GetComponent<Toggle>();
-            toggle.onValueChanged.RemoveAllListeners();
             localHandler(buttonFlag, margs,toggle.isOn);
             
         }
@@ -175,5 +175,6 @@ public class UIAlert : MonoBehaviour
     public static void Close()
     {
         GameUtility.SetActiveSelf(instance.gameObject, false);
+        instance.noRemindToggle.GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
     }
 }
