@@ -258,7 +258,7 @@ public class LuaModule : BaseModule
 		
 		private void RecordLogMessage(string message, string stackTrace, LogType type)
 		{
-			_recordStr = " [" + type + "]: " + message;
+			_recordStr += " [" + type + "]: " + message;
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class SDKCallBack : MonoBehaviour
         if (allowHandleSDKInitFailure)
         {
             UpdateAPMSender.Send(1001, msg);
-            if (sdkInitFailureCount >= 3)
+            if (sdkInitFailureCount < 3)
             {
                 UIAlert.Alert("SDK初始化失败", "提示", UIAlert.OK | UIAlert.CANCEL, (flag, args, isTogOn)=>
                 {

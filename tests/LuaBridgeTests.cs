@@ -164,6 +164,8 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
         StartLua(StartScript);
         GameContext.root.SendMessage("OnShareSucceed");
         Assert.True(Logged("sdk OnShareSucceed "));
+        GameContext.root.SendMessage("OnPickImageFromCamera", "photo.png");
+        Assert.True(Logged("sdk OnPickImageFromCamera photo.png"));
 
         var alert = new GameObject("UIAlert", typeof(RectTransform));
         alert.AddComponent<PropsProxy>();
@@ -179,16 +181,16 @@ function SDK_CallBack(method, param) CS.UnityEngine.Debug.Log('sdk ' .. method .
         alert.AddComponent<UIAlert>();
         SDKCallBack.instance.allowHandleSDKInitFailure = true;
 
-        for (int i = 0; i < 3; i++)
-        {
-            GameContext.root.SendMessage("FnSdkInitFailed", "no network");
-        }
+        GameContext.root.SendMessage("FnSdkInitFailed", "no network");
         Assert.True(alert.activeSelf);
         Assert.Equal("SDK初始化失败", UIAlert.instance.contentText.text);
         UIAlert.instance.okButton.GetComponent<Button>().onClick.Invoke();
 
         Assert.False(alert.activeSelf);
         Assert.True(Logged("initFNSDK"));
+        GameContext.root.SendMessage("FnSdkInitFailed", "no network");
+        GameContext.root.SendMessage("FnSdkInitFailed", "no network");
+        Assert.Equal("SDK初始化失败，建议退出重试", UIAlert.instance.contentText.text);
     }
 
     [Fact]
