@@ -141,14 +141,17 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	/// <param name="fadeInOut"></param>
 	public void PlayMusic(string musicName, bool loop = true, bool fadeInOut = true)
 	{
-		if (!BaseSettings.musicEnabled)
+		if (!BaseSettings.musicEnabled || MuteMusic)
 		{
 			cacheMusicUrl = musicName;
 			return;
 		}
+		cacheMusicUrl = null;
 
 		Action<AudioClip> resolveCall = (resClip) =>
 		{
+			if (resClip == null)
+				return;
 			musicAudio.musicVolume = MusicVolume;
 			musicAudio.PlayMusic(musicName, loop, fadeInOut, () =>
 			{
@@ -179,7 +182,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
 		var audioClip = AudioClip.Create("Voice", floats.Length, 1, 8000, false);
 		audioClip.SetData(floats, 0);
-		SoundManager.Instance.PlayVoice(audioClip, volume);
+		SoundManager.Instance.PlayVoice(audioClip, volume, () => Destroy(audioClip));
 	}
 
 	public void PlayVoice(AudioClip clip, float volume, OnPlayVoiceEnd callback = null)
@@ -398,8 +401,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 					if (cache)
 						soundResources[url] = clip;
 					if (finishCall != null) finishCall(clip);
+					return;
 				}
 			}
+			// A bundle that fails or holds no clip still calls back, with null.
+			if (finishCall != null) finishCall(null);
 		});
 
 		t.loadFromCacheOrWebServer = allowLoadFromWebServer;

@@ -202,12 +202,13 @@ public class MusicAudio : MonoBehaviour
 
 	private void Update()
 	{
-		if(m_Audio != null && m_Audio.isPlaying && !isPause)
+		TweenVolume tween = GetComponent<TweenVolume>();
+		if(m_Audio != null && m_Audio.isPlaying && !isPause && (tween == null || !tween.enabled))
 		{
 			if(SingletonMonoBehaviour<SoundManager>.Instance.isVoicePlaying)
 			{
-				// Volume is reassigned every frame while playing and not paused; during voice it
-				// drops to 60%, e.g. 0.4 becomes 0.24.
+				// Volume is reassigned every frame while playing, not paused and not fading; during
+				// voice it drops to 60%, e.g. 0.4 becomes 0.24.
 				m_Audio.volume = m_musicVolume * 0.6f;
 			}else
 			{

@@ -140,6 +140,47 @@ public class SoundTests : EngineTest
     }
 
     [Fact]
+    public void MusicAskedForWhileOffOrPausedPlaysOnceItMay()
+    {
+        Bundle("sounds/music/a.ab", 10f);
+        Bundle("sounds/music/b.ab", 10f);
+        Bundle("sounds/music/c.ab", 10f);
+        SoundManager sound = SoundManager.Instance;
+        AudioSource music = Source("BackMusic");
+        sound.MusicVolume = 0.5f;
+        sound.PlayMusic("a");
+        Until(() => music.clip != null, 0.01f);
+        BaseSettings.musicEnabled = false;
+        sound.PlayMusic("a");
+        BaseSettings.musicEnabled = true;
+        sound.PlayMusic("b");
+        Until(() => music.clip.name == "b", 0.1f);
+        Frames(11, 0.1f);
+
+        sound.PauseAudio();
+        sound.ResumeAudio();
+        Frames(5, 0.1f);
+        Assert.Equal("b", music.clip.name);
+        Assert.Equal(0.5f, music.volume);
+
+        sound.LoadSound("sounds/music/c.ab", null);
+        Until(() => sound.GetAudioClip("sounds/music/c.ab") != null, 0.01f);
+        sound.PauseAudio();
+        sound.PlayMusic("c");
+        sound.ResumeAudio();
+        Until(() => music.clip.name == "c", 0.1f);
+    }
+
+    [Fact]
+    public void SoundFromAMissingBundleFreesItsPlayer()
+    {
+        SoundManager sound = SoundManager.Instance;
+        SoundAudio missing = sound.PlaySound("missing");
+        Until(() => !missing.soundSource.enabled, 0.01f);
+        Assert.Same(missing, sound.PlaySound("missing"));
+    }
+
+    [Fact]
     public void SoundsPlayPooledCachedAndPaused()
     {
         Bundle("sounds/hit.ab", 0.5f);
