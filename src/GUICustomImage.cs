@@ -22,6 +22,8 @@ public class GUICustomImage : MonoBehaviour
 
     RawImage mRawImage;
 
+    Texture2D mTexture;
+
     string mUrl;
 
     /// <summary>
@@ -47,13 +49,18 @@ public class GUICustomImage : MonoBehaviour
         CheckImageState();
     }
 
+    void OnDestroy()
+    {
+        Destroy(mTexture);
+    }
+
 
     void CheckImageState()
     {
         if (needCheck)
         {
             mImageState = 100;
-            Singleton<HttpClientManager>.Instance.WebHttpGet(checkUrl, string.Format("url={0}&client_id={1}", url,appID), OnCheckImageState);
+            Singleton<HttpClientManager>.Instance.WebHttpGet(checkUrl, string.Format("url={0}&client_id={1}", WWW.EscapeURL(url),appID), OnCheckImageState);
         }
         else
         {
@@ -149,9 +156,17 @@ public class GUICustomImage : MonoBehaviour
         {
             WWW www = new WWW(httpUrl);
             yield return www;
+            // Destroyed meanwhile: the image is gone, so the answer is dropped.
+            if (this == null)
+            {
+                www.Dispose();
+                yield break;
+            }
             if (string.IsNullOrEmpty(www.error))
             {
-                mRawImage.texture = www.texture;
+                Destroy(mTexture);
+                mTexture = www.texture;
+                mRawImage.texture = mTexture;
                 if (setNativeSize)
                 {
                     mRawImage.SetNativeSize();

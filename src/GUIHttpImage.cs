@@ -21,6 +21,8 @@ public class GUIHttpImage : MonoBehaviour
 
     TextureManager.TextureLoadInfo loadInfo;
 
+    Texture2D wwwTexture;
+
     void Awake()
     {
         rawImage = GetComponent<RawImage>();
@@ -47,6 +49,7 @@ public class GUIHttpImage : MonoBehaviour
 	        loadInfo.Dispose();
 	        loadInfo = null;
         }
+        Destroy(wwwTexture);
         rawImage.texture = null;
         mUrl = string.Empty;
         loadComplete = null;
@@ -72,6 +75,11 @@ public class GUIHttpImage : MonoBehaviour
                 // The check is a plain prefix, so "https:" URLs go to TextureManager.
                 if (url.StartsWith("http:"))
                 {
+                    if (loadInfo != null)
+                    {
+                        loadInfo.Dispose();
+                        loadInfo = null;
+                    }
                     // Runs on CoroutineManager, so the download carries on even if this object is
                     // disabled.
                     SingletonMonoBehaviour<CoroutineManager>.Instance.StartCoroutine(StartWWWLoad(url));
@@ -88,9 +96,17 @@ public class GUIHttpImage : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
+        // A newer url or OnDestroy has changed mUrl meanwhile: this answer is stale.
+        if (mUrl != url)
+        {
+            www.Dispose();
+            yield break;
+        }
         if (string.IsNullOrEmpty(www.error))
         {
-            rawImage.texture = www.texture;
+            Destroy(wwwTexture);
+            wwwTexture = www.texture;
+            rawImage.texture = wwwTexture;
             rawImage.enabled = true;
 
             if (setNativeSize)

@@ -105,6 +105,8 @@ public class HttpClient : MonoBehaviour {
                 responseData.state = HttpState.Success;
                 responseData.text = _www.text;
                 responseData.data = _www.bytes;
+                _www.Dispose();
+                _www = null;
                 if(_callBack != null)
                 {
                     _callBack(responseData);

@@ -17,7 +17,7 @@ public class HttpClientManager : Singleton<HttpClientManager> {
     {
         GLogger.Info("url:" + Url + "   " + Querydata);
         // The blocking request runs on a worker thread. Results are queued back to the main
-        // thread. On a WebException only a log line is written and callBack is never called.
+        // thread. On a WebException a log line is written and callBack gets null.
         Loom.RunAsync(() =>
         {
             HttpWebRequest request = null;
@@ -51,7 +51,15 @@ public class HttpClientManager : Singleton<HttpClientManager> {
                 Loom.QueueOnMainThread(() =>
                 {
                     GLogger.Info("HttpGetLoomSync WebException:" + ex.Status);
+                    callBack(null);
                 });
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
         });
     }

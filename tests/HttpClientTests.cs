@@ -12,7 +12,7 @@ using Xunit;
 
 // A local server: /fail answers 500, /png a 3x2 picture, /default a 5x4 one, /check {"code":1} when
 // the query holds "/ok" (else 2); anything else echoes method, path, query and body.
-public abstract class HttpServerTest : EngineTest
+public abstract class HttpServerTest : BundleTest
 {
     protected readonly string baseUrl;
     protected readonly List<(string path, string contentType, string body)> received = new List<(string, string, string)>();
@@ -50,7 +50,7 @@ public abstract class HttpServerTest : EngineTest
                 received.Add((path, ctx.Request.ContentType, body));
             }
             byte[] answer = path.StartsWith("/png") ? png : path == "/default" ? defaultPng
-                : Encoding.UTF8.GetBytes(path == "/check" ? "{\"code\":" + (query.Contains("/ok") ? 1 : 2) + "}"
+                : Encoding.UTF8.GetBytes(path == "/check" ? "{\"code\":" + (WebUtility.UrlDecode(query).Contains("/ok") ? 1 : 2) + "}"
                     : ctx.Request.HttpMethod + " " + path + query + " " + body);
             ctx.Response.StatusCode = path == "/fail" ? 500 : 200;
             ctx.Response.OutputStream.Write(answer, 0, answer.Length);
@@ -106,6 +106,12 @@ public class HttpClientTests : HttpServerTest
         Assert.Equal("GET /get?a=1&b=2 ", got);
         Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
         Assert.True(Logged("HttpPostLoomSync retString:POST /post x=5&y=6"));
+    }
+
+    [Fact]
+    public void WebHttpGetCallsBackWithNullWhenTheServerFails()
+    {
+        Assert.Null(Answer<string>(a => Singleton<HttpClientManager>.Instance.WebHttpGet(baseUrl + "fail", "", a)));
     }
 
     [Fact]

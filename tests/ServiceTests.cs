@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,6 +18,59 @@ public class ServiceTests : HttpServerTest
 
         Assert.Equal(3, image.rawImage.texture.width);
         Assert.True(image.rawImage.enabled);
+    }
+
+    [Fact]
+    public void HttpImageKeepsTheHttpUrlOverAnOlderLocalLoad()
+    {
+        string local = Bundle("ui/tex/older.ab", "older.png");
+        var image = new GameObject("icon").AddComponent<RawImage>().gameObject.AddComponent<GUIHttpImage>();
+        Frames(1);
+        image.LoadWWW(local);
+        image.LoadWWW(baseUrl + "png");
+        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Thread.Sleep(200);
+
+        Until(() => image.rawImage.texture != null && TextureManager.Instance.HasTextureLoaded(local));
+        Frames(2);
+
+        Assert.Equal(3, image.rawImage.texture.width);
+    }
+
+    [Fact]
+    public void HttpImageDestroysTheTexturesItDownloaded()
+    {
+        var image = new GameObject("icon").AddComponent<RawImage>().gameObject.AddComponent<GUIHttpImage>();
+        Frames(1);
+        image.LoadWWW(baseUrl + "png/a");
+        Until(() => image.rawImage.texture != null);
+        Texture first = image.rawImage.texture;
+        image.LoadWWW(baseUrl + "png/b");
+        Until(() => image.rawImage.texture != first);
+        Texture second = image.rawImage.texture;
+        Frames(1);
+        Assert.True(first == null);
+
+        Object.Destroy(image.gameObject);
+        Frames(2);
+        Assert.True(second == null);
+    }
+
+    [Fact]
+    public void HttpImageDestroyedDuringItsDownloadTakesNoTexture()
+    {
+        var image = new GameObject("icon").AddComponent<RawImage>().gameObject.AddComponent<GUIHttpImage>();
+        RawImage raw = image.rawImage;
+        Frames(1);
+        image.LoadWWW(baseUrl + "png");
+        Object.Destroy(image.gameObject);
+        Frames(1);
+
+        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Thread.Sleep(200);
+        Frames(3);
+
+        Assert.Null(raw.texture);
     }
 
     [Fact]
@@ -41,6 +95,42 @@ public class ServiceTests : HttpServerTest
         Assert.Equal(3, approved.texture.width);
         Assert.Equal(5, refused.texture.width);
         Assert.Equal(2, Received("/check"));
+    }
+
+    [Fact]
+    public void CustomImageDestroysTheTexturesItDownloaded()
+    {
+        var image = new GameObject("custom").AddComponent<RawImage>().gameObject.AddComponent<GUICustomImage>();
+        RawImage raw = image.GetComponent<RawImage>();
+        image.url = baseUrl + "png/a";
+        Until(() => raw.texture != null);
+        Texture first = raw.texture;
+        image.url = baseUrl + "png/b";
+        Until(() => raw.texture != first);
+        Texture second = raw.texture;
+        Frames(1);
+        Assert.True(first == null);
+
+        Object.Destroy(image.gameObject);
+        Frames(2);
+        Assert.True(second == null);
+    }
+
+    [Fact]
+    public void CustomImageDestroyedDuringItsDownloadTakesNoTexture()
+    {
+        var image = new GameObject("custom").AddComponent<RawImage>().gameObject.AddComponent<GUICustomImage>();
+        RawImage raw = image.GetComponent<RawImage>();
+        image.url = baseUrl + "png";
+        Frames(1);
+        Object.Destroy(image.gameObject);
+        Frames(1);
+
+        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Thread.Sleep(200);
+        Frames(3);
+
+        Assert.Null(raw.texture);
     }
 
     [Fact]
