@@ -164,37 +164,56 @@ public class LoaderManager : SingletonMonoBehaviour<LoaderManager>
         bool isLoadUrl = assetLoader.loadFromCacheOrWebServer;
         mCurrentLoaderCount++;
 
-        AssetBundleLoadOperation request = null;
-        string loadedUrl = "";
-        //加载单个或多个AssetBundle
-        for (int i = 0; i < assetLoader.urls.Count; ++i)
+        try
         {
-            string url = assetLoader.urls[i];
+            AssetBundleLoadOperation request = null;
+            string loadedUrl = "";
+            //加载单个或多个AssetBundle
+            for (int i = 0; i < assetLoader.urls.Count; ++i)
+            {
+                string url = assetLoader.urls[i];
 
-            assetLoader.progressLoaders[url] = new List<AssetBundleLoadOperation>();
+                assetLoader.progressLoaders[url] = new List<AssetBundleLoadOperation>();
 
-            if (!string.IsNullOrEmpty(assetLoader.assetName))
-            {
-                request = AssetBundleManager.LoadAssetAsync(url, assetLoader.assetName, assetLoader.assetType, assetLoader.progressLoaders[url], isLoadUrl);
-            }
-            else if (url == assetLoader.sceneName)
-            {
-                string[] paths = url.Split('/');
-                loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
-                request = AssetBundleManager.LoadLevelAsync(url, loadedUrl, assetLoader.additive, assetLoader.progressLoaders[url], isLoadUrl);
-            }
-            else
-            {
-                string[] paths = url.Split('/');
-                loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
-                request = AssetBundleManager.LoadAssetAsync(url, loadedUrl, typeof(UnityEngine.Object), assetLoader.progressLoaders[url], isLoadUrl);
-            }
+                if (!string.IsNullOrEmpty(assetLoader.assetName))
+                {
+                    request = AssetBundleManager.LoadAssetAsync(url, assetLoader.assetName, assetLoader.assetType, assetLoader.progressLoaders[url], isLoadUrl);
+                }
+                else if (url == assetLoader.sceneName)
+                {
+                    string[] paths = url.Split('/');
+                    loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
+                    request = AssetBundleManager.LoadLevelAsync(url, loadedUrl, assetLoader.additive, assetLoader.progressLoaders[url], isLoadUrl);
+                }
+                else
+                {
+                    string[] paths = url.Split('/');
+                    loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
+                    request = AssetBundleManager.LoadAssetAsync(url, loadedUrl, typeof(UnityEngine.Object), assetLoader.progressLoaders[url], isLoadUrl);
+                }
 
-            if (request == null)
-            {
+                if (request == null)
+                {
+                    try
+                    {
+                        //通知加载完了1个Item，并非加载了一个asset
+                        if (assetLoader.OnAssetBundleLoadItemComplete != null)
+                            assetLoader.OnAssetBundleLoadItemComplete(AssetBundleManager.GetLoadedAssetBundle(url), assetLoader.args);
+                    }
+                    catch (System.Exception e)
+                    {
+                        GLogger.Exception(e);
+                    }
+                    continue;
+                }
+                else
+                {
+                    assetLoader.subLoaders.Add(request);
+                    yield return request;
+                }
                 try
                 {
-                    //通知加载完了1个Item，并非加载了一个asset
+                    //通知加载完了1个Item
                     if (assetLoader.OnAssetBundleLoadItemComplete != null)
                         assetLoader.OnAssetBundleLoadItemComplete(AssetBundleManager.GetLoadedAssetBundle(url), assetLoader.args);
                 }
@@ -202,50 +221,37 @@ public class LoaderManager : SingletonMonoBehaviour<LoaderManager>
                 {
                     GLogger.Exception(e);
                 }
-                continue;
             }
-            else
-            {
-                assetLoader.subLoaders.Add(request);
-                yield return request;
-            }
+            yield return null;
             try
             {
-                //通知加载完了1个Item
-                if (assetLoader.OnAssetBundleLoadItemComplete != null)
-                    assetLoader.OnAssetBundleLoadItemComplete(AssetBundleManager.GetLoadedAssetBundle(url), assetLoader.args);
+                //通知加载队列完了
+                if (assetLoader.OnAssetBundleLoadComplete != null)
+                {
+                    if (!string.IsNullOrEmpty(assetLoader.sceneName))
+                        assetLoader.OnAssetBundleLoadComplete(assetLoader.subLoaders.Count > 0 ? AssetBundleManager.GetLoadingAssetBundle(assetLoader.urls[0]) : null, assetLoader.args);
+                    else
+                        assetLoader.OnAssetBundleLoadComplete(assetLoader.subLoaders.Count > 0 ? AssetBundleManager.GetLoadedAssetBundle(assetLoader.urls[0]) : null, assetLoader.args);
+                }
             }
             catch (System.Exception e)
             {
                 GLogger.Exception(e);
             }
-        }
-        yield return null;
-        try
-        {
-            //通知加载队列完了
-            if (assetLoader.OnAssetBundleLoadComplete != null)
+            if (mProgressLoadTasks.Contains(assetLoader))
             {
-                if (!string.IsNullOrEmpty(assetLoader.sceneName))
-                    assetLoader.OnAssetBundleLoadComplete(assetLoader.subLoaders.Count > 0 ? AssetBundleManager.GetLoadingAssetBundle(assetLoader.urls[0]) : null, assetLoader.args);
-                else
-                    assetLoader.OnAssetBundleLoadComplete(assetLoader.subLoaders.Count > 0 ? AssetBundleManager.GetLoadedAssetBundle(assetLoader.urls[0]) : null, assetLoader.args);
+                mProgressLoadTasks.Remove(assetLoader);
             }
+            yield return null;
+            //请空加载器
+            assetLoader.UnloadAssetBundles();
+            //回收加载器
+            PoolManager<LoadTaskItem>.Release(assetLoader);
         }
-        catch (System.Exception e)
+        finally
         {
-            GLogger.Exception(e);
+            mCurrentLoaderCount--;
         }
-        if (mProgressLoadTasks.Contains(assetLoader))
-        {
-            mProgressLoadTasks.Remove(assetLoader);
-        }
-        yield return null;
-        //请空加载器
-        assetLoader.UnloadAssetBundles();
-        //回收加载器
-        PoolManager<LoadTaskItem>.Release(assetLoader);
-        mCurrentLoaderCount--;
         yield return true;
     }
 

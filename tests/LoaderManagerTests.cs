@@ -44,6 +44,18 @@ public class LoaderManagerTests : BundleTest
     }
 
     [Fact]
+    public void TasksThatFailFreeTheirLoaders()
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            LoaderManager.Instance.Load((string)null, (ab, args) => { });
+        }
+        bool done = false;
+        LoaderManager.Instance.Load(Bundle("ui/after.ab", "after.txt"), (ab, args) => done = true);
+        Until(() => done);
+    }
+
+    [Fact]
     public void ProgressRisesToOne()
     {
         var urls = new List<string> { Bundle("ui/progress.ab", "progress.txt"), Bundle("ui/progress2.ab", "progress2.txt"), Bundle("ui/progress3.ab", "progress3.txt") };
