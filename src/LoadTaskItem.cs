@@ -145,11 +145,8 @@ public class LoadTaskItem
             
             var text = string.Format("UnloadAssetBundles = {0}  bundle.GetAssetBundle() = {1}", urls[i],
                 bundle.GetAssetBundle().name);
-            var request = bundle.GetAssetBundle().UnloadAsync(false);
             var timer = System.Diagnostics.Stopwatch.StartNew();
-            while (!request.isDone)
-            {
-            }
+            bundle.GetAssetBundle().Unload(false);
             
             var remainMS = (float) timer.Elapsed.TotalMilliseconds;
             text += string.Format("  WaitFinish.UnloadAssetBundles = {0:f0}ms", remainMS);

@@ -236,14 +236,6 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { Object a = LoadAsset(name, type); return Request(a != null ? new[] { a } : new Object[0]); }
         public AssetBundleRequest LoadAllAssetsAsync(Type type) { return Request(LoadAllAssets(type)); }
 
-        public AsyncOperation UnloadAsync(bool unloadAllLoadedObjects)
-        {
-            Unload(unloadAllLoadedObjects);
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
             lock (loaded)
