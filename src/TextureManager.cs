@@ -130,7 +130,10 @@ public class TextureManager : Singleton<TextureManager>
     void CacheTexture(string url, Sprite sprite, Texture texture)
     {
         if (texture == null && sprite == null)
+        {
+            textureCaches.Remove(url);
             return;
+        }
 
         TextureCache tc = null;
         textureCaches.TryGetValue(url, out tc);

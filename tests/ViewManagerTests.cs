@@ -52,6 +52,19 @@ public class ViewManagerTests : BundleTest
     }
 
     [Fact]
+    public void ATextureThatFailedToLoadLoadsWhenAskedAgain()
+    {
+        string url = "ui/tex/late.ab";
+        bool failed = false;
+        Texture got = null;
+        TextureManager.Instance.LoadTexture(url, (tex, sp) => failed = tex == null);
+        Until(() => failed);
+        Bundle(url, "late.png");
+        TextureManager.Instance.LoadTexture(url, (tex, sp) => got = tex);
+        Until(() => got != null);
+    }
+
+    [Fact]
     public void ComponentsShowTheLoadedSpriteOrTexture()
     {
         string pic = Bundle("ui/tex/pic.ab", "pic.png");
