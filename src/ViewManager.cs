@@ -59,6 +59,10 @@ public class ViewManager : Singleton<ViewManager>
 
     private void LoadNextViewItem()
     {
+        if (_isLoading)
+        {
+            return;
+        }
         if (loadItemList.Count > 0)
         {
             _isLoading = true;
@@ -81,7 +85,10 @@ public class ViewManager : Singleton<ViewManager>
     {
         UIWaitLoading.Close();
         ViewLoadItem viewItem = userData as ViewLoadItem;
-        _isLoading = false;
+        if (viewItem == currentItem)
+        {
+            _isLoading = false;
+        }
         if (viewItem._callBack != null)
         {
             if (ab != null)

@@ -29,6 +29,21 @@ public class ViewManagerTests : BundleTest
     }
 
     [Fact]
+    public void ACachedViewLeavesTheViewInFlightTracked()
+    {
+        string cached = Bundle("ui/ui/cached.ab", "cached.prefab");
+        string slow = Bundle("ui/ui/slow.ab", "slow.prefab");
+        GameObject cachedView = null, slowView = null;
+        ViewManager.Instance.Load(cached, go => cachedView = go);
+        Until(() => cachedView != null);
+        ViewLoadItem item = ViewManager.Instance.Load(slow, go => slowView = go);
+        Assert.Null(ViewManager.Instance.Load(cached, go => { }));
+        Assert.Same(item, ViewManager.Instance.GetLoadingItem(slow));
+        Until(() => slowView != null);
+        Assert.Null(ViewManager.Instance.GetLoadingItem(slow));
+    }
+
+    [Fact]
     public void TexturesAreSharedReleasedWhenUnusedOrAlwaysKept()
     {
         string url = Bundle("ui/tex/shared.ab", "shared.png");
