@@ -104,7 +104,7 @@ public class AssetBundleDownloadFromFileOperation : AssetBundleDownloadFromWWWOp
 
     public override bool Update()
     {
-        if (disposed)
+        if (disposed && !mIsDownLoadBegin)
         {
             return false;
         }
@@ -255,7 +255,7 @@ public class AssetBundleWWWLoader : AssetBundleDownloadFromWWWOperation {
 
     public override bool Update()
     {
-        if (disposed)
+        if (disposed && !mIsDownLoadBegin)
         {
             return false;
         }
@@ -314,9 +314,13 @@ public class AssetBundleWWWLoader : AssetBundleDownloadFromWWWOperation {
                             // The key stays after a successful write, so each bundle is written to
                             // the cache at most once per session; it is removed on failure so a
                             // later download can retry the write.
-                            if (!mAsyncWritings.ContainsKey(assetBundleName))
+                            bool isWriting;
+                            lock (mAsyncWritings)
                             {
-                                mAsyncWritings[assetBundleName] = true;
+                                isWriting = !mAsyncWritings.TryAdd(assetBundleName, true);
+                            }
+                            if (!isWriting)
+                            {
                                 // Copy into locals so the background lambda keeps its own
                                 // references after mFileBuffer is cleared at the end of this
                                 // method.
@@ -536,11 +540,14 @@ public class AssetBundleLoadManifestOperation : AssetBundleLoadAssetOperationFul
 
     /// <summary>
     /// Keeps returning true until the manifest request completes, then stores the manifest once and
-    /// stops.
+    /// stops; stops at once when the manifest bundle fails.
     /// </summary>
     public override bool Update()
     {
-        base.Update();
+        if (!base.Update() && m_Request == null)
+        {
+            return false;
+        }
 
         // Checks m_Request.isDone directly, which can be true before the coroutine sets
         // assetLoaded.

@@ -13,18 +13,23 @@ public class LoadAssetBundle : MonoBehaviour
     /// 加载地址
     /// </summary>
     string loadUrl = "";
+    AssetBundle ab;
     void Start()
     {
     }
 
     void Update()
     {
-        // Loads whenever url is edited to a new value. The asset inside the bundle must have the
-        // bundle's name.
+        // Loads whenever url is edited to a new value, unloading the bundle loaded before (what it
+        // made stays). The asset inside the bundle must have the bundle's name.
         if (loadUrl != url)
         {
             loadUrl = url;
-            AssetBundle ab = AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/Android/sfx/" + url + ".ab");
+            if (ab != null)
+            {
+                ab.Unload(false);
+            }
+            ab = AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/Android/sfx/" + url + ".ab");
             GameObject obj = Instantiate(ab.LoadAsset(url)) as GameObject;
             ShaderManager.RefreshShader(obj);
         }
