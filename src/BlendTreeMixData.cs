@@ -10,7 +10,7 @@ public class BlendTreeMixData
     public string paramName;
     public AnimationCurve curve;
 
-    public float endMixValue = -1;
+    public float endMixValue = float.NaN;
     protected Animator mAnimator;
 
     public BlendTreeMixData(string _param)
@@ -25,14 +25,14 @@ public class BlendTreeMixData
 
     public void Update(float dt)
     {
-        if (endMixValue != -1)
+        if (!float.IsNaN(endMixValue))
         {
             mixTimeTick -= dt;
             if (mixTimeTick <= 0)
             {
                 currentMixValue = endMixValue;
                 mAnimator.SetFloat(paramName, currentMixValue);
-                endMixValue = -1;
+                endMixValue = float.NaN;
             }
             else
             {
@@ -65,7 +65,7 @@ public class BlendTreeMixData
                 currentMixValue = value;
                 mAnimator.SetFloat(paramName, value);
                 startMixValue = value;
-                endMixValue = -1;
+                endMixValue = float.NaN;
             }
             else
             {

@@ -45,6 +45,12 @@ public class AnimatorControlTests : EngineTest
         Assert.Equal(50, animator.GetInteger("trigger"));
         ctl.SetAnimatorQueueTrigger(new List<int> { 60 });
         Assert.Equal(60, animator.GetInteger("trigger"));
+
+        ctl.SetSpeedMix(-1);
+        ctl.Update(0.1f);
+        Assert.Equal(-0.5f, animator.GetFloat("speed"), 3);
+        ctl.Update(0.1f);
+        Assert.Equal(-1f, animator.GetFloat("speed"));
     }
 
     [Fact]
