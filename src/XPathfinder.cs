@@ -499,7 +499,7 @@ public class XPathfinder : MonoBehaviour
             XNode startNode_2 = GetNodeByWorldPoint(startPos.x, startPos.z);
             if (path.Count > 0 && startNode_2 != null && startNode_2.ID == startNode.ID)
             {
-                path[0] = new Vector3(startPos.x, startNode.yCoord, startPos.z);
+                path.Insert(0, new Vector3(startPos.x, startNode.yCoord, startPos.z));
             }
 
             XNode endNode_2 = GetNodeByWorldPoint(endPos.x, endPos.z);

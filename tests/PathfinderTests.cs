@@ -98,6 +98,8 @@ public class PathfinderTests : EngineTest
         Assert.Equal(new Vector3(end.x, 1, end.z), path[path.Count - 1]);
         Assert.True(WalkMap.Walkable(start, path));
         Assert.Contains(path, p => XPathUtil.GetNode(p).y >= 6);
+        Vector3 nearWall = WalkMap.Tile(2, 3) + new Vector3(0.2f, 0, -0.2f);
+        Assert.True(WalkMap.Walkable(nearWall, WalkMap.Path(finder, nearWall, WalkMap.Tile(6, 1))));
 
         Assert.Empty(WalkMap.Path(finder, WalkMap.Tile(5, 3), end));
         Assert.Equal(WalkMap.Tile(4, 2), WalkMap.Path(finder, start, WalkMap.Tile(5, 2))[^1]);
