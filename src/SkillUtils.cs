@@ -80,9 +80,9 @@ public class SkillUtils
         float minAngle = forwardAngle - angle * 0.5f;
         float maxAngle = forwardAngle + angle * 0.5f;
         Vector3 originDir = new Vector3(radius, 0, 0);
-        for (float i = minAngle; i <= maxAngle; i += 10.0f)
+        for (float i = minAngle; i < maxAngle + 10.0f; i += 10.0f)
         {
-            rote.eulerAngles = new Vector3(0, i, 0);
+            rote.eulerAngles = new Vector3(0, Mathf.Min(i, maxAngle), 0);
             Vector3 pos = (rote * originDir) + start;
             _posList.Add(pos);
         }
