@@ -28,7 +28,7 @@ public class ServiceTests : HttpServerTest
         Frames(1);
         image.LoadWWW(local);
         image.LoadWWW(baseUrl + "png");
-        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Assert.True(SpinWait.SpinUntil(() => Received("/png") == 1, 5000));
         Thread.Sleep(200);
 
         Until(() => image.rawImage.texture != null && TextureManager.Instance.HasTextureLoaded(local));
@@ -66,7 +66,7 @@ public class ServiceTests : HttpServerTest
         Object.Destroy(image.gameObject);
         Frames(1);
 
-        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Assert.True(SpinWait.SpinUntil(() => Received("/png") == 1, 5000));
         Thread.Sleep(200);
         Frames(3);
 
@@ -126,7 +126,7 @@ public class ServiceTests : HttpServerTest
         Object.Destroy(image.gameObject);
         Frames(1);
 
-        SpinWait.SpinUntil(() => Received("/png") == 1);
+        Assert.True(SpinWait.SpinUntil(() => Received("/png") == 1, 5000));
         Thread.Sleep(200);
         Frames(3);
 
