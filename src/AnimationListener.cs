@@ -7,9 +7,9 @@ public class AnimationListener : MonoBehaviour {
 
     protected IAnimationEventHandler mHandler;
 
-    public void SetEventHandler(IAnimationEventHandler kCU)
+    public void SetEventHandler(IAnimationEventHandler handler)
     {
-        mHandler = kCU;
+        mHandler = handler;
     }
 
     public void OnAnimationKeyEvent(string args)

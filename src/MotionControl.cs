@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MotionControl
 {
-    public delegate void OnMotionEnd(MotionControl kKB);
+    public delegate void OnMotionEnd(MotionControl motion);
     protected float mSpeed = 0.0f;
     protected float mAccel = 0.0f;
     protected Vector3 mMoveDir;
