@@ -24,7 +24,7 @@ public class ArrowAnim : MonoBehaviour
         {
             if (_timer > _dragTime)
                 _timer = 0;
-            float t = (float)_timer / (float)_dragTime;
+            float t = _timer / _dragTime;
             _tran.localPosition = _startPos + t * (_endPos - _startPos);
             _timer += _speed;
         }
