@@ -149,8 +149,7 @@ public class XPathfinder : MonoBehaviour
             return null;
         }
 
-        XNode node = nodes[x, z];
-        return node;
+        return nodes[x, z];
     }
 
     public void MakeAstarDataByRaycast()
@@ -576,8 +575,7 @@ public class XPathfinder : MonoBehaviour
             return null;
         }
 
-        XNode node = Map[x, z];
-        return node;
+        return Map[x, z];
     }
 
     public XNode GetNodeByWorldPoint(float x, float z)
