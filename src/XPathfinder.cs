@@ -186,7 +186,7 @@ public class XPathfinder : MonoBehaviour
                     200, layerMask);
                 bool tIsDefault = true;
                 float tMaxY = float.NegativeInfinity;
-                float tMixUnwalkableY = float.MaxValue;
+                float tMinWalkableY = float.MaxValue;
                 //新生成的节点，不影响之前的
                 foreach (RaycastHit hit in hitArray)
                 {
@@ -209,7 +209,7 @@ public class XPathfinder : MonoBehaviour
                             tIsDefault = false;
                             tMaxY = hit.point.y;
                         }
-                        tMixUnwalkableY = Mathf.Min(tMixUnwalkableY, hit.point.y);
+                        tMinWalkableY = Mathf.Min(tMinWalkableY, hit.point.y);
                     }
                 }
                 if (tIsDefault)
@@ -218,7 +218,7 @@ public class XPathfinder : MonoBehaviour
                 }
                 else if (!Map[x, z].walkable)
                 {
-                    if (tMixUnwalkableY != float.MaxValue)
+                    if (tMinWalkableY != float.MaxValue)
                     {
                         //可不可走 是平台问题  目前高度不写
                         Map[x, z].yCoord = DefaultHeight;
@@ -279,7 +279,7 @@ public class XPathfinder : MonoBehaviour
             Map = new XNode[tColms, tRows];
 
             float height;
-            XNode mNode;
+            XNode node;
             for (int z = 0; z < tRows; z++)
             {
                 for (int x = 0; x < tColms; x++)
@@ -290,29 +290,29 @@ public class XPathfinder : MonoBehaviour
 
                     // A stored height of 0 counts as unset and becomes DefaultHeight.
                     height = astarData.heights[id];
-                    mNode =  new XNode(x, z, height == 0 ? DefaultHeight : height, id, tPositionX, tPositionZ, false, null);
+                    node =  new XNode(x, z, height == 0 ? DefaultHeight : height, id, tPositionX, tPositionZ, false, null);
                     // flag keeps the raw tile byte, and each known bit also sets its boolean.
-                    mNode.flag = astarData.tiles[id];
+                    node.flag = astarData.tiles[id];
 
                     if ((astarData.tiles[id] & (byte)AStarTileFlag.walkable) == (byte)AStarTileFlag.walkable)
                     {
-                        mNode.walkable = true;
+                        node.walkable = true;
                     }
                     if ((astarData.tiles[id] & (byte)AStarTileFlag.safe) == (byte)AStarTileFlag.safe)
                     {
-                        mNode.isSecurity = true;
+                        node.isSecurity = true;
                     }
                     if ((astarData.tiles[id] & (byte)AStarTileFlag.interactSafe) == (byte)AStarTileFlag.interactSafe)
                     {
-                        mNode.isPK = true;
+                        node.isPK = true;
                     }
                  
                     if ((astarData.tiles[id] & (byte)AStarTileFlag.vipZone) == (byte)AStarTileFlag.vipZone)
                     {
-                        mNode.isOnlyPlayerSecurity = true;
+                        node.isOnlyPlayerSecurity = true;
                     }
 
-                    Map[x, z] = mNode;
+                    Map[x, z] = node;
                 }
             }
             astarData.Map = Map;
@@ -664,7 +664,7 @@ public class XPathfinder : MonoBehaviour
         if (nearestNodes.Count > 0)
         {
             int bestMatch = 99999999;
-            XNode finalNodes = null;
+            XNode finalNode = null;
             int dist;
 
             foreach (XNode node in nearestNodes)
@@ -675,11 +675,11 @@ public class XPathfinder : MonoBehaviour
                 if (dist < bestMatch)
                 {
                     bestMatch = dist;
-                    finalNodes = node;
+                    finalNode = node;
                 }
             }
             endNode = PoolManager<XNode>.Get();
-            endNode.Reset(finalNodes.x, finalNodes.y, finalNodes.yCoord, finalNodes.ID, finalNodes.xCoord, finalNodes.zCoord, finalNodes.walkable, null);
+            endNode.Reset(finalNode.x, finalNode.y, finalNode.yCoord, finalNode.ID, finalNode.xCoord, finalNode.zCoord, finalNode.walkable, null);
         }
     }
 
@@ -714,7 +714,7 @@ public class XPathfinder : MonoBehaviour
     }
 
     // Gets the neighbours ot the currentNode which the pathfinder is on
-    void NeighbourCheck(bool ignoreDynmicNotWalkNode = false)
+    void NeighbourCheck(bool ignoreDynamicNotWalkNode = false)
     {
         int x = currentNode.x;
         int z = currentNode.y;
@@ -731,7 +731,7 @@ public class XPathfinder : MonoBehaviour
 
                         // Tiles with dynamicSetCount > 0 pass only when the flag is set. FindPath
                         // always passes false.
-                        if (nextNode.walkable || (ignoreDynmicNotWalkNode && nextNode.dynamicSetCount > 0)) //Check so that node isnt a blocking node
+                        if (nextNode.walkable || (ignoreDynamicNotWalkNode && nextNode.dynamicSetCount > 0)) //Check so that node isnt a blocking node
                         {
                             //check so that node isnt on closedlist.
                             if (!OnClosedList(nextNode.ID))
@@ -755,15 +755,15 @@ public class XPathfinder : MonoBehaviour
                                 }
                                 else // Else if its on the open list, compare current g value (cost to reach that square on the grid from starting point) with openList's g value, if the g cost is less update F and G value for that node and parent. 
                                 {
-                                    XNode on = GetNodeFromOpenList(nextNode.ID);
+                                    XNode openNode = GetNodeFromOpenList(nextNode.ID);
                                     if (currentNode.G + GetMovementCost(x, z, nextX, nextY) < openList.Get(nextNode.ID).G)
                                     {
-                                        on.parent = currentNode;
-                                        on.G = currentNode.G + GetMovementCost(x, z, nextX, nextY);
-                                        on.F = on.G + on.H;
+                                        openNode.parent = currentNode;
+                                        openNode.G = currentNode.G + GetMovementCost(x, z, nextX, nextY);
+                                        openNode.F = openNode.G + openNode.H;
                                         // Sifting only upward is enough here because H is
                                         // unchanged and G only drops, so F can only get smaller.
-                                        BHSortNode(on.ID, on.F);
+                                        BHSortNode(openNode.ID, openNode.F);
                                     }
                                 }
                             }
@@ -775,7 +775,7 @@ public class XPathfinder : MonoBehaviour
     }
 
     // Gets the neighbours ot the currentNode which the pathfinder is on
-    void NonDiagonalNeighborCheck(bool ignoreDynmicNotWalkNode = false)
+    void NonDiagonalNeighborCheck(bool ignoreDynamicNotWalkNode = false)
     {
         int x = currentNode.x;
         int z = currentNode.y;
@@ -791,7 +791,7 @@ public class XPathfinder : MonoBehaviour
                         // A cost below 14 means a straight step, so diagonals are skipped.
                         if (GetMovementCost(x, z, nextX, nextY) < 14)
                         {
-                            if (Map[nextX, nextY].walkable  || (ignoreDynmicNotWalkNode && Map[nextX, nextY].dynamicSetCount > 0)) //Check so that node isnt a blocking node
+                            if (Map[nextX, nextY].walkable  || (ignoreDynamicNotWalkNode && Map[nextX, nextY].dynamicSetCount > 0)) //Check so that node isnt a blocking node
                             {
                                 //check so that node isnt on closedlist.
                                 if (!OnClosedList(Map[nextX, nextY].ID))
@@ -812,13 +812,13 @@ public class XPathfinder : MonoBehaviour
                                     }
                                     else // Else if its on the open list, compare current g value (cost to reach that square on the grid from starting point) with openList's g value, if the g cost is less update F and G value for that node and parent. 
                                     {
-                                        XNode on = GetNodeFromOpenList(Map[nextX, nextY].ID);
+                                        XNode openNode = GetNodeFromOpenList(Map[nextX, nextY].ID);
                                         if (currentNode.G + GetMovementCost(x, z, nextX, nextY) < openList.Get(Map[nextX, nextY].ID).G)
                                         {
-                                            on.parent = currentNode;
-                                            on.G = currentNode.G + GetMovementCost(x, z, nextX, nextY);
-                                            on.F = on.G + on.H;
-                                            BHSortNode(on.ID, on.F);
+                                            openNode.parent = currentNode;
+                                            openNode.G = currentNode.G + GetMovementCost(x, z, nextX, nextY);
+                                            openNode.F = openNode.G + openNode.H;
+                                            BHSortNode(openNode.ID, openNode.F);
                                         }
                                     }
                                 }
@@ -877,9 +877,9 @@ public class XPathfinder : MonoBehaviour
     /// <summary>
     /// 估值函数
     /// </summary>
-    int GetMovementCost(int x, int y, int j, int i)
+    int GetMovementCost(int x, int y, int nextX, int nextY)
     {
-        if (x == j || y == i)
+        if (x == nextX || y == nextY)
             return 10;
         return 14;
     }
@@ -1046,11 +1046,11 @@ public class XPathfinder : MonoBehaviour
     void OnDrawGizmos()
     {
         Color walkable = new Color(0, .8f, 0, .5f);
-        Color obsticle = new Color(.8f, 0, 0, .5f);
+        Color obstacle = new Color(.8f, 0, 0, .5f);
         Color securityColor = new Color(.8f, .8f, .8f, .5f);
         Color safecolor = new Color(0, 0, 0, 1);
 
-        Vector3 connectionColor = new Vector3(Tilesize, .5f, Tilesize);
+        Vector3 cubeSize = new Vector3(Tilesize, .5f, Tilesize);
 
         //Draw the nodemap and mark every Tilesize location with a cube
         if (DrawMapInEditor && Map != null)
@@ -1064,30 +1064,30 @@ public class XPathfinder : MonoBehaviour
                 for (int x = 0; x < x_Len; x++)
                 {
                     n = Map[x, z];
-                    Gizmos.color = n.walkable ? walkable : obsticle;
+                    Gizmos.color = n.walkable ? walkable : obstacle;
                     if (n.walkable)
                     {
-                        Gizmos.DrawCube(n.position, connectionColor);
+                        Gizmos.DrawCube(n.position, cubeSize);
                     }
                     else
                     {
-                        Gizmos.DrawWireCube(n.position, connectionColor);
+                        Gizmos.DrawWireCube(n.position, cubeSize);
                     }
 
                     if (n.walkable && n.isSecurity)
                     {
                         Gizmos.color = safecolor;
-                        Gizmos.DrawWireCube(Map[x, z].position, connectionColor / 2f);
+                        Gizmos.DrawWireCube(Map[x, z].position, cubeSize / 2f);
                     }
                     if (n.walkable && n.isPK)
                     {
-                        Gizmos.color = obsticle;
-                        Gizmos.DrawWireCube(Map[x, z].position, connectionColor / 3f);
+                        Gizmos.color = obstacle;
+                        Gizmos.DrawWireCube(Map[x, z].position, cubeSize / 3f);
                     }
                     if (n.walkable && n.isOnlyPlayerSecurity)
                     {
                         Gizmos.color = securityColor;
-                        Gizmos.DrawWireCube(Map[x, z].position, connectionColor / 4f);
+                        Gizmos.DrawWireCube(Map[x, z].position, cubeSize / 4f);
                     }
                        
                 }
