@@ -73,7 +73,7 @@ public class AnimatorControl : IAnimationEventHandler {
     private bool stateSettle;
     private BlendTreeMixData speedMixData;
 
-    protected bool mIsAnimtionEnd = true;
+    protected bool mIsAnimationEnd = true;
 
     private Dictionary<string, float> mAnimClipLengthInfos;
     private Dictionary<string, AnimationClip> mAnimClips;
@@ -138,7 +138,7 @@ public class AnimatorControl : IAnimationEventHandler {
         mAnimClips.Clear();
         mAnimClipLengthInfos.Clear();
         mIsAnimatorReady = false;
-        mIsAnimtionEnd = true;
+        mIsAnimationEnd = true;
         mCurrentSetState = -1;
         moveSpeedFactor = 1.0f;
         mPlayState = -1;
@@ -197,10 +197,10 @@ public class AnimatorControl : IAnimationEventHandler {
             ChangePlaySpeed(mAnimSpeed);
 
             //获取切换参数
-            var paramters = mAnimator.parameters;
-            for (int i = 0; i < paramters.Length; i++)
+            var parameters = mAnimator.parameters;
+            for (int i = 0; i < parameters.Length; i++)
             {
-                mAnimatorParams[paramters[i].name] = 1;
+                mAnimatorParams[parameters[i].name] = 1;
             }
 
             speedMixData.hasParam = HasParamater(speedMixData.paramName);
@@ -373,7 +373,7 @@ public class AnimatorControl : IAnimationEventHandler {
             if (EqualReadyState(state) && state == _state && _state == mPlayState)
                 return;
 
-            mIsAnimtionEnd = false;
+            mIsAnimationEnd = false;
             mPlayState = _state;
             if (EqualReadyState(_state) && _state != realReadyState)
             {
@@ -434,26 +434,26 @@ public class AnimatorControl : IAnimationEventHandler {
     }
 
     //设置动画模式
-    public void SetAnimatorTrigger(int mtrigger, float speed)
+    public void SetAnimatorTrigger(int trigger, float speed)
     {
         if (mLockAnimator)
             return;
 
         //帧worldmap的怪比较攻速会不正常
-        if (!CheckChangeState(mtrigger))
+        if (!CheckChangeState(trigger))
         {
-            if(EqualReadyState(mtrigger))
+            if(EqualReadyState(trigger))
             {
                 ToReady();
             }
             return;
         }
 
-        mCurrentSetState = mtrigger;
+        mCurrentSetState = trigger;
         if (null != mAnimator)
         {
             ChangePlaySpeed(speed);
-            SetAnimatorState(mtrigger);
+            SetAnimatorState(trigger);
         }
         else {
             ChangePlaySpeed(speed);
