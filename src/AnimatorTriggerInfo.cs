@@ -7,9 +7,9 @@ public class AnimatorTriggerInfo
 
     public AnimatorTriggerInfo() { }
 
-    public AnimatorTriggerInfo(int stateName, float playTime = -1, float speed = 1.0f)
+    public AnimatorTriggerInfo(int trigger, float playTime = -1, float speed = 1.0f)
     {
-        this.trigger = stateName;
+        this.trigger = trigger;
         this.time = playTime;
         this.speed = speed;
     }
