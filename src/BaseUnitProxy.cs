@@ -20,7 +20,7 @@ public class BaseUnitProxy : IAnimationEventHandler
     protected BodyPart mMainBodyPart = null;
     protected float mScale;             // local Scale
     protected ColliderBound mBounds = null;
-    protected float mRaidus;
+    protected float mRadius;
     protected int mLayer = 0;
     protected int mType = 0; // model type
     protected int mId = 0;	//model id
@@ -47,7 +47,7 @@ public class BaseUnitProxy : IAnimationEventHandler
         mScale = 1.0f;
         mId = mType = 0;
         mBounds.Reset();
-        mRaidus = 0.4f;
+        mRadius = 0.4f;
         mForwardChanged = true;
         mIsUIRenderMode = false;
         Singleton<UnitProxyMgr>.Instance.ActiveProxy(this);
@@ -112,7 +112,7 @@ public class BaseUnitProxy : IAnimationEventHandler
         set { mState = value; }
     }
 	public float radius {
-		get { return mRaidus; }
+		get { return mRadius; }
 	}
 
 	public Vector3 size
@@ -248,7 +248,7 @@ public class BaseUnitProxy : IAnimationEventHandler
 	    mBounds.halfY = mBounds.size.y / 2.0f;
 	    mBounds.halfZ = mBounds.size.z / 2.0f;
         mBounds.center = tmpBounds.center;
-        mRaidus = Mathf.Sqrt(mBounds.halfX * mBounds.halfX + mBounds.halfZ * mBounds.halfZ);
+        mRadius = Mathf.Sqrt(mBounds.halfX * mBounds.halfX + mBounds.halfZ * mBounds.halfZ);
         if (lua_OnBoundsChange != null)
         {
             lua_OnBoundsChange.Invoke();
