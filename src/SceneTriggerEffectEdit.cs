@@ -41,9 +41,9 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
     /// </summary>
     void OnDrawGizmos()
     {
-        // Alpha is written into the shared color field every call, so nodeAplha always overrides
+        // Alpha is written into the shared color field every call, so nodeAlpha always overrides
         // the alpha set on color.
-        color.a = nodeAplha;
+        color.a = nodeAlpha;
         Gizmos.color = color;
         XNode node;
         for (int i = 0; i < vec2s.Count; i++)
@@ -64,7 +64,7 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
     /// Linear search on grid x/y that returns the stored index or -1. Each call is O(n), so
     /// AddNodes and RemoveNodes cost O(selected × vec2s).
     /// </summary>
-    private int hasNode(XNode node)
+    private int IndexOfNode(XNode node)
     {
         for (int i = 0; i < vec2s.Count; i++)
         {
@@ -83,7 +83,7 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
     {
         for (int i = 0; i < selected.Count; i++)
         {
-            if (selected[i].walkable && hasNode(selected[i]) == -1)
+            if (selected[i].walkable && IndexOfNode(selected[i]) == -1)
             {
                 vec2s.Add(new Vector2(selected[i].x, selected[i].y));
             }
@@ -99,7 +99,7 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
         {
             if (selected[i].walkable)
             {
-                int index = hasNode(selected[i]);
+                int index = IndexOfNode(selected[i]);
                 if (index != -1)
                 {
                     vec2s.RemoveAt(index);
@@ -110,7 +110,7 @@ public class SceneTriggerEffectEdit : BaseSceneEdit
 
     protected float nodeSize = 0.45f;
     protected Color color = Color.red;
-    protected float nodeAplha = 0.7f;
+    protected float nodeAlpha = 0.7f;
     public Vector3 nodeSizeV3 = new Vector3(0.3f, 0.1f, 0.3f);
     public Vector3 nodeSelectedSizeV3 = new Vector3(0.4f, 0.1f, 0.4f);
     public List<XNode> selected = new List<XNode>();
