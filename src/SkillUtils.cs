@@ -48,14 +48,14 @@ public class SkillUtils
         float angle = Mathf.PI * 2 / numSegments;
         float x = 0;
         float z = 0;
-        float radin = 0;
+        float radian = 0;
 
         for (int i = 0; i < numSegments + 1; ++i)
         {
-            x = start.x + radius * Mathf.Cos(radin);
-            z = start.z + radius * Mathf.Sin(radin);
+            x = start.x + radius * Mathf.Cos(radian);
+            z = start.z + radius * Mathf.Sin(radian);
             _posList.Add(new Vector3(x, start.y, z));
-            radin += angle;
+            radian += angle;
         }
 
         return _posList;
@@ -70,7 +70,7 @@ public class SkillUtils
         _posList.Clear();
         _posList.Add(start);
 
-        Quaternion rote = new Quaternion();
+        Quaternion rotation = new Quaternion();
         float forwardAngle = Vector3.Angle(Vector3.right, dir);
         if (Vector3.Cross(Vector3.right, dir).y < 0)
         {
@@ -82,8 +82,8 @@ public class SkillUtils
         Vector3 originDir = new Vector3(radius, 0, 0);
         for (float i = minAngle; i < maxAngle + 10.0f; i += 10.0f)
         {
-            rote.eulerAngles = new Vector3(0, Mathf.Min(i, maxAngle), 0);
-            Vector3 pos = (rote * originDir) + start;
+            rotation.eulerAngles = new Vector3(0, Mathf.Min(i, maxAngle), 0);
+            Vector3 pos = (rotation * originDir) + start;
             _posList.Add(pos);
         }
 
@@ -99,10 +99,10 @@ public class SkillUtils
         cross.Normalize();
 
         //目标点与施放者的向量
-        Vector3 targetVer = new Vector3(targetPos.x - startPos.x, 0, targetPos.z - startPos.z);
+        Vector3 targetVec = new Vector3(targetPos.x - startPos.x, 0, targetPos.z - startPos.z);
 
         //与主方向的距离
-        float distZ = Vector3.Dot(targetVer, startDir);
+        float distZ = Vector3.Dot(targetVec, startDir);
         if (distZ < 0)
         {
             return false;
@@ -110,7 +110,7 @@ public class SkillUtils
 
         //与横轴方向的距离
         cross.Normalize();
-        float distX = Vector3.Dot(targetVer, cross);
+        float distX = Vector3.Dot(targetVec, cross);
 
         if (distZ < 0)
         {
