@@ -149,16 +149,16 @@ public class MotionControl
 		}
 	}
 	
-	protected void UpdateBindTargetMotion(Vector3 vec3)
+	protected void UpdateBindTargetMotion(Vector3 offset)
 	{
         if (mBindMotionTargets != null)
         {
             for (int i = 0; i < mBindMotionTargets.Count; i++)
             {
-                Vector3 vec = mBindMotionTargets[i].position + vec3;
-                if (XPathUtil.IsWalkable(vec))
+                Vector3 pos = mBindMotionTargets[i].position + offset;
+                if (XPathUtil.IsWalkable(pos))
                 {
-                    mBindMotionTargets[i].position = vec;
+                    mBindMotionTargets[i].position = pos;
                 }
             }
         }
@@ -183,12 +183,12 @@ public class MotionControl
         }
         mHasMoveDist += Mathf.Abs(fMoveDist);
 
-        Vector3 vec3 = mMoveDir * fMoveDist;
-        Vector3 vec = mExecutor.position + vec3;
-        UpdateBindTargetMotion(vec3);
-        Vector3 vec2 = XPathUtil.GetHitGroundPoint(vec);
-        if (!GameUtility.IsNaN(vec2))
-            mExecutor.position = vec2;
+        Vector3 moveOffset = mMoveDir * fMoveDist;
+        Vector3 nextPos = mExecutor.position + moveOffset;
+        UpdateBindTargetMotion(moveOffset);
+        Vector3 groundPos = XPathUtil.GetHitGroundPoint(nextPos);
+        if (!GameUtility.IsNaN(groundPos))
+            mExecutor.position = groundPos;
 
         if (mHasMoveDist >= mMaxNeedMoveDist)
         {
