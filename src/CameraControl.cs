@@ -317,7 +317,7 @@ public class CameraControl : Singleton<CameraControl>
 
     private bool _touched = false;
     Vector3 _touchBeginPos;
-    private float _tcouhBeginTime;
+    private float _touchBeginTime;
     public void OnUpdate(float fIntervalTime)
     {
         if (!m_bActive)
@@ -333,7 +333,7 @@ public class CameraControl : Singleton<CameraControl>
 				if (touch.phase == TouchPhase.Began && !TouchInput.IsOverUI(touch.position))
 				{
 					_touched = true;
-					_tcouhBeginTime = Time.time;
+					_touchBeginTime = Time.time;
 					_touchBeginPos = touch.position;
 				}
 
@@ -381,7 +381,7 @@ public class CameraControl : Singleton<CameraControl>
 			}
 			if (_touched)
 			{
-				if (Time.time - _tcouhBeginTime >= 0.2f)
+				if (Time.time - _touchBeginTime >= 0.2f)
 				{
 					var dir = vecTouch - _touchBeginPos;
 					Vector3 vecEu = m_kCameraTRS.rotation.eulerAngles;
