@@ -107,7 +107,7 @@ public class ShaderGlobalSetter : MonoBehaviour
 		this.ApplyCommonShaderSettings();
 		// Order matters: this enables _MATCAP, and ApplyMatCapSettings below disables it again, so
 		// _MATCAP always ends up off after a full apply.
-		this.ApplyGloablMacroDefinition();
+		this.ApplyGlobalMacroDefinition();
 		this.ApplyMainLightSettings();
 		this.ApplyFillLightSettings();
 		this.ApplyPointLightSettings();
@@ -125,7 +125,7 @@ public class ShaderGlobalSetter : MonoBehaviour
 		Shader.EnableKeyword("ACTOR_SHADOW_OFF");
 		Shader.DisableKeyword("ACTOR_SHADOW_ON");
 		this.ResetCommonShaderSettings();
-		this.ResetGloablMacroDefinition();
+		this.ResetGlobalMacroDefinition();
 		this.ResetMainLightSettings();
 		this.ResetFillLightSettings();
 		this.ResetPointLightSettings();
@@ -293,7 +293,7 @@ public class ShaderGlobalSetter : MonoBehaviour
 		Shader.SetGlobalFloat("g_desaturate", 1f);
 	}
 
-	private void ApplyGloablMacroDefinition()
+	private void ApplyGlobalMacroDefinition()
 	{
 		Shader.EnableKeyword("_FILLLIGHT");
 		Shader.EnableKeyword("_MATCAP");
@@ -302,7 +302,7 @@ public class ShaderGlobalSetter : MonoBehaviour
 		Shader.EnableKeyword("_DISSOLVE");
 	}
 
-	private void ResetGloablMacroDefinition()
+	private void ResetGlobalMacroDefinition()
 	{
 		Shader.DisableKeyword("_FILLLIGHT");
 		Shader.DisableKeyword("_MATCAP");
