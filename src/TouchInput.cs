@@ -106,7 +106,7 @@ public class TouchInput
 			return false;
 		if (currentCam != null)
 		{
-			Ray ray = currentCam.ScreenPointToRay((Vector2)screen);
+			Ray ray = currentCam.ScreenPointToRay(screen);
 			RaycastHit hitInfo;
 			if (Physics.Raycast(ray, out hitInfo, MaxDist, hitMask))
 			{
