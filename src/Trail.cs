@@ -13,7 +13,7 @@ public class TrailJoint
     public TrailJoint pre;
     public TrailJoint next;
 
-    public void update(float deltaTime , Trail tu)
+    public void update(float deltaTime , Trail trail)
     {
         if (pre == null)
         {
@@ -23,28 +23,28 @@ public class TrailJoint
         Vector3 lengthOffset = pre.pos - pos;
         float dist = lengthOffset.magnitude;
         Vector3 distDirNormal = lengthOffset.normalized;
-        Vector3 powerFromPre = lengthOffset * tu.flexible;
+        Vector3 powerFromPre = lengthOffset * trail.flexible;
         // Only the world X component of -forward is kept. The last joint is pulled along world X,
         // scaled by endForce.
-        Vector3 directionBack = -tu.transform.forward;
+        Vector3 directionBack = -trail.transform.forward;
         directionBack.y = 0;
         directionBack.z = 0;
-        Vector3 powerFromNext = next == null ? directionBack * tu.endForce : (next.pos - pos ) * tu.flexible;
+        Vector3 powerFromNext = next == null ? directionBack * trail.endForce : (next.pos - pos ) * trail.flexible;
         Vector3 a;
-        if (tu.windSpace == Trail.WindSpace.LOCAL)
+        if (trail.windSpace == Trail.WindSpace.LOCAL)
         {
             // In LOCAL mode the wind is rotated by the trail transform before use.
-            a = (powerFromPre + powerFromNext + tu.transform.TransformDirection(tu.wind) ) * massInverse;
+            a = (powerFromPre + powerFromNext + trail.transform.TransformDirection(trail.wind) ) * massInverse;
         }
         else
         {
-            a = (powerFromPre + powerFromNext + tu.wind) * massInverse;
+            a = (powerFromPre + powerFromNext + trail.wind) * massInverse;
         }
         speed += a;
 
         // This is a hard length limit applied before integrating. With the defaults it is 0.5 * 1
         // = 0.5 units.
-        float limitMaxScaleCurrent = tu.limitMax * tu.limitMaxScaleCurrent;
+        float limitMaxScaleCurrent = trail.limitMax * trail.limitMaxScaleCurrent;
         if (dist > limitMaxScaleCurrent)
         {
             pos = pre.pos - limitMaxScaleCurrent * distDirNormal;
@@ -55,7 +55,7 @@ public class TrailJoint
         float speedMagnitude = speed.magnitude;
         // Drag removes drag*deltaTime of the speed. For example, 7 * 0.02 keeps 86%. If
         // drag*deltaTime is 1 or more, the speed is clamped to zero.
-        speedMagnitude -= tu.drag * deltaTime * speedMagnitude;
+        speedMagnitude -= trail.drag * deltaTime * speedMagnitude;
         speedMagnitude = Mathf.Max(0, speedMagnitude);
         speed = speed.normalized * speedMagnitude;
     }
