@@ -7,8 +7,8 @@ using UnityEngine.UI;
 /// </summary>
 public class SoulItemEffect : BaseMeshEffect
 {
-    private Color alphaA = new Color(1, 1, 1, 1);
-    private Color alphaC = new Color(1, 1, 1, 0.8f);
+    private Color alphaCenter = new Color(1, 1, 1, 1);
+    private Color alphaInner = new Color(1, 1, 1, 0.8f);
     private Color alpha0 = new Color(1, 1, 1, 0);
 
     /// <summary>
@@ -62,15 +62,15 @@ public class SoulItemEffect : BaseMeshEffect
                     uvMinY = uv.y;
                     // These hold the width and height of the UV range, so a sample is uvMin +
                     // range * fraction.
-                    uvMaxX = uv.z - uv.x;
-                    uvMaxY = uv.w - uv.y;
+                    uvRangeX = uv.z - uv.x;
+                    uvRangeY = uv.w - uv.y;
                 }
                 else
                 {
                     uvMinX = 0;
                     uvMinY = 0;
-                    uvMaxX = 1;
-                    uvMaxY = 1;
+                    uvRangeX = 1;
+                    uvRangeY = 1;
                 }
             }
 
@@ -83,25 +83,25 @@ public class SoulItemEffect : BaseMeshEffect
             if (_value > 0.4f)
             {
                 inSize = _value;
-                alphaC.a = 0.8f * _value;
+                alphaInner.a = 0.8f * _value;
                 outSize = Mathf.Clamp01(_value * 1.5f);
-                alphaA.a = 1;
+                alphaCenter.a = 1;
             }
             else
             {
                 inSize = 0.4f;
                 outSize = 0.6f;
-                alphaC.a = 0.32f * _value / 0.4f;
-                alphaA.a = _value / 0.4f;
+                alphaInner.a = 0.32f * _value / 0.4f;
+                alphaCenter.a = _value / 0.4f;
             }
 
             // Each vertex samples the same fraction of the sprite as of the size, so the texture
             // is cropped rather than squashed.
-            vh.AddVert(Vector3.zero, alphaA, new Vector2(uvMinX + uvMaxX * 0.5f, uvMinY + uvMaxY * 0.5f));
-            vh.AddVert(new Vector3(-size.x / 2 * inSize, -size.y / 2 * inSize, 0), alphaC, new Vector2(uvMinX + uvMaxX * (0.5f - inSize / 2), uvMinY + uvMaxY * (0.5f - inSize / 2)));
-            vh.AddVert(new Vector3(-size.x / 2 * inSize, size.y / 2 * inSize, 0), alphaC, new Vector2(uvMinX + uvMaxX * (0.5f - inSize / 2), uvMinY + uvMaxY * (0.5f + inSize / 2)));
-            vh.AddVert(new Vector3(size.x / 2 * inSize, size.y / 2 * inSize, 0), alphaC, new Vector2(uvMinX + uvMaxX * (0.5f + inSize / 2), uvMinY + uvMaxY * (0.5f + inSize / 2)));
-            vh.AddVert(new Vector3(size.x / 2 * inSize, -size.y / 2 * inSize, 0), alphaC, new Vector2(uvMinX + uvMaxX * (0.5f + inSize / 2), uvMinY + uvMaxY * (0.5f - inSize / 2)));
+            vh.AddVert(Vector3.zero, alphaCenter, new Vector2(uvMinX + uvRangeX * 0.5f, uvMinY + uvRangeY * 0.5f));
+            vh.AddVert(new Vector3(-size.x / 2 * inSize, -size.y / 2 * inSize, 0), alphaInner, new Vector2(uvMinX + uvRangeX * (0.5f - inSize / 2), uvMinY + uvRangeY * (0.5f - inSize / 2)));
+            vh.AddVert(new Vector3(-size.x / 2 * inSize, size.y / 2 * inSize, 0), alphaInner, new Vector2(uvMinX + uvRangeX * (0.5f - inSize / 2), uvMinY + uvRangeY * (0.5f + inSize / 2)));
+            vh.AddVert(new Vector3(size.x / 2 * inSize, size.y / 2 * inSize, 0), alphaInner, new Vector2(uvMinX + uvRangeX * (0.5f + inSize / 2), uvMinY + uvRangeY * (0.5f + inSize / 2)));
+            vh.AddVert(new Vector3(size.x / 2 * inSize, -size.y / 2 * inSize, 0), alphaInner, new Vector2(uvMinX + uvRangeX * (0.5f + inSize / 2), uvMinY + uvRangeY * (0.5f - inSize / 2)));
 
             vh.AddTriangle(0, 1, 2);
             vh.AddTriangle(0, 2, 3);
@@ -109,10 +109,10 @@ public class SoulItemEffect : BaseMeshEffect
             vh.AddTriangle(0, 4, 1);
 
             // Outer vertices 5–8 pair with inner 1–4, and each band of the ring is two triangles.
-            vh.AddVert(new Vector3(-size.x / 2 * outSize, -size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvMaxX * (0.5f - outSize / 2), uvMinY + uvMaxY * (0.5f - outSize / 2)));
-            vh.AddVert(new Vector3(-size.x / 2 * outSize, size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvMaxX * (0.5f - outSize / 2), uvMinY + uvMaxY * (0.5f + outSize / 2)));
-            vh.AddVert(new Vector3(size.x / 2 * outSize, size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvMaxX * (0.5f + outSize / 2), uvMinY + uvMaxY * (0.5f + outSize / 2)));
-            vh.AddVert(new Vector3(size.x / 2 * outSize, -size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvMaxX * (0.5f + outSize / 2), uvMinY + uvMaxY * (0.5f - outSize / 2)));
+            vh.AddVert(new Vector3(-size.x / 2 * outSize, -size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvRangeX * (0.5f - outSize / 2), uvMinY + uvRangeY * (0.5f - outSize / 2)));
+            vh.AddVert(new Vector3(-size.x / 2 * outSize, size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvRangeX * (0.5f - outSize / 2), uvMinY + uvRangeY * (0.5f + outSize / 2)));
+            vh.AddVert(new Vector3(size.x / 2 * outSize, size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvRangeX * (0.5f + outSize / 2), uvMinY + uvRangeY * (0.5f + outSize / 2)));
+            vh.AddVert(new Vector3(size.x / 2 * outSize, -size.y / 2 * outSize, 0), alpha0, new Vector2(uvMinX + uvRangeX * (0.5f + outSize / 2), uvMinY + uvRangeY * (0.5f - outSize / 2)));
 
             vh.AddTriangle(2, 5, 6);
             vh.AddTriangle(1, 5, 2);
@@ -129,9 +129,9 @@ public class SoulItemEffect : BaseMeshEffect
     private float outSize;
     private bool isInitUv;
     private float uvMinX;
-    private float uvMaxX;
+    private float uvRangeX;
     private float uvMinY;
-    private float uvMaxY;
+    private float uvRangeY;
     public void ImageChange()
     {
         isInitUv = false;
