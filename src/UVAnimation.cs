@@ -127,33 +127,33 @@ public class UVAnimation : MonoBehaviour
             {
                 // Frame index is elapsed time divided by the interval. For example, 0.35 s at 10
                 // fps gives frame 3.
-                int tmepFrame = (int)(m_fFrameTick / m_fFrameIntervalTime);
+                int frame = (int)(m_fFrameTick / m_fFrameIntervalTime);
                 // ONCE holds the last cell; LOOP wraps with modulo.
-                if (tmepFrame >= m_iFrameCount && _PlayMode == PLAY_MODE.ONCE)
+                if (frame >= m_iFrameCount && _PlayMode == PLAY_MODE.ONCE)
                 {
                     m_bFinish = true;
-                    tmepFrame = m_iFrameCount - 1;
+                    frame = m_iFrameCount - 1;
                 }
                 if (!m_bFinish)
                 {
-                    tmepFrame = tmepFrame % m_iFrameCount;
+                    frame = frame % m_iFrameCount;
                 }
                 int tmpSeqX, tmpSeqY;
                 if (_XUnitNum == 1)
                 {
                     tmpSeqX = 0;
-                    tmpSeqY = tmepFrame % _YUnitNum;
+                    tmpSeqY = frame % _YUnitNum;
                 }
                 else if (_YUnitNum == 1)
                 {
                     tmpSeqY = 0;
-                    tmpSeqX = tmepFrame % _XUnitNum;
+                    tmpSeqX = frame % _XUnitNum;
                 }
                 else
                 {
                     // Cells are read row by row, left to right.
-                    tmpSeqX = tmepFrame % _XUnitNum;
-                    tmpSeqY = tmepFrame / _XUnitNum;
+                    tmpSeqX = frame % _XUnitNum;
+                    tmpSeqY = frame / _XUnitNum;
                 }
 
                 m_vec2UVOffset.x = m_vec2UVScale.x * tmpSeqX;
