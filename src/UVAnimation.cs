@@ -49,11 +49,11 @@ public class UVAnimation : MonoBehaviour
             m_vec2UVScale = m_kRender.material.GetTextureScale(_TexturePropertyName);
             if (_XUnitNum > 1)
             {
-                m_vec2UVScale.x = 1f / (float)_XUnitNum;
+                m_vec2UVScale.x = 1f / _XUnitNum;
             }
             if (_YUnitNum > 1)
             {
-                m_vec2UVScale.y = 1f / (float)_YUnitNum;
+                m_vec2UVScale.y = 1f / _YUnitNum;
             }
             if (_FramePerSecond > 0)
             {
