@@ -6,10 +6,9 @@ public class VoiceManager : Singleton<VoiceManager>
     /// <summary>
     /// 上传语音文件
     /// </summary>
-    public void UpLoadVoice(string url, System.Action<string> callback, WWWForm form, byte[] testVoice)
+    public void UpLoadVoice(string url, System.Action<string> callback, WWWForm form, byte[] voice)
     {
-        byte[] bytes = testVoice;
-        if (bytes == null)
+        if (voice == null)
         {
             GLogger.Error("语音数据为空");
             if (callback != null)
@@ -17,7 +16,7 @@ public class VoiceManager : Singleton<VoiceManager>
             return;
         }
 
-        form.AddBinaryData("msg", bytes, "wavaudio.amr");
+        form.AddBinaryData("msg", voice, "wavaudio.amr");
 
         HttpRequest.Instance.RequestByForm(url, callback, form);
     }
