@@ -14,7 +14,7 @@ public class HttpDownloader
 	/// This is the total number of attempts, not the number of retries. A value of 2 means one try
 	/// plus one retry.
 	/// </summary>
-	private static int MAX_RETRYTIME = 2;
+	private static int MAX_ATTEMPTS = 2;
     /// <summary>
     /// In seconds. It only applies while progress is still exactly 0, so a download that has
     /// started is never cut off by it.
@@ -28,7 +28,7 @@ public class HttpDownloader
         System.Action<float> onDownloadProgress = null,
         WWWForm wwwForm = null, byte[] byteArray = null, Dictionary<string,string>headers = null)
     {
-        for (var i = 0; i < MAX_RETRYTIME; ++i) {
+        for (var i = 0; i < MAX_ATTEMPTS; ++i) {
             // The random suffix is rebuilt on each attempt. For example, 1234567890123 ms and
             // 456789 give "?v=1234567890123456789".
             var urlTemp = System.Uri.EscapeUriString (url);
@@ -104,7 +104,7 @@ public class HttpDownloader
                 BaseLogger.Error ("[{0}]: download failed ({1})-({2})", i + 1, urlTemp, www.error);
                 // Intermediate failures do not reach onDownloadFinished. Only the last attempt
                 // reports false.
-                if (i < MAX_RETRYTIME - 1) {
+                if (i < MAX_ATTEMPTS - 1) {
                     if (www.isDone) {
                         www.Dispose ();
                     }
