@@ -129,7 +129,7 @@ public class LoadTaskItem
                 continue;
             }
 
-            var bundle = item as AssetBundleLoadOperation;
+            var bundle = item;
             if (null == bundle) continue;
             
             //如果bundle为null ,那么加载没有完成
@@ -148,8 +148,8 @@ public class LoadTaskItem
             var timer = System.Diagnostics.Stopwatch.StartNew();
             bundle.GetAssetBundle().Unload(false);
             
-            var remainMS = (float) timer.Elapsed.TotalMilliseconds;
-            text += string.Format("  WaitFinish.UnloadAssetBundles = {0:f0}ms", remainMS);
+            var elapsedMS = (float) timer.Elapsed.TotalMilliseconds;
+            text += string.Format("  WaitFinish.UnloadAssetBundles = {0:f0}ms", elapsedMS);
             Debug.LogWarning(text);
 			bundle = null;
 		}
