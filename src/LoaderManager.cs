@@ -167,7 +167,7 @@ public class LoaderManager : SingletonMonoBehaviour<LoaderManager>
         try
         {
             AssetBundleLoadOperation request = null;
-            string loadedUrl = "";
+            string assetName = "";
             //加载单个或多个AssetBundle
             for (int i = 0; i < assetLoader.urls.Count; ++i)
             {
@@ -182,14 +182,14 @@ public class LoaderManager : SingletonMonoBehaviour<LoaderManager>
                 else if (url == assetLoader.sceneName)
                 {
                     string[] paths = url.Split('/');
-                    loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
-                    request = AssetBundleManager.LoadLevelAsync(url, loadedUrl, assetLoader.additive, assetLoader.progressLoaders[url], isLoadUrl);
+                    assetName = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
+                    request = AssetBundleManager.LoadLevelAsync(url, assetName, assetLoader.additive, assetLoader.progressLoaders[url], isLoadUrl);
                 }
                 else
                 {
                     string[] paths = url.Split('/');
-                    loadedUrl = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
-                    request = AssetBundleManager.LoadAssetAsync(url, loadedUrl, typeof(UnityEngine.Object), assetLoader.progressLoaders[url], isLoadUrl);
+                    assetName = paths[paths.Length - 1].Replace(ResUrl.Endfix, "");
+                    request = AssetBundleManager.LoadAssetAsync(url, assetName, typeof(UnityEngine.Object), assetLoader.progressLoaders[url], isLoadUrl);
                 }
 
                 if (request == null)
