@@ -168,11 +168,11 @@ public class VersionParser {
     
     int GetVersionCode(string code) {
         VersionCode version = ParseVersionCode(code);
-        int code1 = version.resCode | (version.versionCode << 8) | (version.major << 16);
+        int packedCode = version.resCode | (version.versionCode << 8) | (version.major << 16);
         if (version.codeMode == 7)
         {
-            code1 = version.resCode | (version.versionCode << 7) | (version.major << 14);
+            packedCode = version.resCode | (version.versionCode << 7) | (version.major << 14);
         }
-        return code1;
+        return packedCode;
     }
 }
