@@ -424,8 +424,7 @@ public class GameUtility
         {
             _assemblyCSharp = Assembly.Load("Assembly-CSharp");
         }
-        var resutlType = _assemblyCSharp.GetType(typeName);
-        return resutlType;
+        return _assemblyCSharp.GetType(typeName);
     }
 
     public static Type GetTypeFromAssemblyUnityEngineUI(string typeName)
@@ -438,8 +437,7 @@ public class GameUtility
         {
             typeName = "UnityEngine.UI." + typeName;
         }
-        Type resutlType = _assemblyUnityEngineUI.GetType(typeName);
-        return resutlType;
+        return _assemblyUnityEngineUI.GetType(typeName);
     }
 
     public static Type GetTypeFromAssemblyUnityEngine(string typeName)
@@ -453,8 +451,7 @@ public class GameUtility
         {
             typeName = "UnityEngine." + typeName;
         }
-        Type resutlType = _assemblyUnityEngine.GetType(typeName);
-        return resutlType;
+        return _assemblyUnityEngine.GetType(typeName);
     }
 
     static public Type GetTypeFromAssembly(string typeName)
@@ -928,8 +925,6 @@ public class GameUtility
     public static Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)
     {
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, false);
-        float incX = (1.0f / (float)targetWidth);
-        float incY = (1.0f / (float)targetHeight);
         for (int i = 0; i < result.height; ++i)
         {
             for (int j = 0; j < result.width; ++j)
@@ -1152,13 +1147,9 @@ public class GameUtility
     }
     public static string TimeStampToLocalTime(int timeStamp,string strFormat)
     {
-        string strResult = "";
-
         DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0).ToLocalTime(); // 当地时区
         DateTime dt = startTime.AddSeconds(timeStamp);
-        strResult = dt.ToString(strFormat);
-
-        return strResult;
+        return dt.ToString(strFormat);
     }
 
     public static bool IsSameDay(int currentTime,int targetTime)
@@ -1166,7 +1157,6 @@ public class GameUtility
         DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0).ToLocalTime(); // 当地时区
         DateTime dt0 = startTime.AddSeconds(currentTime);
         DateTime dt1 = startTime.AddSeconds(targetTime);
-        var tt = dt0.Subtract(dt1);
         return dt0.Year == dt1.Year && dt0.Month == dt1.Month && dt0.Day == dt1.Day;
     }
     public static int GetServerStartSecondTime(int serverStart)
