@@ -543,12 +543,12 @@ public class GameUtility
     /// </summary>
     public static void GetOSInfo(out string osName, out string osVersion)
     {
-        var ios = SystemInfo.operatingSystem;
+        var operatingSystem = SystemInfo.operatingSystem;
         osName = "";
         osVersion = "";
         //iPod touch ios-10_2_1/iPhone OS-10_2_1
         //iPad 4 ios-10_4_1/iPhone OS-10_2_1
-        var stringArrays = ios.Split(new char[] { '/' });//IOS-10_2_1 / IPHONE OS-10_2_1
+        var stringArrays = operatingSystem.Split(new char[] { '/' });//IOS-10_2_1 / IPHONE OS-10_2_1
         if (stringArrays != null && stringArrays.Length > 1)
         {
             string nos = stringArrays[0];
@@ -881,8 +881,8 @@ public class GameUtility
 
     public static IEnumerator CaptureScreen(Rect rect,int texWidth = 1280,int texHeight = 720, Action<string, Texture2D> callBack = null)
     {
-        var mName = string.Format("{0}_ScreenShot.png", System.DateTime.Now.ToString("yyMMddHHmmssff"));
-        string path = System.IO.Path.Combine(Application.temporaryCachePath, mName);
+        var fileName = string.Format("{0}_ScreenShot.png", System.DateTime.Now.ToString("yyMMddHHmmssff"));
+        string path = System.IO.Path.Combine(Application.temporaryCachePath, fileName);
 		if (File.Exists(path))
 		{
 			File.Delete(path);
@@ -1180,8 +1180,8 @@ public class GameUtility
     public static int GetDayOfYear(int serverTime)
     {
         DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0);
-        DateTime startTimeLoacl = startTime.ToLocalTime(); // 当地时区
-        var targetTime = startTimeLoacl.AddSeconds(serverTime);
+        DateTime startTimeLocal = startTime.ToLocalTime(); // 当地时区
+        var targetTime = startTimeLocal.AddSeconds(serverTime);
         return targetTime.DayOfYear;
     }
 
