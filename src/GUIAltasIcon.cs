@@ -46,16 +46,16 @@ public class GUIAltasIcon : MonoBehaviour
         {
             _spName = spName;
             if (bundles.ContainsKey(assetbundleUrl)){
-                Sprite tx = bundles[assetbundleUrl].LoadAsset<Sprite>(spName);
-                mIcon.sprite = tx;
+                Sprite sprite = bundles[assetbundleUrl].LoadAsset<Sprite>(spName);
+                mIcon.sprite = sprite;
                 mIcon.enabled = true;
             }else{
-                LoadAssest();
+                LoadAssetBundle();
             }
         }
     }
 
-    void LoadAssest()
+    void LoadAssetBundle()
     {
         if (!bundles.ContainsKey(assetbundleUrl))
         {
@@ -75,8 +75,8 @@ public class GUIAltasIcon : MonoBehaviour
 
             // Uses _spName as it is when the load completes. If SetIcon was called again during
             // the load, the newest name is shown.
-            Sprite tx = ab.LoadAsset<Sprite>(_spName);
-            mIcon.sprite = tx;
+            Sprite sprite = ab.LoadAsset<Sprite>(_spName);
+            mIcon.sprite = sprite;
             mIcon.enabled = true;
         }
     }

@@ -65,8 +65,8 @@ public class GUIScrollRectCenter : MonoBehaviour
             }
             return;
         }
-        var horizaontalLayout = _container.GetComponent<HorizontalLayoutGroup>();
-        if (horizaontalLayout != null)
+        var horizontalLayout = _container.GetComponent<HorizontalLayoutGroup>();
+        if (horizontalLayout != null)
         {
             _scrollView.movementType = movementType;
             if (_container.childCount > 0)
@@ -96,7 +96,7 @@ public class GUIScrollRectCenter : MonoBehaviour
                 for (int i = 0; i < childrenList.Count - 1; i++)
                 {
                     // 子物体位置 = 上一个子物体位置 - （子物体宽度 + 子物体间的间距）
-                    startPos -= (childrenList[i].GetComponent<RectTransform>().sizeDelta.x + horizaontalLayout.spacing);
+                    startPos -= (childrenList[i].GetComponent<RectTransform>().sizeDelta.x + horizontalLayout.spacing);
 
                     _childrenPos.Add(startPos);
                 }

@@ -96,9 +96,9 @@ public class GUIScrollRectSnap : UnityEngine.MonoBehaviour, IDragHandler, IEndDr
 
                 _childrenPos.Add(posX);
 
-                for (int i1 = 0; i1 < actived.Count - 1; ++i1)
+                for (int i = 0; i < actived.Count - 1; ++i)
                 {
-                    posX -= actived[i1].GetComponent<RectTransform>().sizeDelta.x + horizontalLayout.spacing;
+                    posX -= actived[i].GetComponent<RectTransform>().sizeDelta.x + horizontalLayout.spacing;
                     _childrenPos.Add(posX);
                 }
             }

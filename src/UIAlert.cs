@@ -29,7 +29,7 @@ public class UIAlert : MonoBehaviour
     protected int mButtons = OK | CANCEL;
     
     protected CloseHandler mCloseHandler = null;
-    protected object margs;
+    protected object mArgs;
     
     public static UIAlert instance;
 
@@ -106,7 +106,7 @@ public class UIAlert : MonoBehaviour
         titleText.text = title;
         contentText.text = msg;
         mCloseHandler = closeHandler;
-        margs = args;
+        mArgs = args;
 
         mButtons = buttons;
         mModel = model;
@@ -161,7 +161,7 @@ public class UIAlert : MonoBehaviour
         {
             CloseHandler localHandler = mCloseHandler;
             mCloseHandler = null;
-            localHandler(buttonFlag, margs,toggle.isOn);
+            localHandler(buttonFlag, mArgs,toggle.isOn);
             
         }
     }

@@ -7,7 +7,7 @@ public class UIBatchProcessEditor : MonoBehaviour
     /// Static, so values saved through one instance can be applied by another. It holds references
     /// to the source RectTransforms, not copies.
     /// </summary>
-    private static List<RectTransform> args;
+    private static List<RectTransform> savedRects;
 
     /// <summary>
     /// url is a child path under this transform, and empty means this transform itself. If the path
@@ -15,7 +15,7 @@ public class UIBatchProcessEditor : MonoBehaviour
     /// </summary>
     public void SaveValue(string url)
     {
-        args = null;
+        savedRects = null;
         Transform obj = null;
         if (string.IsNullOrEmpty(url))
         {
@@ -28,17 +28,17 @@ public class UIBatchProcessEditor : MonoBehaviour
 
         if (obj)
         {
-            args = new List<RectTransform>();
+            savedRects = new List<RectTransform>();
             for (int i = 0; i < obj.childCount; i++)
             {
-                args.Add(obj.GetChild(i).GetComponent<RectTransform>());
+                savedRects.Add(obj.GetChild(i).GetComponent<RectTransform>());
             }
         }
     }
 
     public void Do(string url)
     {
-        if (null == args)
+        if (null == savedRects)
             return;
 
         Transform obj = null;
@@ -55,10 +55,10 @@ public class UIBatchProcessEditor : MonoBehaviour
 
         RectTransform rsrc, rdst;
         // Children are paired by index, and extra children on either side are ignored.
-        for (int i = 0; i < obj.childCount && i < args.Count; i++)
+        for (int i = 0; i < obj.childCount && i < savedRects.Count; i++)
         {
             rdst = obj.GetChild(i).GetComponent<RectTransform>();
-            rsrc = args[i];
+            rsrc = savedRects[i];
             if (rdst != null && rsrc != null)
             {
                 rdst.anchoredPosition = rsrc.anchoredPosition;

@@ -35,12 +35,12 @@ public class UILayoutCircle : MonoBehaviour
         count = childs.Count;
 
         const int init = 90;
-        float subject = (count - 1) * radial * 0.5f;
+        float halfArc = (count - 1) * radial * 0.5f;
 
         for (int i = 0; i < count; ++i)
         {
-            float x = radius * Mathf.Cos((init + subject - i * radial + origin) * Mathf.PI / 180);
-            float y = radius * Mathf.Sin((init + subject - i * radial + origin) * Mathf.PI / 180);
+            float x = radius * Mathf.Cos((init + halfArc - i * radial + origin) * Mathf.PI / 180);
+            float y = radius * Mathf.Sin((init + halfArc - i * radial + origin) * Mathf.PI / 180);
             childs[i].localPosition = new Vector2(x * 1f, y * 1f);
         }
     }
