@@ -41,7 +41,7 @@ public class UILayoutCircle : MonoBehaviour
         {
             float x = radius * Mathf.Cos((init + halfArc - i * radial + origin) * Mathf.PI / 180);
             float y = radius * Mathf.Sin((init + halfArc - i * radial + origin) * Mathf.PI / 180);
-            childs[i].localPosition = new Vector2(x * 1f, y * 1f);
+            childs[i].localPosition = new Vector2(x, y);
         }
     }
 }
