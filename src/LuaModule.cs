@@ -37,14 +37,13 @@ public class LuaModule : BaseModule
 
     private byte[] LuaLoader(ref string luaModule)
     {
-        byte[] retByte = LuaFileManager.Instance.GetLuaBytes(luaModule);
-        return retByte;
+        return LuaFileManager.Instance.GetLuaBytes(luaModule);
     }
 
-    private void RegisterLuaDll(LuaEnv _env)
+    private void RegisterLuaDll(LuaEnv env)
     {
-        _env.AddBuildin("cjson", XLua.LuaDLL.Lua.LoadCjson);
-        _env.AddBuildin("proto", XLua.LuaDLL.Lua.LoadProto);
+        env.AddBuildin("cjson", XLua.LuaDLL.Lua.LoadCjson);
+        env.AddBuildin("proto", XLua.LuaDLL.Lua.LoadProto);
     }
 
 	public static LuaEnv GetLuaEnv()
@@ -227,15 +226,15 @@ public class LuaModule : BaseModule
 	{
 		private LuaEnv _luaEnv;
 		private string _recordStr = System.String.Empty;
-		public LogRecord(LuaEnv l)
+		public LogRecord(LuaEnv env)
 		{
-			_luaEnv = l;
+			_luaEnv = env;
 		}
 		
 		public string DoString(string luaCode)
 		{
 			Application.logMessageReceived += RecordLogMessage;
-			string _ret = System.String.Empty;
+			string result = System.String.Empty;
 			try
 			{
 				string valChunk = string.Empty;
@@ -244,16 +243,16 @@ public class LuaModule : BaseModule
 				{
 					valChunk = valChunk + " " + val + " ";
 				}
-				_ret += "(" + valChunk + ")";
+				result += "(" + valChunk + ")";
 			}
 			catch (System.Exception e)
 			{
-				_ret = e.ToString();
+				result = e.ToString();
 			}
 			Application.logMessageReceived -= RecordLogMessage;
-			_ret = _recordStr + "\n" + _ret;
+			result = _recordStr + "\n" + result;
 			_recordStr = string.Empty;
-			return _ret;
+			return result;
 		}
 		
 		private void RecordLogMessage(string message, string stackTrace, LogType type)
