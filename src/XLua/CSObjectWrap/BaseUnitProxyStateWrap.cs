@@ -21,14 +21,14 @@ namespace XLua.CSObjectWrap
 
 		    // 3 equals the two registered values plus __CastFrom.
 		    Utils.BeginClassRegister(typeof(global::BaseUnitProxy.State), L, null, 3, 0, 0);
-			// The -4 index relies on the stack layout BeginClassRegister leaves, so push nothing
+			// CLS_IDX relies on the stack layout BeginClassRegister leaves, so push nothing
 			// before EndClassRegister.
-			Utils.RegisterObject(L, translator, -4, "ACTIVE", global::BaseUnitProxy.State.ACTIVE);
-            Utils.RegisterObject(L, translator, -4, "DEACTIVE", global::BaseUnitProxy.State.DEACTIVE);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ACTIVE", global::BaseUnitProxy.State.ACTIVE);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "DEACTIVE", global::BaseUnitProxy.State.DEACTIVE);
 			
 			
 			
-		    Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+		    Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 		    Utils.EndClassRegister(typeof(global::BaseUnitProxy.State), L, translator);
         }
 		

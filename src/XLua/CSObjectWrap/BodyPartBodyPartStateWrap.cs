@@ -22,13 +22,13 @@ namespace XLua.CSObjectWrap
 		    // 4 is the three named values plus __CastFrom; update it together with the
 		    // registrations below.
 		    Utils.BeginClassRegister(typeof(global::BodyPart.BodyPartState), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "READY", global::BodyPart.BodyPartState.READY);
-            Utils.RegisterObject(L, translator, -4, "FREEZE", global::BodyPart.BodyPartState.FREEZE);
-            Utils.RegisterObject(L, translator, -4, "RELEASE", global::BodyPart.BodyPartState.RELEASE);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "READY", global::BodyPart.BodyPartState.READY);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FREEZE", global::BodyPart.BodyPartState.FREEZE);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RELEASE", global::BodyPart.BodyPartState.RELEASE);
 			
 			
 			
-		    Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+		    Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 		    Utils.EndClassRegister(typeof(global::BodyPart.BodyPartState), L, translator);
         }
 		

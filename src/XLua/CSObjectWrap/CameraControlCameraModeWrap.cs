@@ -18,9 +18,9 @@ namespace XLua.CSObjectWrap
             // The 3 matches the entries registered below: two values plus __CastFrom. Raise it
             // when a value is added.
             Utils.BeginClassRegister(typeof(CameraControl.CameraMode), L, null, 3, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "Follow", CameraControl.CameraMode.Follow);
-            Utils.RegisterObject(L, translator, -4, "Fixed", CameraControl.CameraMode.Fixed);
-            Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Follow", CameraControl.CameraMode.Follow);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Fixed", CameraControl.CameraMode.Fixed);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
             Utils.EndClassRegister(typeof(CameraControl.CameraMode), L, translator);
         }

@@ -15,50 +15,50 @@ namespace XLua.CSObjectWrap
             Type type = typeof(LoadTaskItem);
             Utils.BeginObjectRegister(type, L, translator, 0, 5, 15, 15, -1);
 
-            Utils.RegisterFunc(L, -3, "IsDone", _m_IsDone);
-            Utils.RegisterFunc(L, -3, "Reset", _m_Reset);
-            Utils.RegisterFunc(L, -3, "Progress", _m_Progress);
-            Utils.RegisterFunc(L, -3, "Dispose", _m_Dispose);
-            Utils.RegisterFunc(L, -3, "UnloadAssetBundles", _m_UnloadAssetBundles);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "IsDone", _m_IsDone);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Reset", _m_Reset);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Progress", _m_Progress);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Dispose", _m_Dispose);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "UnloadAssetBundles", _m_UnloadAssetBundles);
 
-            Utils.RegisterFunc(L, -2, "OnAssetBundleLoadComplete", _g_get_OnAssetBundleLoadComplete);
-            Utils.RegisterFunc(L, -2, "OnAssetBundleLoadItemComplete", _g_get_OnAssetBundleLoadItemComplete);
-            Utils.RegisterFunc(L, -2, "OnAssetLoadProgress", _g_get_OnAssetLoadProgress);
-            Utils.RegisterFunc(L, -2, "urls", _g_get_urls);
-            Utils.RegisterFunc(L, -2, "sceneName", _g_get_sceneName);
-            Utils.RegisterFunc(L, -2, "assetName", _g_get_assetName);
-            Utils.RegisterFunc(L, -2, "assetType", _g_get_assetType);
-            Utils.RegisterFunc(L, -2, "args", _g_get_args);
-            Utils.RegisterFunc(L, -2, "additive", _g_get_additive);
-            Utils.RegisterFunc(L, -2, "loadFromCacheOrWebServer", _g_get_loadFromCacheOrWebServer);
-            Utils.RegisterFunc(L, -2, "prority", _g_get_prority);
-            Utils.RegisterFunc(L, -2, "loadID", _g_get_loadID);
-            Utils.RegisterFunc(L, -2, "subLoaders", _g_get_subLoaders);
-            Utils.RegisterFunc(L, -2, "progressLoaders", _g_get_progressLoaders);
-            Utils.RegisterFunc(L, -2, "isFinished", _g_get_isFinished);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "OnAssetBundleLoadComplete", _g_get_OnAssetBundleLoadComplete);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "OnAssetBundleLoadItemComplete", _g_get_OnAssetBundleLoadItemComplete);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "OnAssetLoadProgress", _g_get_OnAssetLoadProgress);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "urls", _g_get_urls);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "sceneName", _g_get_sceneName);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "assetName", _g_get_assetName);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "assetType", _g_get_assetType);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "args", _g_get_args);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "additive", _g_get_additive);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "loadFromCacheOrWebServer", _g_get_loadFromCacheOrWebServer);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "prority", _g_get_prority);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "loadID", _g_get_loadID);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "subLoaders", _g_get_subLoaders);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "progressLoaders", _g_get_progressLoaders);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "isFinished", _g_get_isFinished);
 
-            Utils.RegisterFunc(L, -1, "OnAssetBundleLoadComplete", _s_set_OnAssetBundleLoadComplete);
-            Utils.RegisterFunc(L, -1, "OnAssetBundleLoadItemComplete", _s_set_OnAssetBundleLoadItemComplete);
-            Utils.RegisterFunc(L, -1, "OnAssetLoadProgress", _s_set_OnAssetLoadProgress);
-            Utils.RegisterFunc(L, -1, "urls", _s_set_urls);
-            Utils.RegisterFunc(L, -1, "sceneName", _s_set_sceneName);
-            Utils.RegisterFunc(L, -1, "assetName", _s_set_assetName);
-            Utils.RegisterFunc(L, -1, "assetType", _s_set_assetType);
-            Utils.RegisterFunc(L, -1, "args", _s_set_args);
-            Utils.RegisterFunc(L, -1, "additive", _s_set_additive);
-            Utils.RegisterFunc(L, -1, "loadFromCacheOrWebServer", _s_set_loadFromCacheOrWebServer);
-            Utils.RegisterFunc(L, -1, "prority", _s_set_prority);
-            Utils.RegisterFunc(L, -1, "loadID", _s_set_loadID);
-            Utils.RegisterFunc(L, -1, "subLoaders", _s_set_subLoaders);
-            Utils.RegisterFunc(L, -1, "progressLoaders", _s_set_progressLoaders);
-            Utils.RegisterFunc(L, -1, "isFinished", _s_set_isFinished);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "OnAssetBundleLoadComplete", _s_set_OnAssetBundleLoadComplete);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "OnAssetBundleLoadItemComplete", _s_set_OnAssetBundleLoadItemComplete);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "OnAssetLoadProgress", _s_set_OnAssetLoadProgress);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "urls", _s_set_urls);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "sceneName", _s_set_sceneName);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "assetName", _s_set_assetName);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "assetType", _s_set_assetType);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "args", _s_set_args);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "additive", _s_set_additive);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "loadFromCacheOrWebServer", _s_set_loadFromCacheOrWebServer);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "prority", _s_set_prority);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "loadID", _s_set_loadID);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "subLoaders", _s_set_subLoaders);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "progressLoaders", _s_set_progressLoaders);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "isFinished", _s_set_isFinished);
 
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, __CreateInstance, 2, 1, 1);
-            Utils.RegisterFunc(L, -4, "GetID", _m_GetID_xlua_st_);
-            Utils.RegisterFunc(L, -2, "ID", _g_get_ID);
-            Utils.RegisterFunc(L, -1, "ID", _s_set_ID);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "GetID", _m_GetID_xlua_st_);
+            Utils.RegisterFunc(L, Utils.CLS_GETTER_IDX, "ID", _g_get_ID);
+            Utils.RegisterFunc(L, Utils.CLS_SETTER_IDX, "ID", _s_set_ID);
             Utils.EndClassRegister(type, L, translator);
         }
 

@@ -22,15 +22,15 @@ namespace XLua.CSObjectWrap
 		    // 4 is the three named values plus __CastFrom; keep it in step when a value is added
 		    // or removed.
 		    Utils.BeginClassRegister(typeof(global::UIJoyStick.AxisOption), L, null, 4, 0, 0);
-			// -4 addresses the class table left on the stack by BeginClassRegister, so nothing may
+			// CLS_IDX addresses the class table left on the stack by BeginClassRegister, so nothing may
 			// be pushed between these calls.
-			Utils.RegisterObject(L, translator, -4, "Both", global::UIJoyStick.AxisOption.Both);
-            Utils.RegisterObject(L, translator, -4, "OnlyHorizontal", global::UIJoyStick.AxisOption.OnlyHorizontal);
-            Utils.RegisterObject(L, translator, -4, "OnlyVertical", global::UIJoyStick.AxisOption.OnlyVertical);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Both", global::UIJoyStick.AxisOption.Both);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "OnlyHorizontal", global::UIJoyStick.AxisOption.OnlyHorizontal);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "OnlyVertical", global::UIJoyStick.AxisOption.OnlyVertical);
 			
 			
 			
-		    Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+		    Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 		    Utils.EndClassRegister(typeof(global::UIJoyStick.AxisOption), L, translator);
         }
 		

@@ -21,11 +21,11 @@ namespace XLua.CSObjectWrap
             // The 5 matches the entries registered below: four values plus __CastFrom. Keep it in
             // step with them.
             Utils.BeginClassRegister(typeof(UnityEngine.FontStyle), L, null, 5, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "Normal", UnityEngine.FontStyle.Normal);
-            Utils.RegisterObject(L, translator, -4, "Bold", UnityEngine.FontStyle.Bold);
-            Utils.RegisterObject(L, translator, -4, "Italic", UnityEngine.FontStyle.Italic);
-            Utils.RegisterObject(L, translator, -4, "BoldAndItalic", UnityEngine.FontStyle.BoldAndItalic);
-            Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Normal", UnityEngine.FontStyle.Normal);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Bold", UnityEngine.FontStyle.Bold);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Italic", UnityEngine.FontStyle.Italic);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "BoldAndItalic", UnityEngine.FontStyle.BoldAndItalic);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
             Utils.EndClassRegister(typeof(UnityEngine.FontStyle), L, translator);
         }

@@ -23,12 +23,12 @@ namespace XLua.CSObjectWrap
 
 		    // 3 covers the two named values plus __CastFrom.
 		    Utils.BeginClassRegister(typeof(global::UnityEngine.UI.GridLayoutGroup.Axis), L, null, 3, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Horizontal", UnityEngine.UI.GridLayoutGroup.Axis.Horizontal);
-            Utils.RegisterObject(L, translator, -4, "Vertical", UnityEngine.UI.GridLayoutGroup.Axis.Vertical);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Horizontal", UnityEngine.UI.GridLayoutGroup.Axis.Horizontal);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Vertical", UnityEngine.UI.GridLayoutGroup.Axis.Vertical);
 			
 			
 			
-		    Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+		    Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 		    Utils.EndClassRegister(typeof(global::UnityEngine.UI.GridLayoutGroup.Axis), L, translator);
         }
 		
