@@ -80,7 +80,7 @@ namespace XLua.CSObjectWrap
                 
                 UButton gen_to_be_invoked = (UButton)translator.FastGetCSObj(L, 1);
                 UnityEngine.EventSystems.PointerEventData eventData = (UnityEngine.EventSystems.PointerEventData)translator.GetObject(L, 2, typeof(UnityEngine.EventSystems.PointerEventData));
-                ((Selectable)gen_to_be_invoked).OnPointerEnter( eventData );
+                gen_to_be_invoked.OnPointerEnter( eventData );
                 
                 return 0;
             } catch(Exception gen_e) {
@@ -96,7 +96,7 @@ namespace XLua.CSObjectWrap
                 
                 UButton gen_to_be_invoked = (UButton)translator.FastGetCSObj(L, 1);
                 UnityEngine.EventSystems.PointerEventData eventData = (UnityEngine.EventSystems.PointerEventData)translator.GetObject(L, 2, typeof(UnityEngine.EventSystems.PointerEventData));
-                ((Selectable)gen_to_be_invoked).OnPointerExit( eventData );
+                gen_to_be_invoked.OnPointerExit( eventData );
                 
                 return 0;
             } catch(Exception gen_e) {
@@ -112,7 +112,7 @@ namespace XLua.CSObjectWrap
                 
                 UButton gen_to_be_invoked = (UButton)translator.FastGetCSObj(L, 1);
                 UnityEngine.EventSystems.PointerEventData eventData = (UnityEngine.EventSystems.PointerEventData)translator.GetObject(L, 2, typeof(UnityEngine.EventSystems.PointerEventData));
-                ((Selectable)gen_to_be_invoked).OnPointerDown( eventData );
+                gen_to_be_invoked.OnPointerDown( eventData );
                 
                 return 0;
             } catch(Exception gen_e) {
@@ -128,7 +128,7 @@ namespace XLua.CSObjectWrap
                 
                 UButton gen_to_be_invoked = (UButton)translator.FastGetCSObj(L, 1);
                 UnityEngine.EventSystems.PointerEventData eventData = (UnityEngine.EventSystems.PointerEventData)translator.GetObject(L, 2, typeof(UnityEngine.EventSystems.PointerEventData));
-                ((Selectable)gen_to_be_invoked).OnPointerUp( eventData );
+                gen_to_be_invoked.OnPointerUp( eventData );
                 
                 return 0;
             } catch(Exception gen_e) {
