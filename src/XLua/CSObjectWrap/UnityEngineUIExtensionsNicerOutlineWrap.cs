@@ -4,7 +4,6 @@ using XLua;
 using XLua.LuaDLL;
 using UnityEngine.UI;
 using UnityEngine;
-using System;
 
 namespace XLua.CSObjectWrap
 {
