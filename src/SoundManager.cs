@@ -15,7 +15,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	public float _musicVolume = 0.6f;
 	private bool _muteSound = false;
 	private List<SoundAudio> soundSourcePool;
-	private List<SoundAudio> soundUseed; //已经被使用
+	private List<SoundAudio> soundUsed; //已经被使用
 
 	private Dictionary<string, AudioClip> soundResources;
 
@@ -36,7 +36,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		// Create default listener
 		mDefaultAudioListener = this.gameObject.AddComponent<AudioListener>();
 		soundSourcePool = new List<SoundAudio>();
-		soundUseed = new List<SoundAudio>();
+		soundUsed = new List<SoundAudio>();
 		soundResources = new Dictionary<string, AudioClip>();
 		CreateMusicGameObject();
 		CreateSoundGameObject();
@@ -97,21 +97,21 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			SoundAudio soundEntity = soundSourcePool[0];
 			soundEntity.soundSource.enabled = true;
 			soundSourcePool.RemoveAt(0);
-			soundUseed.Add(soundEntity);
+			soundUsed.Add(soundEntity);
 			return soundEntity;
 		}
 		// 没有找到一个可用的播放器，new一个新的
 		GameObject soundObject = new GameObject("sound");
 		soundObject.transform.SetParent(this.gameObject.transform);
 		SoundAudio newSoundAudio = soundObject.AddComponent(typeof(SoundAudio)) as SoundAudio;
-		soundUseed.Add(newSoundAudio);
+		soundUsed.Add(newSoundAudio);
 		return newSoundAudio;
 	}
 
 	public void DestorySound(SoundAudio soundEntity)
 	{
-		if (soundUseed.Contains(soundEntity))
-			soundUseed.Remove(soundEntity);
+		if (soundUsed.Contains(soundEntity))
+			soundUsed.Remove(soundEntity);
 
 		soundEntity.soundSource.clip = null;
 		soundEntity.soundSource.enabled = false;
@@ -143,10 +143,10 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	{
 		if (!BaseSettings.musicEnabled || MuteMusic)
 		{
-			cacheMusicUrl = musicName;
+			cachedMusicName = musicName;
 			return;
 		}
-		cacheMusicUrl = null;
+		cachedMusicName = null;
 
 		Action<AudioClip> resolveCall = (resClip) =>
 		{
@@ -168,15 +168,15 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	public void PlayVoice(byte[] voiceBytes, float volume)
 	{
 		var floats = new float[voiceBytes.Length / 2];
-		int voiceIdex = 0;
+		int voiceIndex = 0;
 		int index = 0;
-		while (voiceIdex < voiceBytes.Length)
+		while (voiceIndex < voiceBytes.Length)
 		{
-			short srcSample = (short)((voiceBytes[voiceIdex + 1] << 8) | voiceBytes[voiceIdex]);
+			short srcSample = (short)((voiceBytes[voiceIndex + 1] << 8) | voiceBytes[voiceIndex]);
 			float sample = ((float)srcSample) / 32768;
 			floats[index] = sample;
 
-			voiceIdex += 2;
+			voiceIndex += 2;
 			index++;
 		}
 
@@ -216,7 +216,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		if (_muteSound && SoundVolume == 0) return null;
 		if (_muteSound) return null;
 
-		if (soundUseed.Count >= maxSoundCount)
+		if (soundUsed.Count >= maxSoundCount)
 		{
 			return null;
 		}
@@ -289,10 +289,10 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			if (this._soundVolume != value)
 			{
 				this._soundVolume = value;
-				int count = this.soundUseed.Count;
+				int count = this.soundUsed.Count;
 				for (int i = 0; i < count; ++i)
 				{
-					SoundAudio soundEntity = soundUseed[i];
+					SoundAudio soundEntity = soundUsed[i];
 					soundEntity.soundVolume = soundEntity.soundSource.volume = this._soundVolume;
 				}
 			}
@@ -330,10 +330,10 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		set
 		{
 			this._muteSound = value;
-			int count = this.soundUseed.Count;
+			int count = this.soundUsed.Count;
 			for (int i = 0; i < count; ++i)
 			{
-				SoundAudio soundEntity = soundUseed[i];
+				SoundAudio soundEntity = soundUsed[i];
 				soundEntity.soundSource.mute = this._muteSound;
 			}
 		}
@@ -351,9 +351,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		set
 		{
 			musicAudio.mute = value;
-			if (!value && cacheMusicUrl != null)
+			if (!value && cachedMusicName != null)
 			{
-				PlayMusic(cacheMusicUrl);
+				PlayMusic(cachedMusicName);
 			}
 		}
 	}
@@ -391,7 +391,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			return;
 		}
 
-		LoadTaskItem t = LoaderManager.Instance.Load(url, (ab, args) =>
+		LoadTaskItem task = LoaderManager.Instance.Load(url, (ab, args) =>
 		{
 			if (ab != null && ab.isDone)
 			{
@@ -408,7 +408,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			if (finishCall != null) finishCall(null);
 		});
 
-		t.loadFromCacheOrWebServer = allowLoadFromWebServer;
+		task.loadFromCacheOrWebServer = allowLoadFromWebServer;
 	}
 
 	public void ReleaseSounds()
@@ -416,5 +416,5 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		soundResources.Clear();
 	}
 
-	string cacheMusicUrl;
+	string cachedMusicName;
 }
