@@ -38,7 +38,7 @@ public class MusicAudio : MonoBehaviour
 		}
 	}
 
-	public void PlayMusic(string musicName,bool loop = true,bool fadeInOut = true,ON_MUSIC_BEING _OnMusicBegin = null)
+	public void PlayMusic(string musicName,bool loop = true,bool fadeInOut = true,ON_MUSIC_BEING onMusicBegin = null)
 	{
 		// While paused or muted, the request is dropped without recording the name, so the same
 		// name can start later.
@@ -59,7 +59,7 @@ public class MusicAudio : MonoBehaviour
 			m_musicName = musicName;
 			m_musicLoop = loop;
 			m_fadeInOut = fadeInOut;
-			OnMusicBegin = _OnMusicBegin;
+			OnMusicBegin = onMusicBegin;
             OnMusicDownLoaded(SingletonMonoBehaviour<SoundManager>.Instance.GetAudioClip(ResUrl.GetMousicAB(musicName)));
         }
 	}
