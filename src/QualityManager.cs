@@ -73,14 +73,12 @@ public class QualityManager : SingletonMonoBehaviour<QualityManager>
     private static Resolution _GetFitResolution()
     {
         Resolution device = Resolution.DeviceDefault;
-        Resolution best = Resolution.FindGood(
+        return Resolution.FindGood(
             Resolution.WideScreenDefault,
             Resolution.NormalScreenDefault,
             device,
             minScale: 0.1f,
             referenceDpi: Screen.dpi,
             referenceTargetDpi: 200);
-
-        return best;
     }
 }
