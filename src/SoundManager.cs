@@ -1,438 +1,420 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
-using XLua;
 
-public class MusicAudio : MonoBehaviour
+public class SoundManager : SingletonMonoBehaviour<SoundManager>
 {
-	private string m_musicName;
-	private string m_lastMusicUrl;
+	private AudioSource voiceSource;
+	private AudioClip voiceClip;
 
-	private float m_musicVolume = 0.4f;
-	private bool m_musicLoop;
-	public float fadeInTime = 1f;
-	private bool m_fadeInOut;
+	private MusicAudio musicAudio;
+	private float _soundVolume = 1f;
+	private float _voiceVolume = 1f;
+	private uint maxSoundCount = 10;
+	public float _musicVolume = 0.6f;
+	private bool _muteSound = false;
+	private List<SoundAudio> soundSourcePool;
+	private List<SoundAudio> soundUsed; //已经被使用
 
-	private AudioSource m_Audio;
+	private Dictionary<string, AudioClip> soundResources;
 
-	private AudioClip m_musicClip;
-
-	private bool m_pause;
-
-	public delegate void ON_MUSIC_BEING();
-
-	private ON_MUSIC_BEING OnMusicBegin;
-
-	public void Awake()
+	public bool isVoicePlaying
 	{
-		if(m_Audio == null)
+		get { return voiceClip != null && voiceSource.isPlaying; }
+	}
+
+	public bool isPause = false;
+
+	AudioListener mDefaultAudioListener;
+	AudioListener mActorAudioListener;
+
+	protected override void Awake()
+	{
+		base.Awake();
+
+		// Create default listener
+		mDefaultAudioListener = this.gameObject.AddComponent<AudioListener>();
+		soundSourcePool = new List<SoundAudio>();
+		soundUsed = new List<SoundAudio>();
+		soundResources = new Dictionary<string, AudioClip>();
+		CreateMusicGameObject();
+		CreateSoundGameObject();
+	}
+
+	protected void ActiveCameraAudioListner()
+	{
+		if (mActorAudioListener != null)
 		{
-			m_Audio = this.gameObject.AddComponent<AudioSource>();
+			mActorAudioListener.enabled = false;
+		}
+		mDefaultAudioListener.enabled = true;
+	}
+
+	public void AttachAudioListener(GameObject actor)
+	{
+		if (actor != null)
+		{
+			if (mActorAudioListener != null && actor != mActorAudioListener.gameObject)
+			{
+				mActorAudioListener.enabled = false;
+			}
+			mDefaultAudioListener.enabled = false;
+			mActorAudioListener = actor.GetComponent<AudioListener>();
+			if (mActorAudioListener == null)
+			{
+				mActorAudioListener = actor.AddComponent<AudioListener>();
+			}
+			else
+			{
+				mActorAudioListener.enabled = true;
+			}
+		}
+		else
+		{
+			ActiveCameraAudioListner();
 		}
 	}
 
-	public AudioSource audioSource
+	private void CreateMusicGameObject()
 	{
-		get
+		GameObject musicObject = new GameObject("BackMusic");
+		musicObject.transform.SetParent(this.gameObject.transform);
+		musicAudio = musicObject.AddComponent<MusicAudio>();
+	}
+
+	private void CreateSoundGameObject()
+	{
+		GameObject soundObject = new GameObject("Sound");
+		soundObject.transform.SetParent(this.gameObject.transform);
+		voiceSource = soundObject.AddComponent<AudioSource>();
+	}
+
+	public SoundAudio GetSoundAudio()
+	{
+		if (soundSourcePool.Count > 0)
 		{
-			return m_Audio;
+			SoundAudio soundEntity = soundSourcePool[0];
+			soundEntity.soundSource.enabled = true;
+			soundSourcePool.RemoveAt(0);
+			soundUsed.Add(soundEntity);
+			return soundEntity;
+		}
+		// 没有找到一个可用的播放器，new一个新的
+		GameObject soundObject = new GameObject("sound");
+		soundObject.transform.SetParent(this.gameObject.transform);
+		SoundAudio newSoundAudio = soundObject.AddComponent(typeof(SoundAudio)) as SoundAudio;
+		soundUsed.Add(newSoundAudio);
+		return newSoundAudio;
+	}
+
+	public void DestorySound(SoundAudio soundEntity)
+	{
+		if (soundUsed.Contains(soundEntity))
+			soundUsed.Remove(soundEntity);
+
+		soundEntity.soundSource.clip = null;
+		soundEntity.soundSource.enabled = false;
+		soundEntity.soundSource.mute = false;
+		if (!soundSourcePool.Contains(soundEntity))
+			soundSourcePool.Add(soundEntity);
+	}
+
+
+	void Update()
+	{
+		if (voiceClip != null && !voiceSource.isPlaying)
+		{
+			voiceClip = null;
+			voiceSource.clip = null;
+
+			if (onPlayVoiceEnd != null)
+				onPlayVoiceEnd.Invoke();
 		}
 	}
 
-	public void PlayMusic(string musicName,bool loop = true,bool fadeInOut = true,ON_MUSIC_BEING _OnMusicBegin = null)
+	/// <summary>
+	/// 播放音乐
+	/// </summary>
+	/// <param name="musicName"></param>
+	/// <param name="loop"></param>
+	/// <param name="fadeInOut"></param>
+	public void PlayMusic(string musicName, bool loop = true, bool fadeInOut = true)
 	{
-		// While paused or muted, the request is dropped without recording the name, so the same
-		// name can start later.
-		if(m_pause || m_Audio.mute)
+		if (!BaseSettings.musicEnabled || MuteMusic)
 		{
+			cachedMusicName = musicName;
 			return;
 		}
+		cachedMusicName = null;
 
-		// Asking for the current track again does nothing; the new loop, fade and callback are
-		// ignored.
-		if(m_musicName != musicName)
+		Action<AudioClip> resolveCall = (resClip) =>
 		{
-			if(!string.IsNullOrEmpty(m_musicName))
+			if (resClip == null)
+				return;
+			musicAudio.musicVolume = MusicVolume;
+			musicAudio.PlayMusic(musicName, loop, fadeInOut, () =>
 			{
-                m_lastMusicUrl = ResUrl.GetMousicAB(m_musicName);
-			}
+				musicAudio.audioSource.time = 0;
+			});
+		};
 
-			m_musicName = musicName;
-			m_musicLoop = loop;
-			m_fadeInOut = fadeInOut;
-			OnMusicBegin = _OnMusicBegin;
-            OnMusicDownLoaded(SingletonMonoBehaviour<SoundManager>.Instance.GetAudioClip(ResUrl.GetMousicAB(musicName)));
-        }
+		LoadSound(ResUrl.GetMousicAB(musicName), resolveCall);
 	}
 
-	private void OnMusicDownLoaded(AudioClip clip)
-	{
-		this.m_musicClip = clip;
+	public delegate void OnPlayVoiceEnd();
+	private OnPlayVoiceEnd onPlayVoiceEnd;
 
-		if(m_Audio.isPlaying)
+	public void PlayVoice(byte[] voiceBytes, float volume)
+	{
+		var floats = new float[voiceBytes.Length / 2];
+		int voiceIndex = 0;
+		int index = 0;
+		while (voiceIndex < voiceBytes.Length)
 		{
-			// A playing track first fades to 0 over fadeInTime + 1 seconds. FadeInStart is called
-			// by name, so renaming it breaks the switch.
-			TweenVolume tween = TweenVolume.Begin(this.gameObject,fadeInTime + 1f,0f);
-			tween.callWhenFinished = "FadeInStart";
-			tween.eventReceiver = this.gameObject;
-		}else
-		{
-			this.FadeInStart();
+			short srcSample = (short)((voiceBytes[voiceIndex + 1] << 8) | voiceBytes[voiceIndex]);
+			float sample = ((float)srcSample) / 32768;
+			floats[index] = sample;
+
+			voiceIndex += 2;
+			index++;
 		}
+
+		var audioClip = AudioClip.Create("Voice", floats.Length, 1, 8000, false);
+		audioClip.SetData(floats, 0);
+		SoundManager.Instance.PlayVoice(audioClip, volume, () => Destroy(audioClip));
 	}
 
-	private void FadeInStart(UITweener tweener = null)
+	public void PlayVoice(AudioClip clip, float volume, OnPlayVoiceEnd callback = null)
 	{
-		m_Audio.loop = this.m_musicLoop;
-		m_Audio.clip = this.m_musicClip;
-		m_Audio.enabled = true;
-		m_Audio.Play();
+		onPlayVoiceEnd = callback;
+		voiceClip = clip;
+		voiceSource.clip = clip;
+		voiceSource.volume = volume;
+		voiceSource.spatialBlend = 0;
+		voiceSource.Play();
+	}
 
-		if(OnMusicBegin != null)
+	public void StopVoice()
+	{
+		voiceSource.Stop();
+	}
+
+	/// <summary>
+	/// 播放音效
+	/// </summary>
+	/// <param name="soundName"></param>
+	/// <param name="loop"></param>
+	/// <param name="delayed"></param>
+	/// <param name="volumAtten"></param>
+	/// <returns></returns>
+	public SoundAudio PlaySound(string soundName, bool loop = false, float delayed = 0, float volumAtten = 1)
+	{
+		if (isPause || string.IsNullOrEmpty(soundName) || !BaseSettings.soundEnabled)
+			return null;
+
+		if (_muteSound && SoundVolume == 0) return null;
+		if (_muteSound) return null;
+
+		if (soundUsed.Count >= maxSoundCount)
 		{
-			OnMusicBegin();
+			return null;
 		}
 
-		if(m_fadeInOut)
-		{
-			// With fading on, playback starts at 0 and tweens up to m_musicVolume.
-			m_Audio.volume = 0f;
-			TweenVolume.Begin(this.gameObject,fadeInTime,m_musicVolume);
-		}else
-		{
-			m_Audio.volume = m_musicVolume;
-		}
+		SoundAudio soundAudio = GetSoundAudio();
+		soundAudio.PlaySound(soundName, this._soundVolume * volumAtten, loop, delayed);
+		return soundAudio;
 	}
 
 	public void StopMusic(bool fadeOut = true)
 	{
-		if(fadeOut)
+		musicAudio.StopMusic(fadeOut);
+	}
+
+	bool muteSoundBefore = false;
+	bool muteMusicBefore = false;
+	public void PauseAudio()
+	{
+		if (!isPause)
 		{
-			TweenVolume tween = TweenVolume.Begin(this.gameObject,fadeInTime,0f);
-			// StopMusicAudio is called by name when the fade ends.
-			tween.callWhenFinished = "StopMusicAudio";
-			tween.eventReceiver = this.gameObject;
-		}else
-		{
-			StopMusicAudio();
+			isPause = true;
+			muteSoundBefore = MuteSound;
+			muteMusicBefore = MuteMusic;
+			MuteSound = true;
+			MuteMusic = true;
+			voiceSource.mute = true;
 		}
 	}
 
-	private void StopMusicAudio(UITweener tweener = null)
+	public void ResumeAudio()
 	{
-		this.m_musicClip = null;
-		// Clearing the name lets the next PlayMusic with any name load again.
-		this.m_musicName = "";
-		m_Audio.Stop();
-		m_Audio.clip = null;
-	}
-
-	public void FadeInVolume(float volume)
-	{
-		// The target is stored before the fade. A tween that ends at exactly 0 stops the music.
-		m_musicVolume = volume;
-		TweenVolume tween = TweenVolume.Begin(this.gameObject,fadeInTime,volume);
-		tween.callWhenFinished = "OnMusicVolumeEnd";
-		tween.eventReceiver = this.gameObject;
-	}
-
-	private void OnMusicVolumeEnd(UITweener tweener = null)
-	{
-		if(m_Audio.volume == 0f)
+		if (isPause)
 		{
-			this.StopMusic(false);
+			isPause = false;
+			MuteSound = muteSoundBefore;
+			MuteMusic = muteMusicBefore;
+			voiceSource.mute = false;
 		}
 	}
 
-	public AudioSource musicAudio
+
+
+	public float VoiceVolume
 	{
 		get
 		{
-			return m_Audio;
-		}
-	}
-
-	public float musicVolume
-	{
-		get
-		{
-			return m_musicVolume;
+			return this._voiceVolume;
 		}
 		set
 		{
-			m_musicVolume = value;
-			m_Audio.volume = m_musicVolume;
-		}
-	}
-
-	public bool mute
-	{
-		get
-		{
-			return this.m_Audio.mute;
-		}
-		set
-		{
-			this.m_Audio.mute = value;
-		}
-	}
-
-	public bool isPause
-	{
-		get
-		{
-			return m_pause;
-		}
-	}
-
-	public void Pause()
-	{
-		m_pause = true;
-		m_Audio.Pause();
-	}
-
-	public void Play()
-	{
-		m_pause = false;
-		if(m_Audio.clip != null)
-		{
-			m_Audio.Play();
-		}
-	}
-
-	private void Update()
-	{
-		TweenVolume tween = GetComponent<TweenVolume>();
-		if(m_Audio != null && m_Audio.isPlaying && !isPause && (tween == null || !tween.enabled))
-		{
-			if(SingletonMonoBehaviour<SoundManager>.Instance.isVoicePlaying)
+			if (this._voiceVolume != value)
 			{
-				// Volume is reassigned every frame while playing, not paused and not fading; during
-				// voice it drops to 60%, e.g. 0.4 becomes 0.24.
-				m_Audio.volume = m_musicVolume * 0.6f;
-			}else
-			{
-				m_Audio.volume = m_musicVolume;
+				this._voiceVolume = value;
+				voiceSource.volume = this._voiceVolume;
 			}
 		}
 	}
-}
-
-public class BaseSoundAudio : MonoBehaviour
-{
-	public BaseSoundAudio()
-	{
-
-	}
-
-}
-
-public class SoundAudio : BaseSoundAudio
-{
-	private float speed = 1f;
-
-	public AudioSource soundSource;
-
-	private bool m_isStop;
-
-	private bool m_isStart;
-
-	private bool m_isPlaying;
-
-	private bool m_isPause;
-
-	private bool m_isRelease;
-
-	private bool m_isLoading;
-
-	private GameObject m_parent;
-
-	private string soundURL;
-
-	internal float soundVolume;
-
-	private bool loop;
-
-	private float delayed;
-
-	[CSharpCallLua]
-	public Action<SoundAudio> OnPlaySoundEnd;
-
-	public bool autoRelease = true;
-
-	private void Awake()
-	{
-		this.soundSource = this.gameObject.AddComponent<AudioSource>();
-	}
-
-	private void Update()
-	{
-		if(this.m_isPlaying && !this.m_isPause)
-		{
-			// The end is detected only for started, non-looping sounds that are not loading and no
-			// longer playing. It then either releases or stops, depending on autoRelease.
-			if(this.m_isStart && !this.soundSource.loop && !this.soundSource.isPlaying && !m_isLoading)
-			{
-				m_isPlaying = false;
-				if(this.autoRelease)
-				{
-					this.Release();
-				}else
-				{
-					this.Stop();
-				}
-				
-			}
-			if(SingletonMonoBehaviour<SoundManager>.Instance.isVoicePlaying)
-			{
-				// Voice takes priority and drops this sound to 60%. Otherwise, a different main
-				// sound halves it, e.g. 1.0 becomes 0.5.
-				soundSource.volume = soundVolume * 0.6f;
-			}else
-			{
-				if(SingletonMonoBehaviour<SoundManager>.Instance.mainSoundAudio != null)
-				{
-					SoundAudio audio = SingletonMonoBehaviour<SoundManager>.Instance.mainSoundAudio as SoundAudio;
-					if(audio != null && audio != this)
-					{
-						soundSource.volume = soundVolume * 0.5f;
-					}else
-					{
-						soundSource.volume = soundVolume;
-					}
-				}else
-				{
-					if(soundSource.volume != soundVolume)
-					{
-						soundSource.volume = soundVolume;
-					}
-				}
-			}
-		}
-	}
-
-	public void PlaySound(string soundName,float soundVolume,bool loop = false,float delayed = 0f,float speed = 1f)
-	{
-        SoundPlay(ResUrl.GetSoundAB(soundName), soundVolume, loop, delayed, speed);
-    }
 
 	/// <summary>
-	/// The name is used as the URL as given, with no delay.
+	/// 音效音量
 	/// </summary>
-	public void PlayVoice(string soundName,float soundVolume,bool loop = false,float speed = 1f)
-	{
-		SoundPlay(soundName,soundVolume,loop,0f,speed);
-	}
-
-	private void SoundPlay(string url,float soundVolume,bool loop = false,float delayed = 0f,float speed = 1f)
-	{
-		this.soundURL = url;
-		this.soundVolume = soundVolume;
-		this.loop = loop;
-		this.delayed = delayed;
-		this.speed = speed;
-
-		m_isStop = false;
-		m_isStart = true;
-		// m_isLoading holds off end detection until the clip arrives; m_isPlaying is set only in
-		// the load callback.
-		m_isLoading = true;
-		m_isRelease = false;
-
-		soundSource.loop = loop;
-		this.soundSource.clip = null;
-		SingletonMonoBehaviour<SoundManager>.Instance.LoadSound(soundURL,delegate(AudioClip clip)
-			{
-				m_isLoading = false;
-				// A sound released while loading ignores its clip.
-				if(m_isRelease)
-				{
-					return;
-				}
-
-				soundSource.volume = soundVolume;
-				soundSource.clip = clip;
-				// Pitch is clamped to 0..3 here, while the Speed setter assigns it unclamped.
-				soundSource.pitch = Mathf.Clamp(speed, 0f, 3f);
-				soundSource.loop = loop;
-
-				// If paused during loading, the clip is kept but not played until Resume.
-				if(!m_isPause)
-				{
-					if(!soundSource.enabled)
-					{
-						soundSource.enabled = true;
-					}
-					soundSource.PlayDelayed(delayed);
-				}
-
-				m_isPlaying = true;
-
-			},true);
-	}
-
-	public void Stop()
-	{
-		soundSource.Stop();
-
-		soundSource.clip = null;
-
-		m_isStop = true;
-		m_isStart = false;
-		m_isPause = false;
-		m_isLoading = false;
-
-		// Clearing mainSoundAudio restores other sounds to full volume.
-		if(SingletonMonoBehaviour<SoundManager>.Instance.mainSoundAudio == this)
-		{
-			SingletonMonoBehaviour<SoundManager>.Instance.mainSoundAudio = null;
-		}
-		if(OnPlaySoundEnd != null)
-		{
-			OnPlaySoundEnd(this);
-		}
-	}
-
-	public void Release()
-	{
-		// The flag is set before Stop so a pending load callback is ignored. OnPlaySoundEnd still
-		// fires once inside Stop before it is cleared.
-		this.m_isRelease = true;
-		this.Stop();
-		soundSource.mute = false;
-		this.OnPlaySoundEnd = null;
-		SingletonMonoBehaviour<SoundManager>.Instance.DestorySound(this);
-	}
-
-	public float Speed
+	public float SoundVolume
 	{
 		get
 		{
-			return speed;
+			return this._soundVolume;
 		}
 		set
 		{
-			speed = value;
-			if(soundSource != null)
+			if (this._soundVolume != value)
 			{
-				soundSource.pitch = value;
+				this._soundVolume = value;
+				int count = this.soundUsed.Count;
+				for (int i = 0; i < count; ++i)
+				{
+					SoundAudio soundEntity = soundUsed[i];
+					soundEntity.soundVolume = soundEntity.soundSource.volume = this._soundVolume;
+				}
 			}
 		}
 	}
 
-	public void Pause()
-	{
-		m_isPause = true;
-		soundSource.Pause();
-	}
 
-	public void Resume()
+	/// <summary>
+	/// 背景音乐音量
+	/// </summary>
+	public float MusicVolume
 	{
-		m_isPause = false;
-		if(soundSource.clip != null)
+		get
 		{
-			m_isStart = true;
-			soundSource.Play();
+			return this._musicVolume;
+		}
+
+		set
+		{
+			this._musicVolume = value;
+			musicAudio.musicVolume = this._musicVolume;
 		}
 	}
+
+	/// <summary>
+	/// 静音（音效）
+	/// </summary>
+	public bool MuteSound
+	{
+		get
+		{
+			return this._muteSound;
+		}
+
+		set
+		{
+			this._muteSound = value;
+			int count = this.soundUsed.Count;
+			for (int i = 0; i < count; ++i)
+			{
+				SoundAudio soundEntity = soundUsed[i];
+				soundEntity.soundSource.mute = this._muteSound;
+			}
+		}
+	}
+
+	/// <summary>
+	/// 静音（背景音乐）
+	/// </summary>
+	public bool MuteMusic
+	{
+		get
+		{
+			return musicAudio.mute;
+		}
+		set
+		{
+			musicAudio.mute = value;
+			if (!value && cachedMusicName != null)
+			{
+				PlayMusic(cachedMusicName);
+			}
+		}
+	}
+
+	////////////////////////// 内部音效资源管理区 ////////////////////////////////
+	public BaseSoundAudio mainSoundAudio;
+
+	public bool allowLoadFromWebServer = false;
+
+	/// <summary>
+	/// 获取音效
+	/// </summary>
+	/// <param name="url"></param>
+	/// <returns></returns>
+	public AudioClip GetAudioClip(string url)
+	{
+		AudioClip res = null;
+		soundResources.TryGetValue(url, out res);
+		return res;
+	}
+
+	/// <summary>
+	/// 加载音效url
+	/// </summary>
+	/// <param name="url"></param>
+	public void LoadSound(string url, Action<AudioClip> finishCall, bool cache = true)
+	{
+		AudioClip res = null;
+		soundResources.TryGetValue(url, out res);
+
+		if (res != null)
+		{
+			if (finishCall != null)
+				finishCall(res);
+			return;
+		}
+
+		LoadTaskItem task = LoaderManager.Instance.Load(url, (ab, args) =>
+		{
+			if (ab != null && ab.isDone)
+			{
+				AudioClip clip = ab.GetAsset<AudioClip>();
+				if (clip != null)
+				{
+					if (cache)
+						soundResources[url] = clip;
+					if (finishCall != null) finishCall(clip);
+					return;
+				}
+			}
+			// A bundle that fails or holds no clip still calls back, with null.
+			if (finishCall != null) finishCall(null);
+		});
+
+		task.loadFromCacheOrWebServer = allowLoadFromWebServer;
+	}
+
+	public void ReleaseSounds()
+	{
+		soundResources.Clear();
+	}
+
+	string cachedMusicName;
 }
