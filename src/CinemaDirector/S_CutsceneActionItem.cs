@@ -15,18 +15,18 @@ namespace CinemaDirector
 
         public override void Trigger(GameObject actor)
         {
-            StoryEditorActorItem s;
+            StoryEditorActorItem actorItem;
             // GetComponentInChildren skips inactive objects. The GetComponent fallback still finds
             // the item on an inactive actor.
             if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
             {
-                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+                actorItem = actor.GetComponentInChildren<StoryEditorActorItem>();
             }
             else
             {
-                s = actor.GetComponent<StoryEditorActorItem>();
+                actorItem = actor.GetComponent<StoryEditorActorItem>();
             }
-            if (s == null) return;
+            if (actorItem == null) return;
             if (LuaModule.GetLuaEnv() != null)
             {
                 // Looked up on every trigger. A missing Lua function only logs an error, and the
@@ -34,7 +34,7 @@ namespace CinemaDirector
                 OnStoryActionCall play = LuaModule.GetLuaEnv().Global.GetInPath<OnStoryActionCall>("StoryEditorWindow.SetAnimatorTrigger");
                 if (play != null)
                 {
-                    play(s.uid, trigger, speed);
+                    play(actorItem.uid, trigger, speed);
                     play = null;
                 }
                 else

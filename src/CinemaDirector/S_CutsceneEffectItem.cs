@@ -18,16 +18,16 @@ namespace CinemaDirector
         {
             // Children are searched first. The fallback reaches the item on an inactive actor,
             // which GetComponentInChildren skips.
-            StoryEditorActorItem s;
+            StoryEditorActorItem actorItem;
             if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
             {
-                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+                actorItem = actor.GetComponentInChildren<StoryEditorActorItem>();
             }
             else
             {
-                s = actor.GetComponent<StoryEditorActorItem>();
+                actorItem = actor.GetComponent<StoryEditorActorItem>();
             }
-            if (s == null) return;
+            if (actorItem == null) return;
 
             if (LuaModule.GetLuaEnv() != null)
             {
@@ -36,7 +36,7 @@ namespace CinemaDirector
                 {
                     // The offset is split into three floats because the Lua-called delegate takes
                     // scalars. nodeName is passed as given, including an empty string.
-                    play(s.uid, EffectID, this.time, this.offest.x, this.offest.y, this.offest.z, this.nodeName);
+                    play(actorItem.uid, EffectID, this.time, this.offest.x, this.offest.y, this.offest.z, this.nodeName);
                     play = null;
                 }
                 else

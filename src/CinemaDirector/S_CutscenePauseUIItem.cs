@@ -25,9 +25,9 @@ namespace CinemaDirector
                 // the scene, which need not be the one that holds this item.
                 if(pauseID != 0)
                 {
-                    Cutscene[] items = GameObject.FindObjectsOfType<Cutscene>();
-                    if (items == null || items.Length == 0) return;
-                    Cutscene cs = items[0];
+                    Cutscene[] cutscenes = GameObject.FindObjectsOfType<Cutscene>();
+                    if (cutscenes == null || cutscenes.Length == 0) return;
+                    Cutscene cs = cutscenes[0];
                     cs.Pause();
 
                     // overTime 0 leaves the cutscene paused until something else resumes it.
@@ -37,10 +37,10 @@ namespace CinemaDirector
                         hasOverTime = true;
                     }
                 }
-                OnPauseUICall init = LuaModule.GetLuaEnv ().Global.GetInPath<OnPauseUICall> ("StoryEditorWindow.PauseUICall");
-                if (init != null) {
-                    init (uiName, pauseID);
-                    init = null;
+                OnPauseUICall call = LuaModule.GetLuaEnv ().Global.GetInPath<OnPauseUICall> ("StoryEditorWindow.PauseUICall");
+                if (call != null) {
+                    call (uiName, pauseID);
+                    call = null;
                 } else {
                     GLogger.Error ("编辑启动失败，初始化错误");
                 }
@@ -57,12 +57,12 @@ namespace CinemaDirector
                 // after more than 3 s.
                 if(curTime > overTime)
                 {
-                    Cutscene[] items = GameObject.FindObjectsOfType<Cutscene>();
+                    Cutscene[] cutscenes = GameObject.FindObjectsOfType<Cutscene>();
                     // With no cutscene found, hasOverTime stays set and the check repeats every
                     // frame.
-                    if (items == null || items.Length == 0) return;
+                    if (cutscenes == null || cutscenes.Length == 0) return;
 
-                    Cutscene cs = items[0];
+                    Cutscene cs = cutscenes[0];
                     cs.Play();
                     hasOverTime = false;
                 }

@@ -15,23 +15,23 @@ namespace CinemaDirector
         {
             // The fallback finds the item on an inactive actor, which GetComponentInChildren
             // skips.
-            StoryEditorActorItem s;
+            StoryEditorActorItem actorItem;
             if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
             {
-                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+                actorItem = actor.GetComponentInChildren<StoryEditorActorItem>();
             }
             else
             {
-                s = actor.GetComponent<StoryEditorActorItem>();
+                actorItem = actor.GetComponent<StoryEditorActorItem>();
             }
-            if (s == null) return;
+            if (actorItem == null) return;
             if (LuaModule.GetLuaEnv() != null)
             {
                 OnStorySayCall play = LuaModule.GetLuaEnv().Global.GetInPath<OnStorySayCall>("StoryEditorWindow.Say");
                 if (play != null)
                 {
                     // content is passed as is; an empty string is still sent.
-                    play(s.uid, this.content);
+                    play(actorItem.uid, this.content);
                     play = null;
                 }
                 else

@@ -42,20 +42,20 @@ namespace CinemaDirector
         /// </summary>
         public void ResetPoint()
         {
-            Transform tranForm = gameObject.transform.Find("point");
-            if (tranForm == null)
+            Transform point = gameObject.transform.Find("point");
+            if (point == null)
             {
-                tranForm = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
-                tranForm.gameObject.name = "point";
+                point = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
+                point.gameObject.name = "point";
                 // The parent keeps its world pose. position is then set in world space, so offest
                 // is treated as a world position, not a local one.
-                tranForm.SetParent(gameObject.transform, true);
-                tranForm.transform.position = offest;
-                tranForm.transform.localScale = new Vector3(0.5f,0.5f,0.5f);
+                point.SetParent(gameObject.transform, true);
+                point.transform.position = offest;
+                point.transform.localScale = new Vector3(0.5f,0.5f,0.5f);
             }
             else
             {
-                tranForm.transform.position = offest;
+                point.transform.position = offest;
             }
         }
 
@@ -65,13 +65,13 @@ namespace CinemaDirector
         /// </summary>
         public void UpdatePoint()
         {
-            Transform tranForm = gameObject.transform.Find("point");
-            if (tranForm == null)
+            Transform point = gameObject.transform.Find("point");
+            if (point == null)
             {
                 return;
             }
-            offest = tranForm.gameObject.transform.position;
-            dir = tranForm.gameObject.transform.localEulerAngles;
+            offest = point.gameObject.transform.position;
+            dir = point.gameObject.transform.localEulerAngles;
         }
     }
 }

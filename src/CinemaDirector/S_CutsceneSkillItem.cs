@@ -16,16 +16,16 @@ namespace CinemaDirector
         {
             // The fallback finds the item on an inactive actor, which GetComponentInChildren
             // skips.
-            StoryEditorActorItem s;
+            StoryEditorActorItem actorItem;
             if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
             {
-                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+                actorItem = actor.GetComponentInChildren<StoryEditorActorItem>();
             }
             else
             {
-                s = actor.GetComponent<StoryEditorActorItem>();
+                actorItem = actor.GetComponent<StoryEditorActorItem>();
             }
-            if (s == null) return;
+            if (actorItem == null) return;
 
             if (LuaModule.GetLuaEnv() != null)
             {
@@ -33,7 +33,7 @@ namespace CinemaDirector
                 if (play != null)
                 {
                     // targetUID is passed unchecked, and 0 is sent like any other value.
-                    play(s.uid, SkillID, targetUID);
+                    play(actorItem.uid, SkillID, targetUID);
                     play = null;
                 }
                 else
