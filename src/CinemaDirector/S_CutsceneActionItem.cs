@@ -45,6 +45,6 @@ namespace CinemaDirector
         }
 
         [XLua.CSharpCallLua]
-        public delegate void OnStoryActionCall(int method, int param, float speed);
+        public delegate void OnStoryActionCall(int uid, int trigger, float speed);
     }
 }

@@ -41,6 +41,6 @@ namespace CinemaDirector
             }
         }
         [XLua.CSharpCallLua]
-        public delegate void OnStorySayCall(int method, string param);
+        public delegate void OnStorySayCall(int uid, string content);
     }
 }

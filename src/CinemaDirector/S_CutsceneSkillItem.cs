@@ -43,6 +43,6 @@ namespace CinemaDirector
             }
         }
         [XLua.CSharpCallLua]
-        public delegate void OnStorySkillCall(int method, int param, int target);
+        public delegate void OnStorySkillCall(int uid, int skillID, int targetUID);
     }
 }
