@@ -10,7 +10,7 @@ namespace CinemaDirector
     public class S_CutsceneActionItem : CinemaActorEvent
     {
         //动作表情的类型
-        public int trigger = 9990;
+        public int trigger = AnimatorControl.ANIM_STATE.RUN;
         public float speed = 1f;
 
         public override void Trigger(GameObject actor)
