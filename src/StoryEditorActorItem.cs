@@ -134,18 +134,18 @@ public class StoryEditorActorItem : StoryEditorBaseItem
     /// </summary>
     public void ResetPoint()
     {
-        Transform go = this.gameObject.transform.Find("point");
-        if (go == null)
+        Transform point = this.gameObject.transform.Find("point");
+        if (point == null)
         {
-            go = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
-            go.gameObject.name = "point";
-            go.SetParent(this.gameObject.transform);
-            go.transform.position = this.gameObject.transform.position;
-            go.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            point = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
+            point.gameObject.name = "point";
+            point.SetParent(this.gameObject.transform);
+            point.transform.position = this.gameObject.transform.position;
+            point.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         }
         else
         {
-            go.transform.position = this.gameObject.transform.position;
+            point.transform.position = this.gameObject.transform.position;
         }
     }
 
@@ -156,77 +156,77 @@ public class StoryEditorActorItem : StoryEditorBaseItem
     /// </summary>
     public void UpdatePoint()
     {
-        Transform go = this.gameObject.transform.Find("point");
-        if (go == null)
+        Transform point = this.gameObject.transform.Find("point");
+        if (point == null)
         {
             return;
         }
         // Measured before the actor moves. The point is a child, so its offset to the actor is
         // unchanged afterwards.
-        Vector3 offset = go.gameObject.transform.position - this.gameObject.transform.position;
+        Vector3 offset = point.gameObject.transform.position - this.gameObject.transform.position;
         // 修改角色
         this.gameObject.transform.position = this.gameObject.transform.position + offset;
         // 修改父节点
-        CinemaDirector.Cutscene[] cut = GameObject.FindObjectsOfType<CinemaDirector.Cutscene>();
-        if (cut == null || cut.Length == 0)
+        CinemaDirector.Cutscene[] cutscenes = GameObject.FindObjectsOfType<CinemaDirector.Cutscene>();
+        if (cutscenes == null || cutscenes.Length == 0)
         {
             return;
         }
-        CinemaDirector.Cutscene curCutscene = cut[0];
+        CinemaDirector.Cutscene curCutscene = cutscenes[0];
         CinemaDirector.SetParent[] sets = GameObject.FindObjectsOfType<CinemaDirector.SetParent>();
         // Holds uids of items listed as actors of SetParent events. Those items are left out of
         // the shifts below.
-        List<int> list = new List<int>();
+        List<int> parentedUids = new List<int>();
         for (int i = 0; i < sets.Length; i++)
         {
-            List<Transform> ts = sets[i].GetActors();
-            for (int j = 0; j < ts.Count; j++)
+            List<Transform> setActors = sets[i].GetActors();
+            for (int j = 0; j < setActors.Count; j++)
             {
-                StoryEditorBaseItem item = ts[j].gameObject.GetComponent<StoryEditorActorItem>();
+                StoryEditorBaseItem item = setActors[j].gameObject.GetComponent<StoryEditorActorItem>();
                 if (item == null)
                 {
-                    item = ts[j].gameObject.GetComponent<StoryEditorCameraItem>();
+                    item = setActors[j].gameObject.GetComponent<StoryEditorCameraItem>();
                 }
-                list.Add(item.uid);
+                parentedUids.Add(item.uid);
             }
         }
         // 移动镜头位置
-        CinemaDirector.SetPositionEvent[] ses = GameObject.FindObjectsOfType<CinemaDirector.SetPositionEvent>();
-        for (int i = 0; i < ses.Length; i++)
+        CinemaDirector.SetPositionEvent[] positionEvents = GameObject.FindObjectsOfType<CinemaDirector.SetPositionEvent>();
+        for (int i = 0; i < positionEvents.Length; i++)
         {
             // Every SetPositionEvent in the scene is shifted, whichever item it targets.
-            ses[i].Position = ses[i].Position + offset;
+            positionEvents[i].Position = positionEvents[i].Position + offset;
         }
         // 剧情里面改变其他演员的位置
-        CinemaDirector.CinemaActorClipCurve[] cac = GameObject.FindObjectsOfType<CinemaDirector.CinemaActorClipCurve>();
-        for (int i = 0; i < cac.Length; i++)
+        CinemaDirector.CinemaActorClipCurve[] curves = GameObject.FindObjectsOfType<CinemaDirector.CinemaActorClipCurve>();
+        for (int i = 0; i < curves.Length; i++)
         {
-            StoryEditorBaseItem item = cac[i].Actor.gameObject.GetComponent<StoryEditorActorItem>();
+            StoryEditorBaseItem item = curves[i].Actor.gameObject.GetComponent<StoryEditorActorItem>();
             if (item == null)
             {
-                item = cac[i].Actor.gameObject.GetComponent<StoryEditorCameraItem>();
+                item = curves[i].Actor.gameObject.GetComponent<StoryEditorCameraItem>();
             }
-            if (list.IndexOf(item.uid) == -1)
+            if (parentedUids.IndexOf(item.uid) == -1)
             {
-                cac[i].UpdateOffest(offset);
+                curves[i].UpdateOffest(offset);
             }
         }
         // 界面上拖动的演员
-        StoryEditorActorItem[] sai = GameObject.FindObjectsOfType<StoryEditorActorItem>();
-        for (int i = 0; i < sai.Length; i++)
+        StoryEditorActorItem[] actorItems = GameObject.FindObjectsOfType<StoryEditorActorItem>();
+        for (int i = 0; i < actorItems.Length; i++)
         {
-            if (sai[i] != this && list.IndexOf(sai[i].uid) == -1)
+            if (actorItems[i] != this && parentedUids.IndexOf(actorItems[i].uid) == -1)
             {
-                sai[i].gameObject.transform.position = sai[i].gameObject.transform.position + offset;
+                actorItems[i].gameObject.transform.position = actorItems[i].gameObject.transform.position + offset;
             }
         }
         // 界面上拖动的镜头
-        StoryEditorCameraItem[] sci = GameObject.FindObjectsOfType<StoryEditorCameraItem>();
-        for (int i = 0; i < sci.Length; i++)
+        StoryEditorCameraItem[] cameraItems = GameObject.FindObjectsOfType<StoryEditorCameraItem>();
+        for (int i = 0; i < cameraItems.Length; i++)
         {
-            if (list.IndexOf(sci[i].uid) == -1)
+            if (parentedUids.IndexOf(cameraItems[i].uid) == -1)
             {
-                sci[i].gameObject.transform.position = sci[i].gameObject.transform.position + offset;
+                cameraItems[i].gameObject.transform.position = cameraItems[i].gameObject.transform.position + offset;
             }
         }
     }
