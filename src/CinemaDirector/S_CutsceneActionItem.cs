@@ -10,23 +10,23 @@ namespace CinemaDirector
     public class S_CutsceneActionItem : CinemaActorEvent
     {
         //动作表情的类型
-        public int trigger = 9990;
+        public int trigger = AnimatorControl.ANIM_STATE.RUN;
         public float speed = 1f;
 
         public override void Trigger(GameObject actor)
         {
-            StoryEditorActorItem s;
+            StoryEditorActorItem actorItem;
             // GetComponentInChildren skips inactive objects. The GetComponent fallback still finds
             // the item on an inactive actor.
             if (actor.GetComponentInChildren<StoryEditorActorItem>() != null)
             {
-                s = actor.GetComponentInChildren<StoryEditorActorItem>();
+                actorItem = actor.GetComponentInChildren<StoryEditorActorItem>();
             }
             else
             {
-                s = actor.GetComponent<StoryEditorActorItem>();
+                actorItem = actor.GetComponent<StoryEditorActorItem>();
             }
-            if (s == null) return;
+            if (actorItem == null) return;
             if (LuaModule.GetLuaEnv() != null)
             {
                 // Looked up on every trigger. A missing Lua function only logs an error, and the
@@ -34,7 +34,7 @@ namespace CinemaDirector
                 OnStoryActionCall play = LuaModule.GetLuaEnv().Global.GetInPath<OnStoryActionCall>("StoryEditorWindow.SetAnimatorTrigger");
                 if (play != null)
                 {
-                    play(s.uid, trigger, speed);
+                    play(actorItem.uid, trigger, speed);
                     play = null;
                 }
                 else
@@ -45,6 +45,6 @@ namespace CinemaDirector
         }
 
         [XLua.CSharpCallLua]
-        public delegate void OnStoryActionCall(int method, int param, float speed);
+        public delegate void OnStoryActionCall(int uid, int trigger, float speed);
     }
 }
