@@ -171,6 +171,13 @@ public class HttpClientTests : HttpServerTest
             PlayerLoop.Step(0.1f);
             Thread.Sleep(20);
         }
+        Until(() =>
+        {
+            lock (sockets)
+            {
+                return sockets.Count >= 2;
+            }
+        });
         silent.Stop();
         lock (sockets)
         {
