@@ -137,7 +137,7 @@ public class HttpClientTests : HttpServerTest
         var silent = new TcpListener(IPAddress.Loopback, 0);
         silent.Start();
         var sockets = new List<Socket>();
-        Task.Run(() =>
+        new Thread(() =>
         {
             try
             {
@@ -153,7 +153,7 @@ public class HttpClientTests : HttpServerTest
             catch (Exception)
             {
             }
-        });
+        }) { IsBackground = true }.Start();
         var client = new GameObject("HttpClient").AddComponent<HttpClient>();
         client.Reset();
         client.timeOut = 0.5f;
